@@ -1,0 +1,8 @@
+namespace Com.Selreria.Casino.MessageSet
+{
+    /// <summary>
+    /// Carries no fields beyond the base message.
+    /// </summary>
+    public class REQ_PotResult : BaseMessage
+    {}
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+using Newtonsoft.Json;
+
+using Com.Selreria.Casino.Network;
+using Com.Selreria.Casino.MessageSet;
+
+namespace Com.Selreria.Casino.Service
+{
+	/// <summary>
+	/// Accepts any reply and does nothing with it, so this status is consumed without effect.
+	/// </summary>
+	public class StartService : GameService {
+		public StartService()
+		{
+			
+		}
+		
+		public override void Process (string json)
+		{
+		}
+	}
+}

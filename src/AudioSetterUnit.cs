@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Com.Selreria.Casino.Agent;
-using Com.Selreria.Casino.Runtime;
 
 public class AudioSetterUnit : MonoBehaviour
 {

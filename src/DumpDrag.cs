@@ -5,7 +5,6 @@ using DG.Tweening;
 using I2.Loc;
 
 using Com.Selreria.Casino.Support;
-using Com.Selreria.Casino.Communications;
 using Com.Selreria.Casino.Action;
 using Com.Selreria.Casino.MessageSet;
 

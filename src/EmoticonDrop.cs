@@ -1,6 +1,5 @@
 using Com.Selreria.Casino.Action;
 using Com.Selreria.Casino.Common;
-using Com.Selreria.Casino.Game;
 using Com.Selreria.Casino.MessageSet;
 using Com.Selreria.Casino.Support;
 using System;

@@ -10,7 +10,6 @@ using Com.Selreria.Casino.Support;
 using Com.Selreria.Casino.MessageSet;
 using Com.Selreria.Casino.Action;
 using Com.Selreria.Casino.Common;
-using Com.Selreria.Casino.Adapter;
 using Com.Selreria.Casino.Service;
 
 using DG.Tweening;

@@ -5,7 +5,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Com.Selreria.Casino.Support;
-using Com.Selreria.Casino.Constants;
 using Com.Selreria.Casino.MessageSet;
 using Com.Selreria.Casino.Exception;
 using Com.Selreria.Casino.Common;

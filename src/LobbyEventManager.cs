@@ -1,6 +1,5 @@
 using Com.Selreria.Casino.Common;
 using Com.Selreria.Casino.Support;
-using Com.Selreria.Casino.Const;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Com.Selreria.Casino;
-using Com.Selreria.Casino.UI;
 using Com.Selreria.Casino.Common;
 using Com.Selreria.Casino.Service;
 using Com.Selreria.Casino.MessageSet;

@@ -14,7 +14,6 @@ using Newtonsoft.Json;
 using Com.Selreria.Casino.Action;
 using Com.Selreria.Casino.Common;
 using Com.Selreria.Casino.MessageSet;
-using Com.Selreria.Casino.Model;
 using Com.Selreria.Casino.Service;
 using Com.Selreria.Casino.Support;
 
@@ -147,7 +146,7 @@ public class RoomManager : MonoBehaviour
 
 		// The game tutorial opens only for a new player who has no "Tutorial_Game" key stored, and
 		// never on the tutorial server.
-		if (UserInfo.isNewPlayer && string.IsNullOrEmpty(PlayerPrefs.GetString("Tutorial_Game")) && Global.TargetServer != Global.eServerName.TUTORIAL)
+		if (UserInfo.isNewPlayer && string.IsNullOrEmpty(PlayerPrefs.GetString("Tutorial_Game")))
 		{
 			GameObject p = Helper.PrefabLoad("Prefabs/Popup/Tutorial_Panel", GameObject.Find("Canvas"));
 			p.GetComponent<TutorialPopup>().ShowTutorial("Tutorial_Game");

@@ -5,7 +5,6 @@ using Com.Selreria.Casino.Agent;
 using Com.Selreria.Casino.Support;
 using Com.Selreria.Casino.Common;
 using Com.Selreria.Casino.MessageSet;
-using Com.Selreria.Casino.IAP;
 using System;
 
 /// <summary>

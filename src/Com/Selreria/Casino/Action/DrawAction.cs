@@ -2,7 +2,6 @@ using DG.Tweening;
 using I2.Loc;
 using UnityEngine;
 using Com.Selreria.Casino.Common;
-using Com.Selreria.Casino.Locale;
 using Com.Selreria.Casino.MessageSet;
 using Com.Selreria.Casino.Support;
 

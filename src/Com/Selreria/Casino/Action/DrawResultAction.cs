@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 using I2.Loc;
-using Com.Selreria.Casino.Locale;
 using Com.Selreria.Casino.MessageSet;
 using Com.Selreria.Casino.Common;
 using Com.Selreria.Casino.Support;

@@ -1,7 +1,5 @@
 using Com.Selreria.Casino.Common;
 using Com.Selreria.Casino.MessageSet;
-using Com.Selreria.Casino.MessageSet.Social;
-using Com.Selreria.Casino.NetworkUtil;
 using Com.Selreria.Casino.Support;
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
@@ -285,7 +283,7 @@ namespace Com.Selreria.Casino.Action
                                                     SelreriaChain.anchoredPosition(cardObject, SelreriaChain.anchoredPosition(cardObject).x, 75f);
                                                 }
                                             }
-                                            catch(Exception excepetion)
+                                            catch(System.Exception excepetion)
                                             {
                                                 MasterAgent.Log("GameReconnectAction System.Exception : " + excepetion.StackTrace);
                                                 MasterAgent.Log("GameReconnectAction meldCards : " + meldCard);
@@ -387,7 +385,7 @@ namespace Com.Selreria.Casino.Action
                 }
                 GameInfo.isReconnection = false;
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 MasterAgent.Log("JoinAction Exception : " + e.StackTrace);
                 Master.GameSocketClose();

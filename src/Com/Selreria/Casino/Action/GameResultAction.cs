@@ -1,5 +1,4 @@
 using Com.Selreria.Casino.Common;
-using Com.Selreria.Casino.Component.Card;
 using Com.Selreria.Casino.MessageSet;
 using Com.Selreria.Casino.Support;
 using DG.Tweening;
@@ -289,7 +288,7 @@ namespace Com.Selreria.Casino.Action
                 }
 
             } //try
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 MasterAgent.Log("GameResultActon Exception : " + e.StackTrace);
 

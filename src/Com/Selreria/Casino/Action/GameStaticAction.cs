@@ -4,7 +4,6 @@ using Com.Selreria.Casino.Common;
 using Com.Selreria.Casino.Support;
 using Com.Selreria.Casino.MessageSet;
 
-using UI_BUTTON_TYPE = Com.Selreria.Casino.Common.UI_BUTTON_TYPE;
 using MODAL_TYPE = Com.Selreria.Casino.Common.MODAL_TYPE;
 using UnityEngine.SceneManagement;
 

@@ -588,7 +588,7 @@ namespace Com.Selreria.Casino.Action
                         }
                     });
                     cardIndex++;
-                }catch(Exception ex)
+                }catch(System.Exception ex)
                 {
                     MasterAgent.Log("Player CardSortPosition : " + ex.Message);
                 }                

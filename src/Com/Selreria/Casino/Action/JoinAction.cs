@@ -7,7 +7,6 @@ using Com.Selreria.Casino.Common;
 using Com.Selreria.Casino.Support;
 using Com.Selreria.Casino.MessageSet;
 
-using UI_BUTTON_TYPE = Com.Selreria.Casino.Common.UI_BUTTON_TYPE;
 using MODAL_TYPE = Com.Selreria.Casino.Common.MODAL_TYPE;
 using UnityEngine.SceneManagement;
 
@@ -217,7 +216,7 @@ namespace Com.Selreria.Casino.Action
 					GameInfo.potList = res.potList;
 
 				}
-				catch (Exception e) {
+				catch (System.Exception e) {
 					MasterAgent.Log("JoinAction Exception : " + e.StackTrace);
 					Master.GameSocketClose();
 				}

@@ -186,7 +186,7 @@ namespace Com.Selreria.Casino.Action
                         // Existing card i goes to (i + 2) * 35, e.g. the old first card moves from
                         // 37 to 70.
                         y = (i + 2) * 35 * mul;
-                        layoffCards[i].anchoredPosition(x, y);
+                        layoffCards[i].anchoredPosition(new Vector2(x, y));
                     }
 
                 }
@@ -238,7 +238,7 @@ namespace Com.Selreria.Casino.Action
                     {
                         y = (i + 2) * 35;
                         layoffCards[i].SetSiblingIndex(i + 1);
-                        layoffCards[i].anchoredPosition(y, x);
+                        layoffCards[i].anchoredPosition(new Vector2(y, x));
                     }
 
                 }

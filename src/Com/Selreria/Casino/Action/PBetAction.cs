@@ -1,5 +1,4 @@
 using Com.Selreria.Casino.Common;
-using Com.Selreria.Casino.Common.Constants;
 using Com.Selreria.Casino.MessageSet;
 using Com.Selreria.Casino.Support;
 using UnityEngine;

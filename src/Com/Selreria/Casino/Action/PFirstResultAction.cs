@@ -1,7 +1,6 @@
 using Com.Selreria.Casino.Common;
 using Com.Selreria.Casino.MessageSet;
 using Com.Selreria.Casino.Support;
-using Com.Selreria.Net.Common;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;

@@ -13,7 +13,6 @@ namespace Com.Selreria.Casino.Action
 
 	using Common;
 	using static Common.PGameInfo;
-	using static PGameMaster;
 
 	/// <summary>
 	/// Handles the server's reply to a stand-up request for this table and starts the stand-up
@@ -37,26 +36,26 @@ namespace Com.Selreria.Casino.Action
 				// Only failure codes PSTS1, PSTS2, PSTS8 and PSTS9 are written to the log text;
 				// any other code is ignored.
 				if(res.serverStatus == "PSTS1") {
-					Log_Text.text = res.serverStatus + ": 실패";
+					PGameMaster.Log_Text.text = res.serverStatus + ": 실패";
 				}
 				else if(res.serverStatus == "PSTS2") {
-					Log_Text.text = res.serverStatus + ": 일어서기 (서버에서 내림)";
+					PGameMaster.Log_Text.text = res.serverStatus + ": 일어서기 (서버에서 내림)";
 				}
 				else if(res.serverStatus == "PSTS4") {
 					// PSTS4 means every chair is empty, so betting is closed and the dealer side
 					// is reset through Stand.
 					PGameInfo.betTime = 0;
 					PGameInfo.Is_BettingTime = false;
-					PlaceYourBet.SetActive(false);
+					PGameMaster.PlaceYourBet.SetActive(false);
 					Master.StartCoroutine(Stand(res,true));
 
-					PlayNowPanel.SetActive(false);
+					PGameMaster.PlayNowPanel.SetActive(false);
 				}
 				else if(res.serverStatus == "PSTS8") {
-					Log_Text.text = res.serverStatus + ":  유저정보 찾을 수 없음";
+					PGameMaster.Log_Text.text = res.serverStatus + ":  유저정보 찾을 수 없음";
 				}
 				else if(res.serverStatus == "PSTS9") {
-					Log_Text.text = res.serverStatus + ":  서버 오류";
+					PGameMaster.Log_Text.text = res.serverStatus + ":  서버 오류";
 				}
 			}
 		}
@@ -103,7 +102,7 @@ namespace Com.Selreria.Casino.Action
 			//! 좌석이 전부 비어있음
 			if (isAllChairEmpty) {
 				Master.StartCoroutine(PGameMaster.DealerCardClear(3f));
-				ActiveSitArea();
+				PGameMaster.ActiveSitArea();
 				
 			}
 

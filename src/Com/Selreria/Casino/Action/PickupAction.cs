@@ -41,7 +41,7 @@ namespace Com.Selreria.Casino.Action
 
                     GameMaster.CoinButton.GetComponent<RectTransform>().DOAnchorPos(new Vector2(00, 00), 0.3f).OnComplete(() =>
                     {
-                        Master.StartCoroutine(GameMaster.SetEffect("WIN", GameMaster.CoinButton, new Vector2(00.0f, 00.0f)));
+                        Master.StartCoroutine(GameMaster.SetEffect("WIN", GameMaster.CoinButton, new Vector2(00.0f, 00.0f), 2f));
 
                         GameMaster.CoinButton.GetComponent<Image>().DOFade(0, 0.3f).OnComplete(() =>
                         {
@@ -60,7 +60,7 @@ namespace Com.Selreria.Casino.Action
                 {
                     GameMaster.MangoButton.GetComponent<RectTransform>().DOKill();
 
-                    Master.StartCoroutine(GameMaster.SetEffect("WIN", GameMaster.MangoButton, new Vector2(00.0f, 00.0f)));
+                    Master.StartCoroutine(GameMaster.SetEffect("WIN", GameMaster.MangoButton, new Vector2(00.0f, 00.0f), 2f));
                     GameMaster.MangoButton.GetComponent<Image>().DOFade(0, 0.3f).OnComplete(() =>
                     {
                         SelreriaChain.SetParent(GameMaster.MangoButton, GameMaster.canvas);

@@ -118,7 +118,7 @@ namespace Com.Selreria.Casino.Action
                     SelreriaChain.SetActive(GameMaster.RightUserSitButton, false);
                     SelreriaChain.SetActive(GameMaster.CenterUserSitButton, false);
 
-                    if (Global.TargetServer != SERVER_MODE.REAL)
+                    if (Global.TargetServer != Global.TargetServerType.PUBLISH)
                     {
                         REQ_UserProfile profile = new REQ_UserProfile();
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Com.Selreria.Casino.Common;
 
 namespace Com.Selreria.Casino.Agent
 {

@@ -8,6 +8,11 @@ namespace Com.Selreria.Casino.Common
 	{
 		public static TargetServerType TargetServer = TargetServerType.PUBLISH;
 
+		/// <summary>
+		/// The LOCAL target's server: set by the start program and tests (the server stand-in on this machine).
+		/// </summary>
+		public static string LocalServer = "http://203.0.113.10";
+
 		public enum TargetServerType
 		{
 			DEV ,
@@ -46,7 +51,7 @@ namespace Com.Selreria.Casino.Common
 						break;
 					case TargetServerType.LOCAL:
 						{
-							url = "http://203.0.113.10/selreria-casino-api/";
+							url = LocalServer + "/selreria-casino-api/";
 						}
 						break;
 					case TargetServerType.PUBLISH:
@@ -83,6 +88,10 @@ namespace Com.Selreria.Casino.Common
 				else if (TargetServer == TargetServerType.PUBLISH)
 				{
 					url = "http://203.0.113.20:8080/selreria-casino-manager/logger";
+				}
+				else if (TargetServer == TargetServerType.LOCAL)
+				{
+					url = LocalServer + "/selreria-casino-manager/logger";
 				}
 
 				return url;

@@ -1,5 +1,4 @@
 using Com.Selreria.Casino.Common;
-using Com.Selreria.Casino.Game;
 
 namespace Com.Selreria.Casino.MessageSet
 {

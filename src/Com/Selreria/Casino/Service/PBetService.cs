@@ -3,7 +3,6 @@ using System.Collections;
 
 using Newtonsoft.Json;
 
-using Com.Selreria.Casino.Network;
 using Com.Selreria.Casino.MessageSet;
 
 namespace Com.Selreria.Casino.Service

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Newtonsoft.Json;
 
-using Com.Selreria.Casino.Network;
 using Com.Selreria.Casino.MessageSet;
 
 namespace Com.Selreria.Casino.Service

@@ -242,7 +242,7 @@ namespace Com.Selreria.Casino.Support {
 					if(child.gameObject.name == obj.name){
 						continue;
 					}
-				}catch(Exception){
+				}catch(System.Exception){
 					continue;
 				}
 				// A destroyed parent takes its children with it, so descendants later in the array

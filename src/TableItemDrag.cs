@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Drag source of a table item: it follows the pointer without blocking raycasts, so the
+/// TableItemDrop of the seat under it gets the drop, then it goes back to its place.
+/// </summary>
+public class TableItemDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+{
+    Vector3 startPosition;
+
+    public void OnBeginDrag(PointerEventData eventData)
+    {
+        startPosition = transform.position;
+        GetComponent<CanvasGroup>().blocksRaycasts = false;
+    }
+
+    public void OnDrag(PointerEventData eventData)
+    {
+        transform.position = eventData.position;
+    }
+
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        transform.position = startPosition;
+        GetComponent<CanvasGroup>().blocksRaycasts = true;
+    }
+}

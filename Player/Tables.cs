@@ -9,7 +9,9 @@ public static partial class Tables
 	public static void Register()
 	{
 		Engine.Scenes["Login"] = Login;
-		Engine.Scenes["NewLobby"] = NewLobby;
+		RegisterLobby();
+		RegisterRoom();
+		RegisterPontoon();
 	}
 
 	/// <summary>The agent that every scene uses; kept across scenes, so a scene only makes it when it is missing.</summary>
@@ -24,12 +26,5 @@ public static partial class Tables
 		Engine.Placeholder("Canvas", typeof(Canvas));
 		var login = Engine.Placeholder("NewLoginManager", typeof(NewLoginManager)).GetComponent<NewLoginManager>();
 		login.LoadingSlider.maxValue = 100;
-	}
-
-	static void NewLobby()
-	{
-		Master();
-		Engine.Placeholder("Canvas", typeof(Canvas));
-		Engine.Placeholder("NewLobbyManager", typeof(NewLobbyManager));
 	}
 }

@@ -7,7 +7,8 @@ using UnityEngine.UI;
 /// </summary>
 public class SearchingModalPopup : MonoBehaviour
 {
-    public UserRoomList_Popup roomList;
+    // Set at run time by the room list that starts the search.
+    [System.NonSerialized] public UserRoomList_Popup roomList;
     public Text TimeText;
 
     float elapsed;

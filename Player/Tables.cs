@@ -12,6 +12,7 @@ public static partial class Tables
 		RegisterLobby();
 		RegisterRoom();
 		RegisterPontoon();
+		RegisterOldLobby();
 	}
 
 	/// <summary>The agent that every scene uses; kept across scenes, so a scene only makes it when it is missing.</summary>

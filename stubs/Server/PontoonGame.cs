@@ -4,7 +4,6 @@ using Newtonsoft.Json.Linq;
 
 static class PontoonGame
 {
-    const long BaseBet = 100, MaxBet = 10000;
     const int TurnTime = 15, BetTime = 20, InsTime = 5;
     static readonly string[] BetTypes = { "BET", "PAIR", "MAX", "DOUBLE", "REBET", "CLEAR" }, HitTypes = { "HIT", "STAY", "DOUBLE", "SURREND" };
     static readonly Dictionary<string, Table> Tables = new();
@@ -13,7 +12,7 @@ static class PontoonGame
     {
         public long Id; public string Name = "", Image = ""; public WebSocket Ws; public User U;
         public long Chip { get => Sock.Chip(U); set => Sock.Chip(U, value); }
-        public List<int> Chairs = new(); public bool Deal; public Dictionary<int, long> LastBets = new();
+        public List<int> Chairs = new(); public bool Deal; public Dictionary<int, long> LastBets = new(); public long Start;
         public int Main => Chairs.Count > 0 ? Chairs[0] : 0;
     }
     class Hand { public List<string> Cards = new(); public long Bet, Dbl; public string State = "WAIT"; public bool Done => State != "WAIT"; }
@@ -21,6 +20,7 @@ static class PontoonGame
     class Table
     {
         public string Id; public readonly SemaphoreSlim Gate = new(1, 1); public int Seq;
+        public global::Table St; public long BaseBet = 100, MaxBet = 10000, MinChip = 100;
         public List<P> All = new(); public Box[] Box = Enumerable.Range(0, 6).Select(_ => new Box()).ToArray();
         public string Phase = "IDLE"; // IDLE, BET, PLAY, DEALER, RESULT
         public List<string> Shoe = new(), Dealer = new(); public int Chair, HandIdx; public bool InsOpen;
@@ -45,7 +45,7 @@ static class PontoonGame
             {
                 joined = true;
                 var id = (string)rq["tableId"]; if (string.IsNullOrEmpty(id)) id = "pontoon_1";
-                lock (Tables) if (!Tables.TryGetValue(id, out t)) Tables[id] = t = new Table { Id = id };
+                lock (Tables) if (!Tables.TryGetValue(id, out t)) Tables[id] = t = NewTable(id);
                 me = new P { Id = user.userId, Name = user.nickName ?? "", Image = user.imageUrl ?? "", Ws = ws, U = user };
                 await Run(t, () => { t.All.Add(me); return Join(t, me, rq); });
             }
@@ -55,6 +55,17 @@ static class PontoonGame
         if (t != null) await Run(t, async () => { if (me.Chairs.Count > 0) await Stand(t, me, null); t.All.Remove(me); });
     }
 
+    static Table NewTable(string id)
+    {
+        var t = new Table { Id = id };
+        lock (State.Lock) if (State.Tables.TryGetValue(id, out var st)) { t.St = st; t.BaseBet = st.betChip; t.MaxBet = st.betChip * 100; t.MinChip = st.minUserChip; }
+        return t;
+    }
+    static void Sync(Table t)
+    {
+        if (t.St == null) return;
+        lock (State.Lock) { t.St.seats.Clear(); for (int c = 1; c <= 5; c++) if (t.Box[c].Owner != null) t.St.seats[c] = t.Box[c].Owner.Id; }
+    }
     static async Task Run(Table t, Func<Task> f)
     {
         await t.Gate.WaitAsync();
@@ -82,8 +93,8 @@ static class PontoonGame
     {
         await Sock.Send(me.Ws, Sock.Rc(Sock.M("PJOS0", new
         {
-            userId = me.Id, tableId = t.Id, userChip = me.Chip, baseBetChip = BaseBet, maxBetChip = MaxBet, shoeCardCount = t.Shoe.Count == 0 ? 312 : t.Shoe.Count,
-            gameState = t.Phase is "IDLE" or "BET" or "WAIT" ? (JToken)"READY" : t.Phase == "RESULT" ? (JToken)"END" : 99, // 99: a round is running
+            userId = me.Id, tableId = t.Id, userChip = me.Chip, baseBetChip = t.BaseBet, maxBetChip = t.MaxBet, shoeCardCount = t.Shoe.Count == 0 ? 312 : t.Shoe.Count,
+            gameState = t.Phase is "IDLE" or "BET" or "WAIT" ? "READY" : t.Phase == "RESULT" ? "END" : "PLAYING",
             tableUserInfoList = t.Seated.SelectMany(p => p.Chairs.Select(c => new { userId = p.Id, userName = p.Name, chairNumber = c, imageUrl = p.Image, userChip = p.Chip, isMainChair = c == p.Main, isTurn = t.Phase == "PLAY" && t.Chair == c, remainTurnTime = TurnTime }))
         }), rq));
     }
@@ -95,8 +106,8 @@ static class PontoonGame
             case "PSIC0":
                 int chair = (int?)rq["chairNumber"] ?? 0;
                 if (chair is < 1 or > 5 || t.Box[chair].Owner != null) { await Fail(p, rq, "PSIS1"); break; }
-                if (p.Chip < BaseBet) { await Fail(p, rq, "PSIS2"); break; }
-                t.Box[chair] = new Box { Owner = p }; p.Chairs.Add(chair);
+                if (p.Chip < t.MinChip) { await Fail(p, rq, "PSIS2"); break; }
+                t.Box[chair] = new Box { Owner = p }; p.Chairs.Add(chair); p.Start = p.Chip; Sync(t);
                 await All(t, Sock.M("PSIS0", new { userId = p.Id, tableId = t.Id, userName = p.Name, chairNumber = chair, imageUrl = p.Image, userChip = p.Chip }), p, rq);
                 if (t.Phase == "IDLE") { t.Phase = "WAIT"; t.Seq++; After(t, 1000, () => StartBetting(t)); }
                 break;
@@ -177,9 +188,9 @@ static class PontoonGame
         else
         {
             if (box?.Owner != p) { await Fail(p, rq, "PBTS7"); return; }
-            amount = type switch { "MAX" => MaxBet - box.Bet, "DOUBLE" => box.Bet, _ => (long?)rq["betChip"] ?? 0 };
+            amount = type switch { "MAX" => t.MaxBet - box.Bet, "DOUBLE" => box.Bet, _ => (long?)rq["betChip"] ?? 0 };
             if (type is "DOUBLE" or "PAIR" && box.Bet == 0) { await Fail(p, rq, "PBTS5"); return; }
-            if (amount <= 0 || type != "PAIR" && box.Bet + amount > MaxBet) { await Fail(p, rq, "PBTS4"); return; }
+            if (amount <= 0 || type != "PAIR" && box.Bet + amount > t.MaxBet) { await Fail(p, rq, "PBTS4"); return; }
             if (amount > p.Chip) { await Fail(p, rq, "PBTS2"); return; }
             p.Chip -= amount;
             if (type == "PAIR") box.Pair += amount; else box.Bet += amount;
@@ -197,7 +208,7 @@ static class PontoonGame
         if (!t.Seated.Any()) { t.Phase = "IDLE"; return; }
         t.Phase = "BET"; t.Dealer.Clear();
         for (int c = 1; c <= 5; c++) { var o = t.Box[c].Owner; t.Box[c] = new Box { Owner = o }; }
-        foreach (var p in t.All) p.Deal = false;
+        foreach (var p in t.All) { p.Deal = false; p.Start = p.Chip; }
         await All(t, Sock.M("PBSS0", new { tableId = t.Id, betTime = BetTime }));
         After(t, BetTime * 1000 + 500, () => Enumerable.Range(1, 5).Any(c => t.Box[c].Bet > 0) ? Round(t) : StartBetting(t));
     }
@@ -323,7 +334,7 @@ static class PontoonGame
             t.Box[c] = new Box();
         }
         var m = JObject.FromObject(new { userId = p.Id, tableId = t.Id, nextUserId = 0, nextChairNumber = 0 });
-        p.Chairs.Clear(); p.Deal = false;
+        p.Chairs.Clear(); p.Deal = false; Sync(t);
         var next = hisTurn ? Next(t) : null;
         if (next.HasValue)
         {
@@ -358,6 +369,7 @@ static class PontoonGame
             if (x.Ins > 0 && natural && o != null) { o.Chip += 3 * x.Ins; ins.Add(new { userId = o.Id, chairNumber = c, betChip = x.Ins }); }
         }
         t.Phase = "RESULT"; t.Seq++;
+        foreach (var p in t.Seated.Where(p => p.LastBets.Count > 0)) State.Record(p.Id, p.Chip > p.Start, p.Chip - p.Start);
         await All(t, Sock.M("PDCS0", new
         {
             tableId = t.Id, cardInfo = string.Join(",", t.Dealer), cardPoint = d.ToString(), shoeCardCount = t.Shoe.Count,

@@ -1,6 +1,5 @@
 // Plain stand-in for the game server's Tongits table socket (scene "Room"): an in-memory three-seat table with simple bots.
 using System.Net.WebSockets;
-using System.Text;
 using Newtonsoft.Json.Linq;
 
 // Socket helpers shared by the two game sockets.
@@ -8,15 +7,11 @@ static class Sock
 {
     public static async Task<JObject> Read(WebSocket ws)
     {
-        var buf = new byte[8192]; var ms = new MemoryStream();
         while (true)
         {
-            WebSocketReceiveResult r;
-            try { r = await ws.ReceiveAsync(buf, CancellationToken.None); } catch { return null; }
-            if (r.MessageType == WebSocketMessageType.Close) return null;
-            ms.Write(buf, 0, r.Count);
-            if (!r.EndOfMessage) continue;
-            var text = Encoding.UTF8.GetString(ms.ToArray()); ms.SetLength(0);
+            string text;
+            try { text = await Crypto.ReceiveAsync(ws); } catch { return null; }
+            if (text == null) return null;
             try { return JObject.Parse(text); } catch { }
         }
     }
@@ -54,17 +49,15 @@ static class Sock
 
 static class RoomGame
 {
-    const long BetChip = 100, MinChip = 1000, MaxChip = 10_000_000;
     const int TurnTime = 20, BetTime = 10;
     const string Ranks = "A23456789TJQK", Suits = "SDHC";
     static readonly Dictionary<string, Table> Tables = new();
-    static long botIds = 9_000_000_000;
 
     class P
     {
-        public long Id; public string Name = "", Image = ""; public WebSocket Ws; public User U; long chip = 100_000;
-        public long Chip { get => U != null ? Sock.Chip(U) : chip; set { if (U != null) Sock.Chip(U, value); else chip = value; } }
-        public bool Bot => Ws == null;
+        public long Id; public string Name = "", Image = ""; public WebSocket Ws; public User U;
+        public long Chip { get => Sock.Chip(U); set => Sock.Chip(U, value); }
+        public bool Bot => Ws == null; // bots are the State's bot users
         public int Chair, Streak, Wins, Losses; public long WinSum, LostSum;
         public bool Bet, Blocked; public string LastAction = "", DealerPos;
         public List<string> Hand = new(); public List<List<string>> Melds = new();
@@ -72,6 +65,7 @@ static class RoomGame
     class Table
     {
         public string Id; public readonly SemaphoreSlim Gate = new(1, 1); public int Seq;
+        public global::Table St; public long BetChip = 100, MinChip = 1000, MaxChip = long.MaxValue;
         public List<P> All = new(); public P[] Seat = new P[4];
         public string Phase = "IDLE"; // IDLE, BET, DEALER, PLAY, DRAW, RESULT
         public List<string> Deck = new(), Dump = new(); public long Pot;
@@ -97,7 +91,7 @@ static class RoomGame
             {
                 joined = true;
                 var id = (string)rq["tableId"]; if (string.IsNullOrEmpty(id)) id = "t1_10_46";
-                lock (Tables) if (!Tables.TryGetValue(id, out t)) Tables[id] = t = new Table { Id = id };
+                lock (Tables) if (!Tables.TryGetValue(id, out t)) Tables[id] = t = NewTable(id);
                 me = new P { Id = user.userId, Name = user.nickName ?? "", Image = user.imageUrl ?? "", Ws = ws, U = user };
                 await Run(t, () => { t.All.Add(me); return Join(t, me, rq); });
             }
@@ -107,6 +101,18 @@ static class RoomGame
         if (t != null) await Run(t, () => t.All.Contains(me) ? Leave(t, me, null) : Task.CompletedTask);
     }
 
+    static Table NewTable(string id)
+    {
+        var t = new Table { Id = id };
+        lock (State.Lock) if (State.Tables.TryGetValue(id, out var st)) { t.St = st; t.BetChip = st.betChip; t.MinChip = st.minUserChip; t.MaxChip = st.maxUserChip; }
+        return t;
+    }
+    // The lobby's table lists count the humans seated here.
+    static void Sync(Table t)
+    {
+        if (t.St == null) return;
+        lock (State.Lock) { t.St.seats.Clear(); foreach (var p in t.Seated.Where(x => !x.Bot)) t.St.seats[p.Chair] = p.Id; }
+    }
     static async Task Run(Table t, Func<Task> f)
     {
         await t.Gate.WaitAsync();
@@ -154,7 +160,7 @@ static class RoomGame
         bool play = t.Phase is "PLAY" or "DRAW";
         await Sock.Send(me.Ws, Sock.Rc(Sock.M("TJOS0", new
         {
-            userId = me.Id, tableId = t.Id, userChip = me.Chip, betChip = BetChip, minUserChip = MinChip, maxUserChip = MaxChip,
+            userId = me.Id, tableId = t.Id, userChip = me.Chip, betChip = t.BetChip, minUserChip = t.MinChip, maxUserChip = t.MaxChip,
             potList = Pots(t), turnTime = TurnTime, isMission = false, deckCardCount = play ? t.Deck.Count : 0,
             dumpCards = play ? string.Join(" ", t.Dump) : "", lastDumpCard = play ? t.Dump.LastOrDefault() ?? "" : "",
             tableUserInfoList = t.Seated.Select(p => new
@@ -178,7 +184,7 @@ static class RoomGame
             case "TOUC0": await Leave(t, p, rq); break;
             case "TBEC0":
                 if (t.Phase != "BET" || p.Chair == 0 || p.Bet) await Fail(p, rq, "TBES1");
-                else if (p.Chip < BetChip) await Fail(p, rq, "TBES2");
+                else if (p.Chip < t.BetChip) await Fail(p, rq, "TBES2");
                 else { await Ante(t, p, rq); BetCheck(t); }
                 break;
             case "TDCC0":
@@ -246,17 +252,17 @@ static class RoomGame
         }
     }
 
-    static long ItemPrice(string code) => 100;
+    static long ItemPrice(string code) => code != null && State.TableItems.TryGetValue(code, out var i) ? i.price : 100;
 
     static async Task Sit(Table t, P p, JObject rq)
     {
         int chair = (int?)rq["chairNumber"] ?? 0;
         var o = chair is >= 1 and <= 3 ? t.Seat[chair] : null;
         if (p.Chair != 0 || chair is < 1 or > 3 || o != null && (!o.Bot || t.Phase is "PLAY" or "DRAW")) { await Fail(p, rq, "TSIS1"); return; }
-        if (p.Chip < MinChip) { await Fail(p, rq, "TSIS2"); return; }
+        if (p.Chip < t.MinChip) { await Fail(p, rq, "TSIS2"); return; }
         if (o != null) await StandBot(t, o);
         t.Seat[chair] = p; p.Chair = chair; p.Bet = false; p.DealerPos = null;
-        await All(t, SitMsg(t, p), p, rq);
+        await All(t, SitMsg(t, p), p, rq); Sync(t);
         if (t.Phase == "IDLE") { await FillBots(t, false); t.Seq++; After(t, 2000, () => StartBetting(t)); }
     }
     static JObject SitMsg(Table t, P p) => Sock.M("TSIS0", new { userId = p.Id, tableId = t.Id, name = p.Name, imageUrl = p.Image, chairNumber = p.Chair, userChip = p.Chip, isPendant = false, isRaceTicket = false });
@@ -265,7 +271,9 @@ static class RoomGame
         for (int c = 1; c <= 3; c++)
         {
             if (t.Seat[c] != null) continue;
-            var b = new P { Id = ++botIds, Name = "Bot" + c, Chair = c };
+            User u;
+            lock (State.Lock) u = State.Users.Values.Where(x => x.isBot && !t.All.Any(p => p.U == x)).OrderBy(_ => Random.Shared.Next()).First();
+            var b = new P { Id = u.userId, Name = u.nickName, Image = u.imageUrl ?? "", U = u, Chair = c };
             t.Seat[c] = b; t.All.Add(b);
             await All(t, SitMsg(t, b));
             if (ante) await Ante(t, b, null);
@@ -286,7 +294,7 @@ static class RoomGame
             await Result(t, t.Seated.Where(x => x != p).OrderBy(x => Points(x.Hand)).First(), "DRAW");
         }
         int chair = p.Chair;
-        t.Seat[chair] = null; p.Chair = 0; p.Hand.Clear(); p.Melds.Clear();
+        t.Seat[chair] = null; p.Chair = 0; p.Hand.Clear(); p.Melds.Clear(); Sync(t);
         var m = Sock.M(code, new { userId = p.Id, tableId = t.Id, chairNumber = chair, potList = Pots(t) });
         if (code == "TSTS0") await All(t, m, p, rq);
         else { foreach (var x in t.All.Where(x => x != p && !x.Bot)) await Sock.Send(x.Ws, m); }
@@ -307,7 +315,7 @@ static class RoomGame
     static async Task StartBetting(Table t)
     {
         t.Phase = "BET"; t.Seq++;
-        foreach (var p in t.All) { p.Bet = false; p.Hand.Clear(); p.Melds.Clear(); p.LastAction = ""; p.Blocked = false; p.DealerPos = null; if (p.Bot && p.Chip < MinChip) p.Chip = 100_000; }
+        foreach (var p in t.All) { p.Bet = false; p.Hand.Clear(); p.Melds.Clear(); p.LastAction = ""; p.Blocked = false; p.DealerPos = null; if (p.Bot && p.Chip < t.MinChip) p.Chip = 2_000_000; }
         await All(t, Sock.M("TBTS0", new { tableId = t.Id, betTime = BetTime, isNewPot = false, potList = Pots(t), userList = new object[0] }));
         After(t, 1000, async () => { foreach (var b in t.Seated.Where(x => x.Bot && !x.Bet).ToList()) await Ante(t, b, null); BetCheck(t); });
         foreach (var h in t.Seated.Where(x => !x.Bot)) await Sock.Send(h.Ws, Sock.M("TNNS0", new { userId = h.Id, tableId = t.Id, notificationType = "MONEYPICKUP", requestType = "COIN" }));
@@ -315,8 +323,8 @@ static class RoomGame
     }
     static async Task Ante(Table t, P p, JObject rq)
     {
-        p.Chip -= BetChip; t.Pot += BetChip; p.Bet = true;
-        await All(t, Sock.M("TBES0", new { userId = p.Id, tableId = t.Id, chairNumber = p.Chair, betChip = BetChip, userChip = p.Chip, potList = Pots(t), backCardItemCode = "PLAIN" }), p, rq);
+        p.Chip -= t.BetChip; t.Pot += t.BetChip; p.Bet = true;
+        await All(t, Sock.M("TBES0", new { userId = p.Id, tableId = t.Id, chairNumber = p.Chair, betChip = t.BetChip, userChip = p.Chip, potList = Pots(t), backCardItemCode = "PLAIN" }), p, rq);
     }
     static void BetCheck(Table t)
     {
@@ -475,11 +483,11 @@ static class RoomGame
         long won = t.Pot; var results = new List<object>();
         foreach (var p in t.Seated.Where(x => x != w))
         {
-            long lose = Math.Min(BetChip * (stage == "TONGIT" ? 2 : 1), Math.Max(p.Chip, 0));
-            p.Chip -= lose; won += lose; p.Streak = 0; p.Losses++; p.LostSum += lose;
+            long lose = Math.Min(t.BetChip * (stage == "TONGIT" ? 2 : 1), Math.Max(p.Chip, 0));
+            p.Chip -= lose; won += lose; p.Streak = 0; p.Losses++; p.LostSum += lose; State.Record(p.Id, false, -lose);
             results.Add(new { userId = p.Id, chairNumber = p.Chair, isWin = false, resultChip = lose, resultTotalChip = 0L, userChip = p.Chip, cardPoint = Points(p.Hand), handCards = string.Join(" ", p.Hand), lastAction = p.LastAction });
         }
-        w.Chip += won; w.Streak++; w.Wins++; w.WinSum += won; t.Pot = 0;
+        w.Chip += won; w.Streak++; w.Wins++; w.WinSum += won; t.Pot = 0; State.Record(w.Id, true, won, stage == "TONGIT");
         results.Insert(0, new { userId = w.Id, chairNumber = w.Chair, isWin = true, resultChip = won, resultTotalChip = won, userChip = w.Chip, cardPoint = Points(w.Hand), handCards = string.Join(" ", w.Hand), lastAction = w.LastAction == "" ? stage : w.LastAction });
         var none = new { isBonusResult = false, isFourCardResult = false, cardInfo = "", winChip = 0, looserList = new object[0] };
         await All(t, Sock.M("TGRS0", new

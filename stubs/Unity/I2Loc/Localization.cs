@@ -1,11 +1,12 @@
-// Stand-in for I2 Localization's I2.Loc (ScriptLocalization, LocalizationManager, SetLanguage): no language data ships, a term reads as itself.
+// Stand-in for I2 Localization's I2.Loc (ScriptLocalization, LocalizationManager, SetLanguage): no language data ships, a term reads as
+// itself; only the shop's event period, which the code parses as dates, reads as empty (no event).
 using UnityEngine;
 
 namespace I2.Loc
 {
     public static class ScriptLocalization
     {
-        public static string Get(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0) => Term;
+        public static string Get(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0) => Term == "Shop.EventDate" ? "" : Term;
     }
 
     public static class LocalizationManager

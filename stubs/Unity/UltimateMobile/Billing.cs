@@ -32,6 +32,7 @@ public class UltimateMobileSettings
         decimal[] chips = { 0.99m, 1.99m, 4.99m, 9.99m, 19.99m, 29.99m, 49.99m, 99.99m, 2.99m, 4.99m, 9.99m };
         for (int i = 0; i < items.Length; i++) d["ai_00" + (i + 1)] = Usd(items[i]);
         for (int i = 0; i < chips.Length; i++) d["ac_0" + (i + 1).ToString("00")] = Usd(chips[i]);
+        for (int i = 2; i <= 4; i++) d["ae_00" + i] = Usd(chips[i + 2]);
         d["rbox"] = Usd(0.99m);
         return d;
     }

@@ -121,12 +121,12 @@ public class UM_ImagePickResult
     public Texture2D image { get; internal set; }
 }
 
-// The gallery picker: there is no gallery here, so a pick ends as cancelled.
+// The gallery picker: the gallery here holds one blank picture, and a pick returns it.
 public class UM_Camera : SA.Common.Pattern.Singleton<UM_Camera>
 {
     public event Action<UM_ImagePickResult> OnImagePicked;
 
-    public void GetImageFromGallery() => OnImagePicked?.Invoke(new UM_ImagePickResult { IsSucceeded = false });
+    public void GetImageFromGallery() => OnImagePicked?.Invoke(new UM_ImagePickResult { IsSucceeded = true, image = new Texture2D(1, 1) });
 }
 
 public class GoogleMobileAdSettings

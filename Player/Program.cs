@@ -82,14 +82,20 @@ public static class Program
 		catch (Exception e) { return "error: " + (e is TargetInvocationException ? e.InnerException : e).Message; }
 	}
 
-	/// <summary>The object at a path of names from a root, without making placeholders.</summary>
+	/// <summary>The object at a path of names from a root, without making placeholders. "Name#k" is the k-th of the
+	/// children so named (#-1 the last, the one drawn on top).</summary>
 	public static GameObject Find(string path)
 	{
 		var names = path.Split('/');
 		var roots = SceneManager.GetActiveScene().GetRootGameObjects();
 		var cur = roots.Where(g => g.name == names[0]).OrderBy(g => g.activeSelf ? 0 : 1).FirstOrDefault()?.transform;
 		for (int i = 1; i < names.Length && cur != null; i++)
-			cur = cur.Cast<Transform>().Where(c => c.name == names[i]).OrderBy(c => c.gameObject.activeSelf ? 0 : 1).FirstOrDefault();
+		{
+			var part = names[i].Split('#');
+			var same = cur.Cast<Transform>().Where(c => c.name == part[0]).OrderBy(c => c.gameObject.activeSelf ? 0 : 1).ToList();
+			int k = part.Length > 1 ? int.Parse(part[1]) : 0;
+			cur = same.ElementAtOrDefault(k < 0 ? same.Count + k : k);
+		}
 		return cur?.gameObject ?? throw new ArgumentException("no object at " + path);
 	}
 
@@ -107,9 +113,13 @@ public static class Program
 	/// <summary>The component if the object has it (GetComponent would add one to a placeholder).</summary>
 	static T Has<T>(GameObject g) => g.GetComponents<T>().FirstOrDefault();
 
+	/// <summary>COMPONENT is a type name (the first such component of the scene), or PATH/TYPE for the one on that object.</summary>
 	static string Call(string component, string[] rest)
 	{
-		var target = SceneManager.GetActiveScene().GetRootGameObjects().SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>(true))
+		int slash = component.LastIndexOf('/');
+		var scope = slash < 0 ? SceneManager.GetActiveScene().GetRootGameObjects() : new[] { Find(component.Substring(0, slash)) };
+		if (slash >= 0) component = component.Substring(slash + 1);
+		var target = scope.SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>(true))
 			.Where(c => c.GetType().Name == component).OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault()
 			?? throw new ArgumentException("no component " + component);
 		int argc = rest.Length > 1 ? 1 : 0;

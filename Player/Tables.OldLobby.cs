@@ -15,6 +15,7 @@ public static partial class Tables
 	static void OldLobby()
 	{
 		Master();
+		Sounds(LobbySounds);
 		var canvas = Engine.Placeholder("Canvas", typeof(Canvas));
 		var login = Engine.Placeholder("LoginManager", typeof(LoginManager), typeof(SetLanguage)).GetComponent<LoginManager>();
 		var lobby = Engine.Placeholder("LobbyManager", typeof(LobbyManager), typeof(NotificationService)).GetComponent<LobbyManager>();

@@ -50,12 +50,14 @@ public static partial class Tables
 		PBundle(pm.DealerChip, P_CHIPBUNDLE_TYPE.NONE);
 
 		pm.PlayButtonList = new[] { pm.SurrenderButton, pm.DoubleButton, pm.SplitButton, pm.StayButton, pm.HitButton }.Select(b => b.gameObject).ToArray();
+		foreach (var b in pm.PlayButtonList) b.GetComponent<Button>().interactable = false;    // the play bar starts off
 		pm.BetButtonList = new[] { pm.StandUpButton, pm.ClearBetButton, pm.RebetButton, pm.DealButton }.Select(b => b.gameObject).ToArray();
 		PWire(pm.HitButton, pm.Hit_Act); PWire(pm.StayButton, pm.Stay_Act); PWire(pm.DoubleButton, pm.Double_Act);
 		PWire(pm.SplitButton, pm.Split_Act); PWire(pm.SurrenderButton, pm.Surrender_Act); PWire(pm.StandUpButton, pm.Stand_Act);
 		PWire(pm.ClearBetButton, bm.ClearBet); PWire(pm.RebetButton, bm.Rebet); PWire(pm.DealButton, bm.DealAct);
 		PWire(pm.DealEffectButton.GetComponent<Button>(), bm.DealAct); PWire(pm.DealReadyButton.GetComponent<Button>(), bm.DealCancelAct);
 		Engine.Fill(pm, "Menus", 5);
+		foreach (var (b, name) in pm.Menus.Zip(new[] { "MenuButton", "LeaveButton", "TableButton", "ShopButton", "SettingButton" })) b.name = name;
 		PWire(pm.Menus[0], () => pm.MenuButtonClick()); PWire(pm.Menus[1], pm.LeaveButton); PWire(pm.Menus[2], pm.TableButton);
 		PWire(pm.Menus[3], pm.ShopButton); PWire(pm.Menus[4], pm.SettingButton);
 		Engine.Fill(pm, "Emoticons", 7);
@@ -76,6 +78,7 @@ public static partial class Tables
 		{
 			int n = i + 1;
 			ins.Insurance_Object[i].name = "Insurance_" + n;
+			ins.Insurance_Object[i].SetActive(false);
 			foreach (var g in new[] { ins.YesButtonList[i], ins.NoButtonList[i], ins.UserInfoList[i].gameObject }) g.transform.SetParent(ins.Insurance_Object[i].transform, false);
 			PWire(ins.YesButtonList[i].GetComponent<Button>(), () => ins.YesInsuranceButton(n));
 			PWire(ins.NoButtonList[i].GetComponent<Button>(), () => ins.InActiveInsuranceButton(n));
@@ -83,7 +86,12 @@ public static partial class Tables
 
 		var tables = pm.TableListPanel.GetComponent<TableListPanel>();
 		foreach (var f in new[] { "TableList", "TableIdList", "TableON_List", "TableOFF_List" }) Engine.Fill(tables, f, 4);
-		for (int i = 0; i < 4; i++) { var label = tables.TableIdList[i]; PWire(tables.TableList[i].GetComponent<Button>(), () => tables.MoveTable(label)); }
+		for (int i = 0; i < 4; i++)
+		{
+			var label = tables.TableIdList[i];
+			label.transform.SetParent(tables.TableList[i].transform, false);
+			PWire(tables.TableList[i].GetComponent<Button>(), () => tables.MoveTable(label));
+		}
 		pm.PlaceYourBet.GetComponent<PlaceYourBetPanel>();
 		foreach (var a in new[] { pm.PontoonAnim, pm.SixCardAnim, pm.LuckySevenAnim })
 		{
@@ -110,7 +118,7 @@ public static partial class Tables
 
 		foreach (var c in chairs)
 		{
-			int n = c.ChairNumber = int.Parse(c.name.Split('_')[1]);
+			int n = Array.IndexOf(chairs, c) + 1;
 			PWire(c.SitArea.GetComponent<Button>(), () => pm.Sit_Act(n));
 			PWire(c.BetArea.GetComponent<Button>(), () => bm.Bet("BET_" + n));
 			PWire(c.PairArea.GetComponent<Button>(), () => bm.Bet("PAIR_" + n));
@@ -118,6 +126,8 @@ public static partial class Tables
 			PWire(c.DOUBLE_Button.GetComponent<Button>(), () => bm.DoubleBet("DOUBLE_" + n));
 		}
 
+		Sounds("button", "EC_Join", "EC_Sit", "EC_ChipThrow", "EC_ChipBring", "EC_GameStart", "EC_ShufflePick", "EC_Shuffle", "EC_MyTurn", "Bust", "bigWin",
+			"Insurance", "EC_EmoticonMove", "VC_Angry", "VC_Hul", "VC_Sad", "VC_Smile", "VC_Lovely");
 		var chat = Engine.Placeholder("ChattingManager", typeof(ChattingManager)).GetComponent<ChattingManager>();
 		chat.OpenPosVec = new Vector2(0, 0); chat.ClosePosVec = new Vector2(0, -200);
 		PWire(chat.OpenPanel.GetComponent<Button>(), chat.ChatPanelOpen);
@@ -133,6 +143,19 @@ public static partial class Tables
 		foreach (var b in c.BetChip.Append(c.PairChip)) PBundle(b, P_CHIPBUNDLE_TYPE.NONE);
 		foreach (var b in c.DoubleBetChip_01.Concat(c.DoubleBetChip_02)) PBundle(b, P_CHIPBUNDLE_TYPE.DOUBLE);
 		for (int i = 0; i < 3; i++) PCardSet(c.Card[i], i == 0 ? P_CARDSET_TYPE.GENERAL : P_CARDSET_TYPE.SPLIT);
+		// As laid out in the scene: the player's details under the info panel, the stacks and hands in their areas.
+		foreach (var g in new[] { c.UserPhotoArea, c.UserImage.gameObject, c.UserIdText.gameObject, c.UserNameText.gameObject, c.UserChipText.gameObject })
+			g.transform.SetParent(c.UserInfoObejct.transform, false);
+		for (int i = 0; i < 3; i++)
+		{
+			c.BetChip[i].transform.SetParent(c.BetArea.transform, false);
+			c.Card[i].transform.SetParent(c.CardArea[i].transform, false);
+			c.DoubleBetChip_01[i].transform.SetParent(c.DoubleBetArea_01[i].transform, false);
+			c.DoubleBetChip_02[i].transform.SetParent(c.DoubleBetArea_02[i].transform, false);
+			c.DoubleBetArea_02[i].transform.SetParent(c.DoubleBetArea_02_Object.transform, false);
+		}
+		c.PairChip.transform.SetParent(c.PairArea.transform, false);
+		c.PairArea.transform.SetParent(c.BetArea.transform, false);
 		var arrow = c.BetAnimation.GetComponent<BetArrow>();
 		arrow.EndPos = 20; arrow.Speed = 0.5f;
 		return c;
@@ -146,7 +169,13 @@ public static partial class Tables
 		return g;
 	}
 
-	static ChipSet PChipSet(ChipSet s) { Engine.Fill(s, "ChipList", 10); return s; }
+	static ChipSet PChipSet(ChipSet s)
+	{
+		Engine.Fill(s, "ChipList", 10);
+		s.ChipPointText.transform.SetParent(s.ChipPointObject.transform, false);
+		s.OwnerImage.transform.SetParent(s.PhotoObject.transform, false);
+		return s;
+	}
 
 	static ChipBundle PBundle(ChipBundle b, P_CHIPBUNDLE_TYPE type)
 	{
@@ -160,6 +189,10 @@ public static partial class Tables
 	{
 		s.Type = type;
 		Engine.Fill(s, "CardList", 10);
+		s.Sum_BG.transform.SetParent(s.CardPointObject.transform, false);
+		s.Sum_LightBG.transform.SetParent(s.CardPointObject.transform, false);
+		s.SumText.transform.SetParent(s.Sum_BG.transform, false);
+		foreach (Transform t in s.transform) t.gameObject.SetActive(false);
 		return s;
 	}
 

@@ -1,5 +1,6 @@
 // Scene "Room" (the three-seat rummy game) and its prefabs.
 using System;
+using System.Linq;
 using System.Reflection;
 using Com.Selreria.Casino.Service;
 using UnityEngine;
@@ -10,32 +11,32 @@ public static partial class Tables
 	static void RegisterRoom()
 	{
 		Engine.Scenes["Room"] = Room;
-		Engine.Prefabs["Prefabs/Game/DeckCard"] = new[] { typeof(Image), typeof(Button), typeof(CanvasGroup) };
-		Engine.Prefabs["Prefabs/Game/DeckCard_Panel"] = new[] { typeof(Image) };
-		Engine.Prefabs["Prefabs/Game/DumpCard_Panel"] = new[] { typeof(Image) };
-		Engine.Prefabs["Prefabs/Game/HandCard"] = new[] { typeof(Image), typeof(Button) };
-		Engine.Prefabs["Prefabs/Game/PlayerHandCard"] = new[] { typeof(Image), typeof(Button), typeof(CanvasGroup) };
-		Engine.Prefabs["Prefabs/Game/ResultCard"] = new[] { typeof(Image) };
-		Engine.Prefabs["Prefabs/Game/ChattingMessage_Text"] = new[] { typeof(Text) };
-		Engine.Prefabs["Prefabs/Game/PotChipListItem_Panel"] = new[] { typeof(PotListItem) };
-		Engine.Prefabs["Prefabs/Particle/ChipChange"] = new[] { typeof(Text), typeof(Outline) };
-		Engine.Prefabs["Game/DirtyLookEmoji"] = new[] { typeof(DirtyLookEmoji) };
-		Engine.Prefabs["Game/SlipperEmoji"] = new[] { typeof(SlipperEmoji) };
-		foreach (var bet in new[] { 10, 50, 100, 500, 1000, 5000, 10000 }) Engine.Prefabs["Prefabs/Game/chip_" + bet] = new[] { typeof(Image) };
+		// Cards and chips carry the tags by which the Room code finds their instances.
+		RoomPrefab("Prefabs/Game/DeckCard", "DeckCard", typeof(Image), typeof(Button), typeof(CanvasGroup));
+		RoomPrefab("Prefabs/Game/DeckCard_Panel", "DeckCardPanel", typeof(Image));
+		RoomPrefab("Prefabs/Game/DumpCard_Panel", "DumpCardPanel", typeof(Image));
+		foreach (var bet in new[] { 10, 50, 100, 500, 1000, 5000, 10000 }) RoomPrefab("Prefabs/Game/chip_" + bet, "Chip", typeof(Image));
+		RoomPrefab("Prefabs/Game/HandCard", null, typeof(Image), typeof(Button));
+		RoomPrefab("Prefabs/Game/PlayerHandCard", null, typeof(Image), typeof(Button), typeof(CanvasGroup));
+		RoomPrefab("Prefabs/Game/ResultCard", null, typeof(Image), typeof(Button));    // GameInit clears result cards by their buttons
+		RoomPrefab("Prefabs/Game/ChattingMessage_Text", null, typeof(Text));
+		RoomPrefab("Prefabs/Game/PotChipListItem_Panel", null, typeof(PotListItem));
+		RoomPrefab("Game/DirtyLookEmoji", null, typeof(DirtyLookEmoji));
+		RoomPrefab("Game/SlipperEmoji", null, typeof(SlipperEmoji));
+		Engine.Fill(RoomPrefab("Prefabs/Popup/Mission_Tutorial_Panel", null, typeof(Image), typeof(MissionTutorialPopup)).GetComponent<MissionTutorialPopup>(), "ImageList", 3);
 	}
 
-	// The tags the prefabs carry, by which the Room code finds their instances.
-	static readonly (string path, string tag)[] RoomPrefabTags =
+	static GameObject RoomPrefab(string path, string tag, params Type[] types)
 	{
-		("Prefabs/Game/DeckCard", "DeckCard"), ("Prefabs/Game/DeckCard_Panel", "DeckCardPanel"), ("Prefabs/Game/DumpCard_Panel", "DumpCardPanel"),
-		("Prefabs/Game/chip_10", "Chip"), ("Prefabs/Game/chip_50", "Chip"), ("Prefabs/Game/chip_100", "Chip"), ("Prefabs/Game/chip_500", "Chip"),
-		("Prefabs/Game/chip_1000", "Chip"), ("Prefabs/Game/chip_5000", "Chip"), ("Prefabs/Game/chip_10000", "Chip"),
-	};
+		Engine.Prefabs[path] = types;
+		var prefab = Resources.Load<GameObject>(path);
+		if (tag != null) prefab.tag = tag;
+		return prefab;
+	}
 
 	static void Room()
 	{
 		Master();
-		foreach (var (path, tag) in RoomPrefabTags) Resources.Load<GameObject>(path).tag = tag;
 		var canvas = Engine.Placeholder("Canvas", typeof(Canvas));
 		var service = Engine.Placeholder("GameService", typeof(GameService)).GetComponent<GameService>();
 		var rm = Engine.Placeholder("RoomManager", typeof(Canvas), typeof(RoomManager)).GetComponent<RoomManager>();
@@ -64,12 +65,12 @@ public static partial class Tables
 		rm.HandCardPanel.AddComponent<PlayerPanelDrop>();
 		rm.DrawButton = rm.MainPanel.transform.Find("Draw_Button").GetComponent<Button>();
 
-		// Buttons and trays: emoticons are "btn_<name>" sprites; Emoticons[0] and Menus[0] are the toggles.
+		// Buttons and trays: Emoticons[0] and Menus[0] are the toggles; an emoticon is a "btn_<name>" sprite to drag.
 		Engine.Fill(rm, "Menus", 6);
-		Engine.Fill(rm, "Emoticons", 12);
-		for (int i = 1; i < rm.Emoticons.Length; i++) Emoticon(rm.Emoticons[i], "btn_emoji_n" + i);
-		Emoticon(rm.DirtyLookEmoticon, "btn_emoji_n12");
-		Emoticon(rm.SlipperEmoticon, "btn_emoji_n13");
+		rm.Emoticons = new Button[12];
+		for (int i = 0; i < rm.Emoticons.Length; i++) rm.Emoticons[i] = i == 0 ? Dragged(rm.transform, "Emoticons0") : Dragged(rm.transform, "Emoticons" + i, "Game/btn_emoji_n" + i, typeof(EmoticonDrag));
+		rm.DirtyLookEmoticon = Dragged(rm.transform, "DirtyLookEmoticon", "Game/btn_emoji_n12", typeof(EmoticonDrag));
+		rm.SlipperEmoticon = Dragged(rm.transform, "SlipperEmoticon", "Game/btn_emoji_n13", typeof(EmoticonDrag));
 		Engine.Fill(rm, "HitterWinText", 6);
 		string[] effects = { "WIN", "TONGITWIN", "DRAW", "BURN", "WINSTREAK", "FIGHT", "FOLD", "BIGPOTWIN_10", "BIGPOTWIN_50", "BIGPOTWIN_100",
 			"BIGPOTWIN_500", "BIGPOTWIN_1000", "BIGPOTWIN_2000", "BIGPOTWIN_10000" };
@@ -78,16 +79,20 @@ public static partial class Tables
 		// Panels that the table opens itself.
 		var items = rm.TableItemPanel.GetComponent<TableItemPopup>();
 		Engine.Fill(items, "GiftItemList", 6);
-		foreach (var item in items.GiftItemList) item.transform.Find("Gift_Image").gameObject.AddComponent<TableItemDrag>();
+		foreach (var item in items.GiftItemList) Dragged(item.transform, "Gift_Image", null, typeof(TableItemDrag));
 		var info = rm.RoomInfoPanel.GetComponent<RoomInfoBoxPopup>();
 		foreach (var list in new[] { "SeatList", "UserImage", "UserNameText", "WinCountText", "LostCountText", "ChipText" }) Engine.Fill(info, list, 3);
 		info.SpectatorTemplate = info.transform.Find("Spectator_List/Spectator_Item").GetComponent<SpectatorItem>();
 		rm.PotInfoPanel.GetComponent<PotInfoPanel>();
+		var mission = rm.Mission.GetComponent<MissionPopup>();
+		Engine.Fill(mission, "Cards", 5);
+		Engine.Fill(mission, "MultiFlyList", 8);
+		rm.MissionResult.GetComponent<MissionResultPopup>();
 		foreach (var off in new GameObject[] { rm.DealerPanel, rm.DrawActionPanel, rm.HitterWinPanel, rm.SortPanel, rm.BlockPanel, rm.NetworkPanel, rm.ClockPanel,
 			rm.LoadingPanel, rm.PotInfoPanel, rm.RoomInfoPanel, rm.DrawImage, rm.HitterWinTextPanel, rm.WinStreakPanel, rm.BigGestWinPanel, rm.WinPanel,
 			rm.LosePanel, rm.CoinButton, rm.MangoButton, rm.BonusPanel, rm.BonusPanelBackImage, rm.ResultChipPanel, rm.LeftResultPanel, rm.RightResultPanel,
-			rm.CenterResultPanel, rm.TableItemPanel, rm.MissionResult, rm.BackgroundActiveImage, rm.BetButton.gameObject, rm.DrawButton.gameObject,
-			rm.SuitSortButton.gameObject, rm.NumberSortButton.gameObject, rm.Warning_Text.gameObject })
+			rm.CenterResultPanel, rm.TableItemPanel, rm.BackgroundActiveImage, rm.BetButton.gameObject, rm.DrawButton.gameObject,
+			rm.SuitSortButton.gameObject, rm.NumberSortButton.gameObject, rm.Warning_Text.gameObject, mission.CompleteObejct, mission.FailedObject }.Concat(mission.Cards))
 			off.SetActive(false);
 
 		// GameAgent's panels are RoomManager's (RoomManager.Awake hands them over; the editor left them unset).
@@ -103,10 +108,15 @@ public static partial class Tables
 		rm.ChattiongPanel = agent.ChattingPanel = chat.ChattingPanel;
 	}
 
-	static void Emoticon(Button b, string sprite)
+	/// <summary>A thing to drag (an emoticon, a table item): a plain object, not a placeholder, since the seats' drop
+	/// handlers tell emoticons from table items by which drag component the object has.</summary>
+	static Button Dragged(Transform parent, string name, string sprite = null, Type drag = null)
 	{
-		b.GetComponent<Image>().sprite = Resources.Load<Sprite>("Game/" + sprite);
-		b.gameObject.AddComponent<EmoticonDrag>();
-		b.gameObject.AddComponent<CanvasGroup>();
+		var g = new GameObject(name);
+		g.transform.SetParent(parent, false);
+		g.AddComponent<Image>().sprite = sprite == null ? null : Resources.Load<Sprite>(sprite);
+		g.AddComponent<CanvasGroup>();
+		if (drag != null) g.AddComponent(drag);
+		return g.AddComponent<Button>();
 	}
 }

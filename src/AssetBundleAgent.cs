@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Com.Selreria.Casino.Common;
 
 public class AssetBundleAgent : MonoBehaviour {
 
@@ -29,7 +30,7 @@ public class AssetBundleAgent : MonoBehaviour {
 
     void Awake()
     {
-        StartCoroutine(DownloadAssetBundle("http://203.0.113.10:8080/files/resources.unity3d", 7));
+        StartCoroutine(DownloadAssetBundle(Global.LocalServer + "/files/resources.unity3d", 7));
     }
 
     private static IEnumerator DownloadAssetBundle(string url, int version)

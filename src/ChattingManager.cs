@@ -55,8 +55,7 @@ public class ChattingManager : MonoBehaviour
 			ht.Add("PCHS0", "PCHS0");
 			ht.Add("PCHS1", "PCHS1");
 			ht.Add("PCHS8", "PCHS8");
-			// Key and value differ here; only the key is checked when filtering.
-			ht.Add("PCHS3", "PCHS9");
+			ht.Add("PCHS9", "PCHS9");
 		}
 
 		Master.ChattingMessageCallBack = new MasterAgent.ServerCallbackMessage(ServerChattingResponse);

@@ -219,7 +219,7 @@ public class DropObject : MonoBehaviour, IDropHandler ,IPointerEnterHandler, IPo
                         SelreriaChain.anchoredPosition(card, (childButton.Length * 35 + 37) * revision, 0);
                     }
                 }
-                else if (childCard[0].suit == pickSuit)
+                else if (childCard[0].suit == pickSuit && childCard[childCard.Count - 1].suit == pickSuit)
                 {
                     // Run check: the picked card must be one below the first meld card or one
                     // above the last.

@@ -59,7 +59,7 @@ public class EmoticonDrop : MonoBehaviour, IDropHandler
             string emoticon = gameObject.GetComponent<Image>().sprite.name.Replace("btn_", string.Empty);
             Master.GameSocketSend(new REQ_Emoticon(PGameInfo.tableId, PGameInfo.mainChairNumber, emoticon, chair.UserId, chair.ChairNumber), (res) =>
             {
-                GameMaster.Service.ProcessRun(res);
+                Com.Selreria.Casino.Service.GameService.Instance.ProcessRun(res);
             });
         }
     }

@@ -124,7 +124,7 @@ public class FriendItem : InfinityBaseItem {
 
             // The button is only ever hidden here, never shown again, so a recycled row that hid
             // it stays hidden for a friend who can receive a box.
-            if (data.remainLuckyBoxSeconds == 0) {
+            if (data.remainLuckyBoxSeconds != 0) {
                 LuckyBoxButton.SetActive(false);
             }
         }
@@ -146,7 +146,7 @@ public class FriendItem : InfinityBaseItem {
         
         // RES_UserProfile를 요청하고 오브젝트를 생성해준다.
         GameObject UserProfileObject = Helper.PrefabLoad("Prefabs/Popup/UserProfile_Panel", Canvas);
-        UserProfileObject.GetComponent<UserProfilePopup>().Request_Profile(userId, PictureBoxButton.transform.parent.gameObject, "FRIEND", Canvas);
+        UserProfileObject.GetComponent<UserProfilePopup>().Request_Profile(userId, PictureBoxButton.transform.parent.gameObject, FriendPopup.SelectedTabName, FriendPopup.gameObject);
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using SA.Common.Pattern;
+using Com.Selreria.Casino.Common;
 
 public class LoadImageTest : MonoBehaviour {
 
@@ -44,7 +45,7 @@ public class LoadImageTest : MonoBehaviour {
         form.AddField("userId", 30);
         form.AddBinaryData("file", bytes);
 
-        WWW w = new WWW("https://dev.casino.example:8443/casino-api/user/image/upload", form);
+        WWW w = new WWW(Global.BASE_URL + "user/image/upload", form);
         // Waits until the upload finishes; error is null on success.
         yield return w;
         if (w.error != null)

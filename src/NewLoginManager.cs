@@ -558,7 +558,7 @@ public class NewLoginManager : MonoBehaviour
                 if (!string.IsNullOrEmpty(res.refreshToken))
                 {
                     REQ_RefreshToken req_ref_token = new REQ_RefreshToken();
-                    req_ref_token.accessToken = PlayerPrefs.GetString("accessToken", string.Empty);
+                    req_ref_token.accessToken = PlayerPrefs.GetString("NewAccessToken", string.Empty);
                     req_ref_token.userId = res.userId;
                     req_ref_token.refreshToken = res.refreshToken;
 

@@ -212,6 +212,7 @@ public class ShopItemInit : MonoBehaviour
 
                 UM_InAppProduct product = new UM_InAppProduct();
                 product.id = itemBuy.itemCode;
+                AndroidInAppPurchaseManager.Client.Consume(itemBuy.itemCode);
                 RefreshUserChip();
             }
 

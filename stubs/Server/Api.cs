@@ -91,7 +91,8 @@ public static class Api
             case "guestsignin": case "socialsignin": return SignIn();
             case "token/refresh":
             {
-                if (!State.Users.TryGetValue(L("userId"), out var user) || S("refreshToken") != user.refreshToken) return R("INVALID_TOKEN");
+                // the refresh token and the user's old access token
+                if (!State.Users.TryGetValue(L("userId"), out var user) || S("refreshToken") != user.refreshToken || !State.Tokens.TryGetValue(S("accessToken") ?? "", out var old) || old != user) return R("INVALID_TOKEN");
                 user.accessToken = State.NewToken();
                 State.Tokens[user.accessToken] = user;
                 return new JObject { ["code"] = "OK", ["userId"] = user.userId, ["accessToken"] = user.accessToken };
@@ -102,6 +103,7 @@ public static class Api
                 if (email == null || !State.Users.Values.Any(x => x.email == email)) return R("NOT_EXIST_EMAIL");
                 State.ResetCodes[email] = State.Rng.Next(100000, 1000000).ToString();
                 Console.WriteLine($"[find/password] code for {email}: {State.ResetCodes[email]}");
+                State.AddMessage(State.Users.Values.First(x => x.email == email), new Message { type = "NOTICE", title = "Password reset", content = State.ResetCodes[email] });   // the mail
                 return R();
             }
             case "find/password/reset":
@@ -120,6 +122,7 @@ public static class Api
             // ---- account, lobby, events ----
             case "device": return new JObject { ["code"] = "OK", ["status"] = "OK" };
             case "api/status": return R();
+            case "setting/save": return R();    // the switches live on the device (SettingAgent); the save is only acknowledged
             case "popup": return R(u.done.Add("popup:rate") ? "RATE_UP" : "RATE_DOWN");
             case "option/qna": Console.WriteLine($"[QnA] {u.userId} {S("title")}: {S("content")}"); return R();
             case "lobby":
@@ -560,6 +563,11 @@ public static class Api
     static JObject SignIn()
     {
         string platform = Enum("socialPlatform", SocialNames), socialId = S("socialId"), token = S("accessToken");
+        // clientVersion is a platform and a target letter, then Application.version: a version below 1 must update,
+        // and 9 or above is a release whose server is still in maintenance (30 minutes left)
+        string cv = S("clientVersion") ?? "";
+        if (Version.TryParse(cv.Substring(Math.Min(2, cv.Length)), out var ver) && (ver.Major < 1 || ver.Major >= 9))
+            return ver.Major < 1 ? R("CLIENT_VERSION_ERROR") : new JObject { ["code"] = "MAINTENANCE", ["maintanenceRemainTime"] = "30" };
         State.Tokens.TryGetValue(token ?? "", out var byToken);
         User user;
         string code = "OK";
@@ -599,6 +607,7 @@ public static class Api
         else if (!string.IsNullOrEmpty(token))
         {
             if (byToken == null) return R("INVALID_TOKEN");
+            if (byToken.accessToken != token) return new JObject { ["code"] = "EXPIRED_TOKEN", ["userId"] = byToken.userId, ["refreshToken"] = byToken.refreshToken };
             user = byToken;
             code = "SIGNED";
         }

@@ -15,7 +15,7 @@ static class PontoonGame
         public List<int> Chairs = new(); public bool Deal; public Dictionary<int, long> LastBets = new(); public long Start;
         public int Main => Chairs.Count > 0 ? Chairs[0] : 0;
     }
-    class Hand { public List<string> Cards = new(); public long Bet, Dbl; public string State = "WAIT"; public bool Done => State != "WAIT"; }
+    class Hand { public List<string> Cards = new(); public long Bet; public List<long> Dbl = new(); public string State = "WAIT"; public bool Done => State != "WAIT"; }
     class Box { public P Owner; public long Bet, Pair, Ins; public List<Hand> Hands = new(); }
     class Table
     {
@@ -23,7 +23,7 @@ static class PontoonGame
         public global::Table St; public long BaseBet = 100, MaxBet = 10000, MinChip = 100;
         public List<P> All = new(); public Box[] Box = Enumerable.Range(0, 6).Select(_ => new Box()).ToArray();
         public string Phase = "IDLE"; // IDLE, BET, PLAY, DEALER, RESULT
-        public List<string> Shoe = new(), Dealer = new(); public int Chair, HandIdx; public bool InsOpen;
+        public List<string> Shoe = new(), Dealer = new(), Rig = new(); public int Chair, HandIdx; public bool InsOpen;
         public IEnumerable<P> Seated => All.Where(p => p.Chairs.Count > 0);
         public IEnumerable<int> Playing => Enumerable.Range(1, 5).Where(c => Box[c].Hands.Count > 0);
     }
@@ -84,6 +84,7 @@ static class PontoonGame
     static int Total(List<string> cs) { int s = cs.Sum(V); return cs.Any(c => c[0] == 'A') && s + 10 <= 21 ? s + 10 : s; }
     static string Draw(Table t)
     {
+        if (t.Rig.Count > 0) { var r = t.Rig[0]; t.Rig.RemoveAt(0); return r; }
         if (t.Shoe.Count == 0) t.Shoe = NewShoe();
         var c = t.Shoe[^1]; t.Shoe.RemoveAt(t.Shoe.Count - 1); return c;
     }
@@ -118,7 +119,7 @@ static class PontoonGame
                 if (deal && p.Chairs.All(c => t.Box[c].Bet == 0)) { await Fail(p, rq, "PDES4"); break; }
                 p.Deal = deal;
                 await All(t, Sock.M("PDES0", new { userId = p.Id, tableId = t.Id, chairNumber = p.Main, isDeal = deal, standChairNumbers = "", userChip = p.Chip }), p, rq);
-                if (t.Seated.All(x => x.Deal)) { t.Seq++; After(t, 500, () => Round(t)); }
+                if (t.Seated.All(x => x.Deal)) { t.Seq++; After(t, 2000, () => Round(t)); }    // a moment to cancel
                 break;
             case "PINC0":
                 int ic = (int?)rq["insuranceChairNumber"] ?? 0;
@@ -159,8 +160,11 @@ static class PontoonGame
             case "PCHC0":
                 await All(t, Sock.M("PCHS0", new { userId = p.Id, tableId = t.Id, message = (string)rq["message"] ?? "", userName = p.Name }), p, rq);
                 break;
-            case "PEMC0": // sent to the sender too as a push: its own reply callback uses the Room agent
-                await All(t, Sock.M("PEMS0", new { userId = p.Id, tableId = t.Id, chairNumber = p.Main, emoticon = (string)rq["emoticon"], targetUserId = (long?)rq["targetUserId"] ?? 0, targetChairNumber = ((int?)rq["targetChairNumber"] ?? 0).ToString() }));
+            case "PEMC0":
+                await All(t, Sock.M("PEMS0", new { userId = p.Id, tableId = t.Id, chairNumber = p.Main, emoticon = (string)rq["emoticon"], targetUserId = (long?)rq["targetUserId"] ?? 0, targetChairNumber = ((int?)rq["targetChairNumber"] ?? 0).ToString() }), p, rq);
+                break;
+            case "PRIG": // tests only: the next cards this table draws, e.g. "8S,8D,AH"
+                t.Rig = ((string)rq["cards"] ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
                 break;
         }
     }
@@ -188,8 +192,9 @@ static class PontoonGame
         else
         {
             if (box?.Owner != p) { await Fail(p, rq, "PBTS7"); return; }
-            amount = type switch { "MAX" => t.MaxBet - box.Bet, "DOUBLE" => box.Bet, _ => (long?)rq["betChip"] ?? 0 };
-            if (type is "DOUBLE" or "PAIR" && box.Bet == 0) { await Fail(p, rq, "PBTS5"); return; }
+            // DOUBLE stakes twice the box's bet of the last round (PBTS5 when there was none).
+            amount = type switch { "MAX" => t.MaxBet - box.Bet, "DOUBLE" => 2 * p.LastBets.GetValueOrDefault(target), _ => (long?)rq["betChip"] ?? 0 };
+            if (type == "DOUBLE" && amount == 0 || type == "PAIR" && box.Bet == 0) { await Fail(p, rq, "PBTS5"); return; }
             if (amount <= 0 || type != "PAIR" && box.Bet + amount > t.MaxBet) { await Fail(p, rq, "PBTS4"); return; }
             if (amount > p.Chip) { await Fail(p, rq, "PBTS2"); return; }
             p.Chip -= amount;
@@ -302,21 +307,23 @@ static class PontoonGame
     {
         var p = t.Box[t.Chair].Owner; var h = t.Box[t.Chair].Hands[t.HandIdx];
         bool split = t.Box[t.Chair].Hands.Count > 1;
-        if (type == "DOUBLE" && (p.Chip < h.Bet || h.Dbl > 0) || type == "SURREND" && (split || h.Cards.Count != 2)) { await Fail(p, rq, type == "DOUBLE" ? "PHIS2" : "PHIS1"); return; }
+        if (type == "DOUBLE" && (p.Chip < h.Bet || h.Dbl.Count >= 3) || type == "SURREND" && (split || h.Cards.Count != 2)) { await Fail(p, rq, type == "DOUBLE" ? "PHIS2" : "PHIS1"); return; }
         t.InsOpen = false;
         object chips = null;
-        if (type == "HIT") { h.Cards.Add(Draw(t)); h.State = Total(h.Cards) > 21 ? "BUST" : Total(h.Cards) == 21 ? "NONE" : "WAIT"; }
-        else if (type == "DOUBLE")
+        // DOUBLE buys a card for one more stake (up to three times a hand) and the hand goes on; a hand reaching 21 wins at once.
+        if (type is "HIT" or "DOUBLE")
         {
-            p.Chip -= h.Bet; h.Dbl = h.Bet; h.Cards.Add(Draw(t)); h.State = Total(h.Cards) > 21 ? "BUST" : "NONE";
-            chips = new[] { new { userId = p.Id, chairNumber = t.Chair, betChip = h.Dbl } };
+            if (type == "DOUBLE") { p.Chip -= h.Bet; h.Dbl.Add(h.Bet); }
+            h.Cards.Add(Draw(t)); h.State = Total(h.Cards) > 21 ? "BUST" : Total(h.Cards) == 21 ? "WIN" : "WAIT";
+            if (h.State == "WIN") p.Chip += 2 * (h.Bet + h.Dbl.Sum());
+            if (type == "DOUBLE" || h.State == "WIN") chips = new[] { new { userId = p.Id, chairNumber = t.Chair, betChip = h.Bet, doubleChipList = h.Dbl } };
         }
         else if (type == "SURREND") { p.Chip += h.Bet / 2; h.State = "SURREND"; chips = new[] { new { userId = p.Id, chairNumber = t.Chair, betChip = h.Bet / 2 } }; }
         else h.State = "STAY";
         var m = JObject.FromObject(new
         {
             userId = p.Id, tableId = t.Id, chairNumber = t.Chair, hitType = token, cards = string.Join(",", h.Cards), cardPoint = Total(h.Cards).ToString(), cardState = h.State,
-            doubleBetIndex = (int?)rq?["doubleBetIndex"] ?? 0, betChipInfo = chips, isDoublePossible = p.Chip >= h.Bet && h.Dbl == 0, cardInfoIndex = t.HandIdx,
+            doubleBetIndex = (int?)rq?["doubleBetIndex"] ?? 0, betChipInfo = chips, isDoublePossible = p.Chip >= h.Bet && h.Dbl.Count < 3, cardInfoIndex = t.HandIdx,
             userChip = p.Chip, shoeCardCount = t.Shoe.Count
         });
         if (h.State == "WAIT") { m["userChipList"] = JToken.FromObject(Chips(t)); m["serverStatus"] = "PHIS0"; await All(t, m, p, rq); Timer(t); return; }
@@ -361,14 +368,14 @@ static class PontoonGame
             for (int i = 0; i < x.Hands.Count; i++)
             {
                 var h = x.Hands[i]; int v = Total(h.Cards);
-                if (h.State is "BUST" or "SURREND" or "PONTOON") continue;
-                if (d > 21 || v > d) { if (o != null) o.Chip += 2 * (h.Bet + h.Dbl); win.Add(new { userId = o?.Id ?? 0, chairNumber = c, cardInfoIndex = i, betChip = h.Bet, doubleChipList = h.Dbl > 0 ? new[] { h.Dbl } : new long[0] }); }
-                else if (v == d) { if (o != null) o.Chip += h.Bet + h.Dbl; push.Add(new { userId = o?.Id ?? 0, chairNumber = c, splitIndex = i }); }
+                if (h.State is "BUST" or "SURREND" or "PONTOON" or "WIN") continue;
+                if (d > 21 || v > d) { if (o != null) o.Chip += 2 * (h.Bet + h.Dbl.Sum()); win.Add(new { userId = o?.Id ?? 0, chairNumber = c, cardInfoIndex = i, betChip = h.Bet, doubleChipList = h.Dbl }); }
+                else if (v == d) { if (o != null) o.Chip += h.Bet + h.Dbl.Sum(); push.Add(new { userId = o?.Id ?? 0, chairNumber = c, splitIndex = i }); }
                 else lose.Add(new { userId = o?.Id ?? 0, chairNumber = c, splitIndex = i });
             }
             if (x.Ins > 0 && natural && o != null) { o.Chip += 3 * x.Ins; ins.Add(new { userId = o.Id, chairNumber = c, betChip = x.Ins }); }
         }
-        t.Phase = "RESULT"; t.Seq++;
+        t.Phase = "RESULT"; t.Seq++; t.Rig.Clear();
         foreach (var p in t.Seated.Where(p => p.LastBets.Count > 0)) State.Record(p.Id, p.Chip > p.Start, p.Chip - p.Start);
         await All(t, Sock.M("PDCS0", new
         {

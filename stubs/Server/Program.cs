@@ -21,6 +21,7 @@ app.Map("/selreria-casino-manager/logger", async ctx =>
     if (ctx.Request.HasFormContentType) { var f = await ctx.Request.ReadFormAsync(); Console.WriteLine($"[client log] {f["userId"]}: {f["message"]}"); }
     ctx.Response.StatusCode = 200;
 });
+app.MapGet("/files/resources.unity3d", () => Results.Bytes(new byte[16], "application/octet-stream"));   // the asset bundle AssetBundleAgent loads
 app.MapFallback(Api.Handle);   // every POST under /selreria-casino-api/ (paths normalised there)
 
 Console.WriteLine($"Server stand-in on http://{State.Host}");

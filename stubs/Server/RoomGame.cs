@@ -59,7 +59,7 @@ static class RoomGame
         public long Chip { get => Sock.Chip(U); set => Sock.Chip(U, value); }
         public bool Bot => Ws == null; // bots are the State's bot users
         public int Chair, Streak, Wins, Losses; public long WinSum, LostSum;
-        public bool Bet, Blocked; public string LastAction = "", DealerPos;
+        public bool Bet, Blocked, Away; public string LastAction = "", DealerPos;
         public List<string> Hand = new(); public List<List<string>> Melds = new();
     }
     class Table
@@ -69,7 +69,8 @@ static class RoomGame
         public List<P> All = new(); public P[] Seat = new P[4];
         public string Phase = "IDLE"; // IDLE, BET, DEALER, PLAY, DRAW, RESULT
         public List<string> Deck = new(), Dump = new(); public long Pot;
-        public P Hitter, Turn, Winner, Caller; public bool Picked, CanDraw;
+        public P Hitter, Turn, Winner, Caller; public bool Picked, CanDraw, PickEnabled; public string PickDump = "", MeldAble = ""; public int Round;
+        public bool IsMission; public List<string> Mission = new(); public P MissionDone;
         public List<P> Answer = new(); public Dictionary<string, string> DealerCards = new();
         public IEnumerable<P> Seated => Seat.Where(p => p != null);
     }
@@ -77,10 +78,13 @@ static class RoomGame
     public static async Task Handle(HttpContext ctx, WebSocket ws, User user)
     {
         Table t = null; P me = null; bool joined = false;
+        lock (Tables) foreach (var x in Tables.Values) if (x.Seat.FirstOrDefault(p => p != null && p.U == user && p.Away) is P a) { t = x; me = a; joined = true; }
+        var back = me;
         _ = Task.Run(async () =>
         {
             await Task.Delay(1000);
             while (!joined && ws.State == WebSocketState.Open) { await Sock.Send(ws, new JObject { ["serverStatus"] = "GPS0" }); await Task.Delay(2000); }
+            if (back != null) { await Task.Delay(1500); await Run(t, () => Rejoin(t, back, ws)); }
         });
         while (true)
         {
@@ -93,18 +97,31 @@ static class RoomGame
                 var id = (string)rq["tableId"]; if (string.IsNullOrEmpty(id)) id = "t1_10_46";
                 lock (Tables) if (!Tables.TryGetValue(id, out t)) Tables[id] = t = NewTable(id);
                 me = new P { Id = user.userId, Name = user.nickName ?? "", Image = user.imageUrl ?? "", Ws = ws, U = user };
-                await Run(t, () => { t.All.Add(me); return Join(t, me, rq); });
+                await Run(t, () =>
+                {
+                    if (me.Chip < t.MinChip) return Sock.Send(ws, Sock.Rc(Sock.M("TJOS2", new { userId = me.Id, tableId = t.Id }), rq));
+                    t.All.Add(me); return Join(t, me, rq);
+                });
             }
             else if (t != null && cs != "TJOC0") await Run(t, () => On(t, me, cs, rq));
         }
         joined = true;
-        if (t != null) await Run(t, () => t.All.Contains(me) ? Leave(t, me, null) : Task.CompletedTask);
+        // A seat in a running round is kept for a reconnect (sign-in sends the table back); otherwise the user leaves.
+        if (t != null) await Run(t, () =>
+        {
+            if (!t.All.Contains(me) || me.Ws != ws) return Task.CompletedTask;
+            if (me.Chair == 0 || t.Phase is not ("PLAY" or "DRAW")) return Leave(t, me, null);
+            me.Away = true;
+            lock (State.Lock) { user.tableId = t.Id; user.gameServerUrl = State.TongitsUrl; }
+            return Task.CompletedTask;
+        });
     }
 
     static Table NewTable(string id)
     {
         var t = new Table { Id = id };
         lock (State.Lock) if (State.Tables.TryGetValue(id, out var st)) { t.St = st; t.BetChip = st.betChip; t.MinChip = st.minUserChip; t.MaxChip = st.maxUserChip; }
+        t.IsMission = id.EndsWith("_6"); // the sixth table of each tab plays the card mission
         return t;
     }
     // The lobby's table lists count the humans seated here.
@@ -124,7 +141,7 @@ static class RoomGame
         foreach (var p in t.All.ToList()) if (!p.Bot) await Sock.Send(p.Ws, p == req ? Sock.Rc(per?.Invoke(p) ?? m, rq) : per?.Invoke(p) ?? m);
     }
     static Task Fail(P p, JObject rq, string code) => Sock.Send(p.Ws, Sock.Fail(rq, code, p.Id));
-    static object Pots(Table t) => new[] { new { code = 1, chip = t.Pot, active = true, userList = new object[0] } };
+    static object Pots(Table t) => new[] { new { code = 1, chip = t.Pot, active = true, userList = t.Seated.Where(x => x.Bet).Select(x => new { userId = x.Id }) } };
 
     // Cards: rank A23456789TJQK + suit SDHC; points A=1, 2-9, T/J/Q/K=10.
     static int R(string c) => Ranks.IndexOf(c[0]) + 1;
@@ -161,15 +178,33 @@ static class RoomGame
         await Sock.Send(me.Ws, Sock.Rc(Sock.M("TJOS0", new
         {
             userId = me.Id, tableId = t.Id, userChip = me.Chip, betChip = t.BetChip, minUserChip = t.MinChip, maxUserChip = t.MaxChip,
-            potList = Pots(t), turnTime = TurnTime, isMission = false, deckCardCount = play ? t.Deck.Count : 0,
-            dumpCards = play ? string.Join(" ", t.Dump) : "", lastDumpCard = play ? t.Dump.LastOrDefault() ?? "" : "",
-            tableUserInfoList = t.Seated.Select(p => new
-            {
-                userId = p.Id, name = p.Name, imageUrl = p.Image, chairNumber = p.Chair, userChip = p.Chip, isHitter = play && p == t.Hitter,
-                isTurn = play && p == t.Turn, handCardCount = play ? p.Hand.Count : 0, meldCards = play ? MeldText(p) : "",
-                backCardItemCode = "PLAIN", isPendant = false, isRaceTicket = false
-            })
+            potList = Pots(t), turnTime = TurnTime, isMission = t.IsMission, deckCardCount = play ? t.Deck.Count : 0,
+            dumpCards = play ? string.Join(" ", t.Dump) : "", lastDumpCard = play ? t.Dump.LastOrDefault() ?? "" : "", tableUserInfoList = Users(t, play)
         }), rq));
+    }
+    static object Users(Table t, bool play) => t.Seated.Select(p => new
+    {
+        userId = p.Id, name = p.Name, imageUrl = p.Image, chairNumber = p.Chair, userChip = p.Chip, isHitter = play && p == t.Hitter,
+        isTurn = play && p == t.Turn, handCardCount = play ? p.Hand.Count : 0, meldCards = play ? MeldText(p) : "",
+        backCardItemCode = "PLAIN", isPendant = false, isRaceTicket = false, remainTurnTime = TurnTime, isLayoff = p.Blocked
+    }).ToList();
+    // GPS1: the whole running round as this seat sees it; its turn timer starts again.
+    static async Task Rejoin(Table t, P me, WebSocket ws)
+    {
+        me.Ws = ws; me.Away = false;
+        lock (State.Lock) me.U.tableId = null;
+        if (!t.Seated.Contains(me)) { await Sock.Send(ws, new JObject { ["serverStatus"] = "GPS0" }); return; }
+        bool mine = t.Turn == me;
+        await Sock.Send(ws, Sock.M("GPS1", new
+        {
+            userId = me.Id, tableId = t.Id, userChip = me.Chip, betChip = t.BetChip, minUserChip = t.MinChip, maxUserChip = t.MaxChip, turnTime = TurnTime,
+            potList = Pots(t), chairNumber = me.Chair, handCards = string.Join(" ", me.Hand), jumsu = Points(me.Hand), deckCardCount = t.Deck.Count,
+            dumpCards = string.Join(" ", t.Dump), lastDumpCard = t.Dump.LastOrDefault() ?? "", isDraw = mine && t.CanDraw && !t.Picked,
+            isPick = mine && t.Picked, isDumpPick = mine && t.PickDump != "", pickDumpcard = t.PickDump, isPickDumpCardEnabled = mine && !t.Picked && t.PickEnabled,
+            meldAbleCards = t.MeldAble, hitterUserId = t.Hitter.Id, turnUserId = t.Turn.Id, roundCount = t.Round, tongitState = t.Phase,
+            isMission = false, missionCards = "", missionCurrentCards = "", tableUserInfoList = Users(t, true)
+        }));
+        if (mine) Timer(t, me);
     }
 
     static async Task On(Table t, P p, string cs, JObject rq)
@@ -201,7 +236,7 @@ static class RoomGame
                 if (t.Phase != "PLAY" || t.Turn != p || t.Picked || top == null || top != (string)rq["cardInfo"] || MeldWith(p.Hand, top) == null) await Fail(p, rq, "TPMS1");
                 else
                 {
-                    t.Dump.RemoveAt(t.Dump.Count - 1); p.Hand.Add(top); t.Picked = true;
+                    t.Dump.RemoveAt(t.Dump.Count - 1); p.Hand.Add(top); t.Picked = true; t.PickDump = top;
                     await All(t, Sock.M("TPMS0", new { userId = p.Id, tableId = t.Id, chairNumber = p.Chair, cardInfo = top, jumsu = Points(p.Hand) }), p, rq);
                     Timer(t, p);
                 }
@@ -263,7 +298,7 @@ static class RoomGame
         if (o != null) await StandBot(t, o);
         t.Seat[chair] = p; p.Chair = chair; p.Bet = false; p.DealerPos = null;
         await All(t, SitMsg(t, p), p, rq); Sync(t);
-        if (t.Phase == "IDLE") { await FillBots(t, false); t.Seq++; After(t, 2000, () => StartBetting(t)); }
+        if (t.Phase == "IDLE") { t.Seq++; After(t, 1000, async () => { await FillBots(t, false); await StartBetting(t); }); }
     }
     static JObject SitMsg(Table t, P p) => Sock.M("TSIS0", new { userId = p.Id, tableId = t.Id, name = p.Name, imageUrl = p.Image, chairNumber = p.Chair, userChip = p.Chip, isPendant = false, isRaceTicket = false });
     static async Task FillBots(Table t, bool ante)
@@ -309,6 +344,7 @@ static class RoomGame
         int chair = p.Chair;
         if (chair != 0) await Unseat(t, p, rq, "TOUS0");
         t.All.Remove(p);
+        lock (State.Lock) p.U.tableId = null;
         if (rq != null) await Sock.Send(p.Ws, Sock.Rc(Sock.M("TOUS0", new { userId = p.Id, tableId = t.Id, chairNumber = chair, potList = Pots(t) }), rq));
     }
 
@@ -328,7 +364,7 @@ static class RoomGame
     }
     static void BetCheck(Table t)
     {
-        if (t.Seated.All(x => x.Bet)) { t.Seq++; After(t, 1000, () => EndBetting(t)); }
+        if (t.Seated.All(x => x.Bet)) { t.Seq++; After(t, 500, () => EndBetting(t)); }
     }
     static async Task EndBetting(Table t)
     {
@@ -362,34 +398,48 @@ static class RoomGame
     {
         if (t.Phase != "DEALER" || t.Seated.Any(x => x.DealerPos == null)) return;
         var hitter = t.Seated.OrderByDescending(x => R(t.DealerCards[x.DealerPos])).ThenBy(x => Suits.IndexOf(t.DealerCards[x.DealerPos][1])).First();
-        t.Phase = "DEALT"; t.Seq++; After(t, 2500, () => Deal(t, hitter));
+        t.Phase = "DEALT"; t.Seq++; After(t, 1500, () => Deal(t, hitter));
     }
     static async Task Deal(Table t, P hitter)
     {
         await FillBots(t, false);
-        t.Phase = "PLAY"; t.Deck = NewDeck(); t.Dump.Clear(); t.Hitter = hitter;
-        foreach (var p in t.Seated) { p.Hand = Sorted(t.Deck.Take(p == hitter ? 13 : 12)); t.Deck.RemoveRange(0, p.Hand.Count); }
+        t.Phase = "PLAY"; t.Deck = NewDeck(); t.Dump.Clear(); t.Hitter = hitter; t.Round = 0; t.PickEnabled = false; t.MeldAble = ""; t.Mission = new(); t.MissionDone = null;
+        foreach (var p in t.Seated) p.Hand = new();
+        // Each human gets a four of a kind and two cards of a run whose third card the seat before him holds (and, a bot,
+        // discards to him), so that meld, lay-off and taking the discard can all be played in the first round.
+        foreach (var h in t.Seated.Where(x => !x.Bot))
+        {
+            char r = t.Deck.First(c => t.Deck.Count(x => x[0] == c[0]) == 4)[0];
+            h.Hand.AddRange(t.Deck.Where(c => c[0] == r)); t.Deck.RemoveAll(c => c[0] == r);
+            var run = t.Deck.Select(c => new[] { c, Card(R(c) + 1, c[1]), Card(R(c) + 2, c[1]) }).First(x => x.All(t.Deck.Contains));
+            h.Hand.AddRange(run.Take(2)); t.Seat[(h.Chair + 1) % 3 + 1].Hand.Add(run[2]); t.Deck.RemoveAll(run.Contains);
+            if (t.IsMission && t.Mission.Count == 0) t.Mission = h.Hand.Take(3).ToList();
+        }
+        foreach (var p in t.Seated) { int n = (p == hitter ? 13 : 12) - p.Hand.Count; p.Hand = Sorted(p.Hand.Concat(t.Deck.Take(n))); t.Deck.RemoveRange(0, n); }
         var users = t.Seated.Select(x => new { userId = x.Id, chairNumber = x.Chair, userChip = x.Chip }).ToList();
         foreach (var p in t.All.Where(x => !x.Bot))
             await Sock.Send(p.Ws, Sock.M("TSHS0", new
             {
                 userId = hitter.Id, tableId = t.Id, hitterChairNumber = hitter.Chair, hitterUserId = hitter.Id, chairNumber = p.Chair,
-                handCards = string.Join(" ", p.Hand), deckCardCount = t.Deck.Count, userList = users, potList = Pots(t), jumsu = Points(p.Hand)
+                handCards = string.Join(" ", p.Hand), deckCardCount = t.Deck.Count, userList = users, potList = Pots(t), jumsu = Points(p.Hand),
+                missionCards = string.Join(" ", t.Mission), missionMultiFly = 2
             }));
-        await Begin(t, hitter, false, true, 8000);
+        foreach (var h in t.Seated.Where(x => !x.Bot))
+            await Sock.Send(h.Ws, Sock.M("TNNS0", new { userId = h.Id, tableId = t.Id, notificationType = "MANGOPICKUP", requestType = "MANGO" }));
+        await Begin(t, hitter, false, true, 5000);
     }
 
     // A turn starts: bots play it after a pause, humans get the turn timer.
     static Task Begin(Table t, P p, bool canDraw, bool picked, int extra = 0)
     {
-        t.Turn = p; t.CanDraw = canDraw; t.Picked = picked; p.Blocked = false;
+        t.Turn = p; t.CanDraw = canDraw; t.Picked = picked; p.Blocked = false; t.Round++; t.PickDump = "";
         Timer(t, p, extra);
         return Task.CompletedTask;
     }
     static void Timer(Table t, P p, int extra = 0)
     {
         t.Seq++;
-        if (p.Bot) After(t, 1500 + extra, () => BotTurn(t, p));
+        if (p.Bot) After(t, 1000 + extra, () => BotTurn(t, p));
         else After(t, TurnTime * 1000 + 2000 + extra, () => t.Phase == "DRAW" ? Answer(t, p, "FOLD", null) : AutoTurn(t, p));
     }
     static async Task AutoTurn(Table t, P p)
@@ -407,12 +457,15 @@ static class RoomGame
         if (t.Phase == "DRAW") { await Answer(t, b, Points(b.Hand) < Points(t.Caller.Hand) ? "FIGHT" : "FOLD", null); return; }
         if (!t.Picked)
         {
-            if (t.CanDraw && t.Deck.Count <= 8) { await CallDraw(t, b, null); return; }
+            if (t.CanDraw && t.Deck.Count <= 10) { await CallDraw(t, b, null); return; }
             await PickDeck(t, b, null); Timer(t, b); return;
         }
-        var set = b.Hand.GroupBy(c => c[0]).FirstOrDefault(g => g.Count() >= 3);
+        // Before a human, a bot keeps for its discard a card he can meld, when it has one.
+        var next = t.Seat[b.Chair % 3 + 1];
+        var gift = next.Bot ? null : b.Hand.FirstOrDefault(c => MeldWith(next.Hand, c) != null);
+        var set = b.Hand.Where(c => c != gift).GroupBy(c => c[0]).FirstOrDefault(g => g.Count() >= 3);
         if (set != null) { await Meld(t, b, set.ToList(), null); if (t.Phase == "PLAY") Timer(t, b); return; }
-        await Dump(t, b, Highest(b.Hand), null);
+        await Dump(t, b, gift ?? Highest(b.Hand), null);
     }
     static async Task PickDeck(Table t, P p, JObject rq)
     {
@@ -424,7 +477,9 @@ static class RoomGame
     {
         foreach (var c in cards) p.Hand.Remove(c);
         var meld = Sorted(cards); p.Melds.Add(meld);
-        await All(t, Sock.M("TMES0", new { userId = p.Id, tabelId = t.Id, chairNumber = p.Chair, cardInfo = string.Join(",", meld), meldIndex = p.Melds.Count, jumsu = Points(p.Hand) }), p, rq);
+        if (cards.Contains(t.PickDump)) t.PickDump = "";
+        await All(t, Sock.M("TMES0", new { userId = p.Id, tabelId = t.Id, chairNumber = p.Chair, cardInfo = string.Join(",", meld), meldIndex = p.Melds.Count, jumsu = Points(p.Hand), missionCards = MissionCards(t, p) }), p, rq);
+        await MissionCheck(t, p);
         if (p.Hand.Count == 0) await Result(t, p, "TONGIT");
     }
     static async Task Layoff(Table t, P p, JObject rq)
@@ -436,7 +491,8 @@ static class RoomGame
         if (t.Phase != "PLAY" || t.Turn != p || !t.Picked || meld == null || card == null || !p.Hand.Contains(card) || !(IsSet(grown) || IsRun(grown))) { await Fail(p, rq, "TLAS1"); return; }
         p.Hand.Remove(card); owner.Melds[idx - 1] = Sorted(grown);
         if (owner != p) owner.Blocked = true;
-        await All(t, Sock.M("TLAS0", new { userId = p.Id, tableId = t.Id, chairNumber = p.Chair, layoffUserId = owner.Id, layoffChairNumber = owner.Chair, layoffCard = card, layoffMeldIndex = idx, jumsu = Points(p.Hand) }), p, rq);
+        await All(t, Sock.M("TLAS0", new { userId = p.Id, tableId = t.Id, chairNumber = p.Chair, layoffUserId = owner.Id, layoffChairNumber = owner.Chair, layoffCard = card, layoffMeldIndex = idx, jumsu = Points(p.Hand), missionCards = MissionCards(t, p) }), p, rq);
+        await MissionCheck(t, p);
         if (p.Hand.Count == 0) await Result(t, p, "TONGIT"); else Timer(t, p);
     }
     static async Task Dump(Table t, P p, string card, JObject rq)
@@ -446,6 +502,7 @@ static class RoomGame
         var next = end ? null : t.Seat[p.Chair % 3 + 1];
         var meldable = next == null ? null : MeldWith(next.Hand, card);
         bool canDraw = next != null && !next.Blocked;
+        t.PickEnabled = meldable != null; t.MeldAble = meldable == null ? "" : string.Join(" ", meldable);
         await All(t, Sock.M("TDUS0", new
         {
             userId = p.Id, tableId = t.Id, chairNumber = p.Chair, cardInfo = card, nextUserId = next?.Id ?? 0, nextChairNumber = next?.Chair ?? 0,
@@ -480,7 +537,7 @@ static class RoomGame
     static async Task Result(Table t, P w, string stage)
     {
         t.Phase = "RESULT"; t.Seq++; t.Winner = w;
-        long won = t.Pot; var results = new List<object>();
+        long won = 0, pot = t.Pot; var results = new List<object>();
         foreach (var p in t.Seated.Where(x => x != w))
         {
             long lose = Math.Min(t.BetChip * (stage == "TONGIT" ? 2 : 1), Math.Max(p.Chip, 0));
@@ -496,6 +553,25 @@ static class RoomGame
             userList = t.Seated.Select(x => new { userId = x.Id, chairNumber = x.Chair, userChip = x.Chip }), baseResultList = results,
             bonusResult = none, fourCardResult = none, hitterResult = new { isHitterResult = false, winPotCodeList = new int[0], winChip = 0, potList = Pots(t) }
         }));
+        foreach (var p in t.Seated.Where(x => x.Away).ToList()) await Leave(t, p, null);
+        if (pot > 0) After(t, 7000, async () =>
+        {
+            if (w.Chair == 0) return;
+            w.Chip += pot; w.WinSum += pot;
+            await All(t, Sock.M("TPRS0", new { userId = w.Id, tableId = t.Id, chairNumber = w.Chair, potChip = pot, userChip = w.Chip, potCodeList = new[] { 1 } }));
+        });
         After(t, w.Streak >= 3 ? 13000 : 9000, () => t.Seated.Any(x => !x.Bot) ? StartBetting(t) : Task.CompletedTask);
+    }
+
+    // Card mission (mission tables): the mission cards one has melded; melding all of them wins the mission chips.
+    static string MissionCards(Table t, P p) => string.Join(" ", t.Mission.Where(c => p.Melds.Any(m => m.Contains(c))));
+    static async Task MissionCheck(Table t, P p)
+    {
+        if (!t.IsMission || t.MissionDone != null || !t.Mission.All(c => p.Melds.Any(m => m.Contains(c)))) return;
+        t.MissionDone = p;
+        long chip = t.BetChip * 2, others = 0;
+        foreach (var x in t.Seated.Where(x => x != p)) { long c = Math.Min(chip, Math.Max(x.Chip, 0)); x.Chip -= c; others += c; }
+        p.Chip += others;
+        await All(t, Sock.M("TCMS0", new { tableId = t.Id, userList = t.Seated.Select(x => new { userId = x.Id, isSuccess = x == p, missionChip = x == p ? others : chip }) }));
     }
 }

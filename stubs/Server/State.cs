@@ -134,7 +134,7 @@ public static class State
             AddMessage(u, new Message { type = "NOTICE", senderUserId = 102, title = "Lucky Box", content = "A friend sent you a lucky box.", noticeFlag = "LUCKYBOX", giftType = "LUCKYBOX" });
             AddMessage(u, new Message { type = "NOTICE", senderUserId = 101, title = "Coupon", content = "Enter the coupon code SELRERIA for 50,000 chips.", noticeFlag = "COUPON", giftType = "CHIP" });
             AddMessage(u, new Message { type = "MESSAGE", senderUserId = 103, content = "Hello! Want to play Tongits?" });
-            AddMessage(u, new Message { type = "GIFTCHIP", senderUserId = 104, title = "Gift chips", content = "Ana sent you 100,000 chips.", noticeFlag = "GIFTCHIP", giftType = "CHIP", giftValue = "100000", giftStatus = "RECEIVED", chip = 100000 });
+            AddMessage(u, new Message { type = "GIFTCHIP", senderUserId = 104, title = "Gift chips", content = "Paolo sent you 100,000 chips.", noticeFlag = "GIFTCHIP", giftType = "CHIP", giftValue = "100000", giftStatus = "RECEIVED", chip = 100000 });
         }
         return u;
     }

@@ -15,7 +15,11 @@ public static class Harness
 	/// <summary>A fresh client on a new device (a new guest) in the given scene.</summary>
 	public static void Start(string scene)
 	{
+		if (MasterAgent.Instance != null) { MasterAgent.Instance.GameSocketClose(); MasterAgent.Instance.ApiSocketClose(); }
 		Engine.Reset();
+		Com.Selreria.Casino.Common.UserInfo.ClearInfo();
+		Com.Selreria.Casino.Common.GameInfo.Clear();
+		Com.Selreria.Casino.Common.PGameInfo.Clear();
 		Debug.Quiet = true;
 		Program.Setup();
 		PlayerPrefs.FilePath = null;

@@ -26,7 +26,7 @@ namespace Facebook.Unity
     // One result class serves every result interface.
     class Result : ILoginResult, IGraphResult, IShareResult, IAppInviteResult, IAppLinkResult, IPayResult
     {
-        public string Error { get; set; }
+        public string Error { get; }
         public bool Cancelled { get; set; }
         public IDictionary<string, object> ResultDictionary { get; }
         public AccessToken AccessToken { get; set; }
@@ -104,9 +104,11 @@ namespace Facebook.Unity
 
         public static class Mobile
         {
-            // No deferred app link: the game was not opened from an invite.
+            // The invite link the game was installed from (e.g. "...?referral=<inviter id>"): none, unless FB_APP_LINK or a test sets one.
+            public static string DeferredAppLink = Environment.GetEnvironmentVariable("FB_APP_LINK");
+
             public static void FetchDeferredAppLinkData(FacebookDelegate<IAppLinkResult> callback = null) =>
-                callback?.Invoke(new Result(new Dictionary<string, object>()));
+                callback?.Invoke(new Result(new Dictionary<string, object>()) { TargetUrl = DeferredAppLink });
 
             public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null) =>
                 callback?.Invoke(new Result(new Dictionary<string, object> { ["didComplete"] = true }));

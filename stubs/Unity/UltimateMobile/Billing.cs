@@ -44,7 +44,7 @@ public class UM_BillingConnectionResult
     public string message { get; internal set; }
 }
 
-public enum GooglePurchaseState { PURCHASED, CANCELED, REFUNDED }
+public enum GooglePurchaseState { PURCHASED, CANCELED }
 
 public class GooglePurchaseTemplate
 {

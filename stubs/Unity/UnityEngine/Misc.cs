@@ -11,14 +11,14 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, WebGLPlayer = 17
     }
 
     public static class Application
     {
         static string dataPath;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static string version { get; set; } = "1.0.0";
+        public static string version { get; set; } = Environment.GetEnvironmentVariable("APP_VERSION") ?? "1.0.0";
         public static string persistentDataPath
         {
             get
@@ -27,7 +27,6 @@ namespace UnityEngine
                 Directory.CreateDirectory(dataPath);
                 return dataPath;
             }
-            set => dataPath = value;
         }
         /// <summary>Raised by Quit (the host decides whether to stop).</summary>
         public static event Action quitting;
@@ -41,7 +40,7 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get; set; } = Environment.GetEnvironmentVariable("DEVICE_ID") ?? "device-local";
-        public static string deviceName { get; set; } = "StandIn Device";
+        public static string deviceName { get; } = "StandIn Device";
     }
 
     public static class Screen
@@ -53,11 +52,10 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time => (float)Engine.now;
         public static float deltaTime { get; internal set; }
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Log = 3 }
 
     public interface ILogger
     {
@@ -76,7 +74,7 @@ namespace UnityEngine
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
     }
 
-    public enum KeyCode { None = 0, Return = 13, Escape = 27, KeypadEnter = 271 }
+    public enum KeyCode { Return = 13, Escape = 27, KeypadEnter = 271 }
 
     public static class Input
     {
@@ -120,26 +118,22 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 
     public class Animation : Behaviour
     {
-        public bool isPlaying { get; private set; }
-        public bool Play() { isPlaying = true; return true; }
-        public void Stop() => isPlaying = false;
+        public bool Play() => true;
     }
 
     public class ParticleSystem : Component
     {
         public float startSize = 1f;
         public int maxParticles = 1000;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class Renderer : Component
@@ -153,21 +147,20 @@ namespace UnityEngine
     {
         public bool overrideSorting;
         public string sortingLayerName = "Default";
-        public int sortingLayerID, sortingOrder;
+        public int sortingLayerID;
     }
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true;
+        public bool blocksRaycasts = true;
     }
 
     public class Collision2D
     {
-        public GameObject gameObject { get; internal set; }
+        public GameObject gameObject { get; }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft }
 
     public class GUIStyleState
     {
@@ -188,12 +181,8 @@ namespace UnityEngine
 
     public class AndroidJavaObject
     {
-        public AndroidJavaObject(string className, params object[] args) { }
         public void CallStatic(string methodName, params object[] args) { }
     }
 
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) : base(className) { }
-    }
+    public class AndroidJavaClass : AndroidJavaObject { }
 }

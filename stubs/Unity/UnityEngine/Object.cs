@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Object (no engine here): names, destroy-aware null checks, Instantiate/Destroy/Find.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -66,8 +65,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class SpaceAttribute : Attribute
     {
-        public readonly float height;
-        public SpaceAttribute() { height = 8; }
-        public SpaceAttribute(float height) { this.height = height; }
+        public SpaceAttribute(float height) { }
     }
 }

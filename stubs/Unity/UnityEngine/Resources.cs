@@ -59,10 +59,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+            new Sprite { name = texture != null ? texture.name : "" };
     }
 
     public class Texture : Object
@@ -97,19 +95,12 @@ namespace UnityEngine
     public class AudioClip : Object { }
     public class Font : Object { }
 
-    public class TextAsset : Object
-    {
-        public string text => "";
-    }
+    public class TextAsset : Object { }
 
     public class Material : Object
     {
         public void SetTexture(string name, Texture value) { }
     }
 
-    public class AssetBundle : Object
-    {
-        public T LoadAsset<T>(string name) where T : Object => Resources.Load<T>(name);
-        public void Unload(bool unloadAllLoadedObjects) { }
-    }
+    public class AssetBundle : Object { }
 }

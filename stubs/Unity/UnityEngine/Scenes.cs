@@ -1,12 +1,10 @@
 // Stand-in for Unity's UnityEngine.SceneManagement and AsyncOperation: scenes are builders registered in Engine.Scenes.
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
     }
 }
 

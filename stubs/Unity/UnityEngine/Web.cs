@@ -43,7 +43,6 @@ namespace UnityEngine
         volatile bool done;
         byte[] data;
         string err;
-        AssetBundle bundle;
 
         public string url { get; }
 
@@ -68,8 +67,6 @@ namespace UnityEngine
             });
         }
 
-        WWW(string url, AssetBundle bundle) { this.url = url; this.bundle = bundle; done = true; }
-
         static HttpRequestMessage Post(string url, byte[] postData, Dictionary<string, string> headers)
         {
             var req = new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(postData ?? Array.Empty<byte>()) };
@@ -83,12 +80,10 @@ namespace UnityEngine
             return req;
         }
 
-        // No bundle is served anywhere: the "cache" answers at once with a placeholder bundle.
-        public static WWW LoadFromCacheOrDownload(string url, int version) =>
-            new WWW(url, new AssetBundle { name = url.Substring(url.LastIndexOf('/') + 1) });
+        // No cache: the bundle is downloaded each time, and a placeholder bundle stands for what it held.
+        public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
 
         public override bool keepWaiting => !done;
-        public bool isDone => done;
         public string error => done ? err : null;
         public byte[] bytes => done && data != null ? data : Array.Empty<byte>();
         public string text => Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
@@ -103,7 +98,7 @@ namespace UnityEngine
             }
         }
 
-        public AssetBundle assetBundle => done && err == null ? bundle ?? new AssetBundle { name = url } : null;
+        public AssetBundle assetBundle => done && err == null ? new AssetBundle { name = url.Substring(url.LastIndexOf('/') + 1) } : null;
         public void Dispose() { }
     }
 

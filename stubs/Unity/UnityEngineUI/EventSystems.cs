@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.EventSystems (no touch input here): pointer data, handler interfaces, and PointerInput,
-// which the start program calls in place of a tap or a drag and which sends the handlers in the order Unity's input module does.
+// which the start program calls in place of a drag and which sends the handlers in the order Unity's input module does.
 using System;
 
 namespace UnityEngine.EventSystems
@@ -27,14 +27,6 @@ namespace UnityEngine.EventSystems
 
     public static class PointerInput
     {
-        /// <summary>A tap on target: enter, down, up, click (when the click handler above target is the pressed one), exit. True if a click handler ran.</summary>
-        public static bool Click(GameObject target)
-        {
-            var e = new PointerEventData();
-            Press(e, target);
-            return Release(e, target, false);
-        }
-
         /// <summary>A drag from source onto target: press on source; the pointer moves onto target (exit, enter), begin drag
         /// and one drag on the drag handler found from source upward; release: drop on target (or its first handler upward),
         /// end drag on the dragged object, exit. True if there was something to drag.</summary>

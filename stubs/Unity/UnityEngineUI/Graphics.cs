@@ -7,7 +7,7 @@ namespace UnityEngine.UI
         Material mat;
 
         public virtual Color color { get => col; set => col = value; }
-        public virtual Material material { get => mat ??= new Material { name = "Default UI Material" }; set => mat = value; }
+        public virtual Material material => mat ??= new Material { name = "Default UI Material" };
         // No art sizes are known here, so the rect keeps its size.
         public virtual void SetNativeSize() { }
     }
@@ -24,7 +24,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Tiled }
         float fill = 1f;
         public Sprite sprite { get; set; }
         public Type type { get; set; }

@@ -16,14 +16,14 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
         public SpriteState spriteState { get; set; }
         // The editor points a control's target graphic at the Image beside it.
-        public Image image { get => img != null ? img : img = GetComponent<Image>(); set => img = value; }
+        public Image image => img != null ? img : img = GetComponent<Image>();
     }
 
     public class Button : Selectable, IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent { }
         ButtonClickedEvent click = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get => click; set => click = value; }
+        public ButtonClickedEvent onClick => click;
 
         /// <summary>A press (start program or a tap): onClick runs only when active, enabled and interactable. True if it ran.</summary>
         public bool Press()
@@ -38,16 +38,16 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+        public enum ContentType { Standard }
+        public enum LineType { SingleLine }
         public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
 
         string txt = "";
         SubmitEvent endEdit = new SubmitEvent();
         OnChangeEvent changed = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get => endEdit; set => endEdit = value; }
-        public OnChangeEvent onValueChanged { get => changed; set => changed = value; }
+        public SubmitEvent onEndEdit => endEdit;
+        public OnChangeEvent onValueChanged => changed;
         public ContentType contentType { get; set; }
         public LineType lineType { get; set; }
 
@@ -77,17 +77,16 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        float min, max = 1f, val;
-        public float minValue { get => min; set { min = value; this.value = val; } }
+        float max = 1f, val;
         public float maxValue { get => max; set { max = value; this.value = val; } }
-        public float value { get => val; set => val = value < min ? min : value > max ? max : value; }
+        public float value { get => val; set => val = value < 0 ? 0 : value > max ? max : value; }
     }
 
     public class Scrollbar : Selectable
     {
         float val, sz = 0.2f;
         public float value { get => val; set => val = Mathf.Clamp01(value); }
-        public float size { get => sz; set => sz = Mathf.Clamp01(value); }
+        public float size => sz;
     }
 
     public class ScrollRect : MonoBehaviour

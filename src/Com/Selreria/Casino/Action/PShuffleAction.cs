@@ -37,6 +37,7 @@ namespace Com.Selreria.Casino.Action
             PGameInfo.Is_BettingTime = false;
             PGameInfo.Is_ShuffleTime = true;
             PGameInfo.Is_Play = true;
+            PGameInfo.PlayingChairNumber = 0;
 
             // Clears the previous round before the new turn time and seat state are applied.
             PGameMaster.ClearPanel();

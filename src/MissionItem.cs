@@ -211,7 +211,7 @@ public class MissionItem : MonoBehaviour {
                                 Master.Facebook.FaceBookShareLink(string.Empty, Data.title, Data.description, Data.imageUrl, ShareCallback);
                                 Helper.ShowModalPopup(ScriptLocalization.Get("inbox.fbConnect"), ScriptLocalization.Get("label.notice"), MODAL_TYPE.OK_ONLY);
                                 // 데이터 초기화
-                                PlayerPrefs.SetString("accessToken", string.Empty);
+                                PlayerPrefs.SetString("NewAccessToken", string.Empty);
                                 UserInfo.apiWebsocketUrl = string.Empty;
                                 Master.ApiSocketClose(false);
                                 Helper.SceneLoad("Login");

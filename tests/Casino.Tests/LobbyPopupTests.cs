@@ -71,6 +71,24 @@ public class LobbyPopupTests
 	}
 
 	[Fact]
+	public void MissionShareWithAnotherPlayersFacebookGoesBackToLogin()
+	{
+		Harness.Start("Login");
+		Object.FindObjectOfType<NewLoginManager>().Facebook_Click();    // a first player signs in with Facebook here
+		Harness.Until(() => Harness.Scene == "NewLobby", 30, "the first player's lobby");
+		string device = SystemInfo.deviceUniqueIdentifier;
+		InLobby();    // a new guest on another device
+		SystemInfo.deviceUniqueIdentifier = device;    // whose Facebook log-in (the stand-in's id comes from the device) is the first player's
+		Events.Mission_Click();
+		Opened<Mission_Panel>(p => p.ComText.text != "").ListParent.GetComponentsInChildren<MissionItem>().Single(r => r.Status == 1).AcceptShareButton();
+		Answer("modal.facebookShare");
+		Harness.Until(() => Harness.Scene == "Login", 10, "the Login scene");
+		Harness.Wait(2);
+		var login = Object.FindObjectOfType<NewLoginManager>();
+		Assert.Equal(("Login", true, ""), (Harness.Scene, login.ButtonsPanel.activeSelf, PlayerPrefs.GetString("NewAccessToken")));
+	}
+
+	[Fact]
 	public void MissionsClaimAllThenNothingIsDue()
 	{
 		InLobby();

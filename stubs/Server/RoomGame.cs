@@ -70,7 +70,7 @@ static class RoomGame
         public string Phase = "IDLE"; // IDLE, BET, DEALER, PLAY, DRAW, RESULT
         public List<string> Deck = new(), Dump = new(); public long Pot;
         public P Hitter, Turn, Winner, Caller; public bool Picked, CanDraw, PickEnabled; public string PickDump = "", MeldAble = ""; public int Round;
-        public bool IsMission; public List<string> Mission = new(); public P MissionDone;
+        public bool IsMission, Rig; public List<string> Mission = new(); public P MissionDone;
         public List<P> Answer = new(); public Dictionary<string, string> DealerCards = new();
         public IEnumerable<P> Seated => Seat.Where(p => p != null);
     }
@@ -277,6 +277,7 @@ static class RoomGame
             case "TPPC0":
                 await Sock.Send(p.Ws, Sock.Rc(Sock.M("TPPS0", new { userId = p.Id, tableId = t.Id, notificationType = rq["notificationType"], requestType = (string)rq["requestType"] }), rq));
                 break;
+            case "TRIG": t.Rig = true; break; // tests only: the next deal gives each human a four of a kind and two of a run
             case "TTIC0":
                 long target = (long?)rq["targetUserId"] ?? 0, price = ItemPrice((string)rq["itemCode"]);
                 var to = t.Seated.Where(x => target == 0 ? x != p : x.Id == target).Select(x => x.Id).ToList();
@@ -306,8 +307,9 @@ static class RoomGame
         for (int c = 1; c <= 3; c++)
         {
             if (t.Seat[c] != null) continue;
-            User u;
-            lock (State.Lock) u = State.Users.Values.Where(x => x.isBot && !t.All.Any(p => p.U == x)).OrderBy(_ => Random.Shared.Next()).First();
+            User u; HashSet<User> busy; // a bot seated at another table (they share its chips) only when no other is free
+            lock (Tables) busy = Tables.Values.SelectMany(o => o.Seat).Where(p => p != null).Select(p => p.U).ToHashSet();
+            lock (State.Lock) u = State.Users.Values.Where(x => x.isBot && !t.All.Any(p => p.U == x)).OrderBy(busy.Contains).ThenBy(_ => Random.Shared.Next()).First();
             var b = new P { Id = u.userId, Name = u.nickName, Image = u.imageUrl ?? "", U = u, Chair = c };
             t.Seat[c] = b; t.All.Add(b);
             await All(t, SitMsg(t, b));
@@ -405,9 +407,9 @@ static class RoomGame
         await FillBots(t, false);
         t.Phase = "PLAY"; t.Deck = NewDeck(); t.Dump.Clear(); t.Hitter = hitter; t.Round = 0; t.PickEnabled = false; t.MeldAble = ""; t.Mission = new(); t.MissionDone = null;
         foreach (var p in t.Seated) p.Hand = new();
-        // Each human gets a four of a kind and two cards of a run whose third card the seat before him holds (and, a bot,
-        // discards to him), so that meld, lay-off and taking the discard can all be played in the first round.
-        foreach (var h in t.Seated.Where(x => !x.Bot))
+        // Rigged (TRIG): each human gets a four of a kind and two cards of a run whose third card the seat before him holds
+        // (and, a bot, discards to him), so that meld, lay-off and taking the discard can all be played in the first round.
+        if (t.Rig) foreach (var h in t.Seated.Where(x => !x.Bot))
         {
             char r = t.Deck.First(c => t.Deck.Count(x => x[0] == c[0]) == 4)[0];
             h.Hand.AddRange(t.Deck.Where(c => c[0] == r)); t.Deck.RemoveAll(c => c[0] == r);
@@ -415,6 +417,8 @@ static class RoomGame
             h.Hand.AddRange(run.Take(2)); t.Seat[(h.Chair + 1) % 3 + 1].Hand.Add(run[2]); t.Deck.RemoveAll(run.Contains);
             if (t.IsMission && t.Mission.Count == 0) t.Mission = h.Hand.Take(3).ToList();
         }
+        if (t.IsMission && t.Mission.Count == 0) t.Mission = Sorted(NewDeck().Take(3)); // the card mission: three cards of another shuffle
+        t.Rig = false;
         foreach (var p in t.Seated) { int n = (p == hitter ? 13 : 12) - p.Hand.Count; p.Hand = Sorted(p.Hand.Concat(t.Deck.Take(n))); t.Deck.RemoveRange(0, n); }
         var users = t.Seated.Select(x => new { userId = x.Id, chairNumber = x.Chair, userChip = x.Chip }).ToList();
         foreach (var p in t.All.Where(x => !x.Bot))

@@ -70,6 +70,12 @@ public class RoomTests : IDisposable
 		Harness.Until(() => Me.handCards.cards.Count >= 12 && !GameInfo.isShuffle, 30, "the deal");
 	}
 
+	/// <summary>The server stacks this table's next deal (the stand-in's test message TRIG): I get a four of a kind and two
+	/// cards of a run whose third card the bot before me holds and discards to me; on a mission table, three of the four.</summary>
+	static void Rig() => MasterAgent.Instance.GameSocketSend(new RigDeal(), null);
+
+	class RigDeal : BaseMessage { public RigDeal() { clientStatus = "TRIG"; } }
+
 	static void MyTurn() => Harness.Until(() => Me.IS_Turn && !GameInfo.isShuffle, 40, "my turn");
 
 	static void Click(params string[] cards)
@@ -288,6 +294,7 @@ public class RoomTests : IDisposable
 	{
 		Join("t5");
 		Sit(3);
+		Rig();
 		Deal();
 		FirstDrawingTurn();
 		Assert.True(Me.IS_PickDumpCardEnabled);             // the bot before me discards a card I can meld
@@ -327,6 +334,7 @@ public class RoomTests : IDisposable
 	{
 		Join("t4");
 		Sit(3);
+		Rig();
 		Deal();
 		ReadyToMeld();
 		var four = Four;
@@ -351,6 +359,7 @@ public class RoomTests : IDisposable
 	{
 		Join("t4");
 		Sit(3);
+		Rig();
 		Deal();
 		ReadyToMeld();
 		var four = Four;
@@ -516,6 +525,7 @@ public class RoomTests : IDisposable
 		Assert.True(GameInfo.isMission);
 		Assert.Equal("MissionRoomTableImage", Agent.BackgroundLeft.sprite.name);
 		Sit(3);
+		Rig();
 		Deal();
 		var mission = Agent.Mission.GetComponent<MissionPopup>();
 		Harness.Until(() => mission.Cards[0].GetComponent<Image>().sprite != null, 10, "the mission cards");

@@ -79,6 +79,8 @@ public class Mission_Panel : PopupManager {
             if (res.code == "OK")
             {
                 UserInfo.userChip = res.userChip;
+                RefreshAlarmIcon();
+                Lobby.RefreshUserChip();
                 GameObject chipPrefab = Helper.PrefabLoad("Prefabs/Particle/ChipChange", AcceptAllButton, false);
                 chipPrefab.GetComponent<Text>().text = "+" + res.resultChip.FormatComma();
                 SelreriaChain.rectTransform(chipPrefab).DOAnchorPos(new Vector2(0, 50f), 0.5f).OnComplete(() => {

@@ -98,7 +98,7 @@ public class LobbyPopupTests
 		panel.AcceptAllButtonAct();
 		Harness.Until(() => panel.InComText.text == " 1", 10, "the reloaded list");
 		Assert.Equal(6, panel.ListParent.GetComponentsInChildren<MissionItem>().Length);
-		Assert.Equal(chips + 1000, UserInfo.userChip);
+		Assert.Equal((chips + 1000, Helper.FormatComma(chips + 1000)), (UserInfo.userChip, Object.FindObjectOfType<NewLobbyManager>().UserChipText.text));
 		panel.AcceptAllButtonAct();
 		Answer("NOT_REWARD");
 	}

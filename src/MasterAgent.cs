@@ -41,6 +41,7 @@ public class MasterAgent : MonoBehaviour
     private WebSocketAgent gameSocket;
     private WebSocketAgent apiSocket;
     private Action gameSocketOpen;
+    private ServerCallbackMessage pushOfOpener;
 
     public ConcurrentQueue<ServerCallbackMessage> GameSocketQueue = new ConcurrentQueue<ServerCallbackMessage>();
     public ConcurrentQueue<ServerCallbackMessage> ApiSockeQueue = new ConcurrentQueue<ServerCallbackMessage>();
@@ -87,7 +88,9 @@ public class MasterAgent : MonoBehaviour
     void Update()
     {
         ServerCallbackMessage m;
-        while (GameSocketQueue.TryDequeue(out m)) Dispatch(m, ServerPushCallback);
+        // 새 게임소켓의 푸시는 그 소켓을 연 씬의 콜백이 바뀔 때(다음 씬이 등록할 때)까지 큐에서 기다린다.
+        if (ServerPushCallback != pushOfOpener) pushOfOpener = null;
+        while ((pushOfOpener == null || GameSocketQueue.TryPeek(out m) && m.callback != null) && GameSocketQueue.TryDequeue(out m)) Dispatch(m, ServerPushCallback);
         while (ApiSockeQueue.TryDequeue(out m)) Dispatch(m, ServerPushCallback);
         while (ChattingQueue.TryDequeue(out m)) Dispatch(m, ChattingMessageCallBack);
         Action act;
@@ -172,6 +175,9 @@ public class MasterAgent : MonoBehaviour
 
     public void GameSoecketCreate()
     {
+        ServerCallbackMessage old;
+        while (GameSocketQueue.TryDequeue(out old)) Dispatch(old, ServerPushCallback);   // 이전 소켓의 메시지는 지금 씬으로
+        pushOfOpener = ServerPushCallback;
         WebSocketAgent socket = new WebSocketAgent(this);
         socket.WebSocketOpenEvent += (sender, e) => socketEvents.Enqueue(() =>
         {

@@ -537,7 +537,7 @@ public static class Api
             }
             case "pontoon/table/list":
             {
-                string tab = u.tableId != null && State.Tables.TryGetValue(u.tableId, out var cur) && cur.pontoon ? cur.tabId : BestTab(true) ?? "p1";
+                string at = PontoonGame.TableOf(u.userId), tab = at != null && State.Tables.TryGetValue(at, out var cur) && cur.pontoon ? cur.tabId : BestTab(true) ?? "p1";
                 return new JObject { ["code"] = "OK", ["tabList"] = new JArray(TablesOf(tab).Select(t => new JObject { ["tabId"] = t.tableId, ["status"] = TabStatus(t.tabId) })) };
             }
             case "pontoon/table/join":

@@ -7,6 +7,10 @@ static class PontoonGame
     const int TurnTime = 15, BetTime = 20, InsTime = 5;
     static readonly string[] BetTypes = { "BET", "PAIR", "MAX", "DOUBLE", "REBET", "CLEAR" }, HitTypes = { "HIT", "STAY", "DOUBLE", "SURREND" };
     static readonly Dictionary<string, Table> Tables = new();
+    static readonly System.Collections.Concurrent.ConcurrentDictionary<long, string> At = new();    // user -> the table his socket joined
+
+    /// <summary>The table the user's Pontoon socket is at (null when none): pontoon/table/list lists its tab.</summary>
+    public static string TableOf(long userId) => At.TryGetValue(userId, out var id) ? id : null;
 
     class P
     {
@@ -23,7 +27,7 @@ static class PontoonGame
         public global::Table St; public long BaseBet = 100, MaxBet = 10000, MinChip = 100;
         public List<P> All = new(); public Box[] Box = Enumerable.Range(0, 6).Select(_ => new Box()).ToArray();
         public string Phase = "IDLE"; // IDLE, BET, PLAY, DEALER, RESULT
-        public List<string> Shoe = new(), Dealer = new(), Rig = new(); public int Chair, HandIdx; public bool InsOpen;
+        public List<string> Shoe = new(), Dealer = new(), Rig = new(); public int Chair, HandIdx; public bool InsOpen; public DateTime BetEnd;
         public IEnumerable<P> Seated => All.Where(p => p.Chairs.Count > 0);
         public IEnumerable<int> Playing => Enumerable.Range(1, 5).Where(c => Box[c].Hands.Count > 0);
     }
@@ -46,12 +50,14 @@ static class PontoonGame
                 joined = true;
                 var id = (string)rq["tableId"]; if (string.IsNullOrEmpty(id)) id = "pontoon_1";
                 lock (Tables) if (!Tables.TryGetValue(id, out t)) Tables[id] = t = NewTable(id);
+                At[user.userId] = id;
                 me = new P { Id = user.userId, Name = user.nickName ?? "", Image = user.imageUrl ?? "", Ws = ws, U = user };
                 await Run(t, () => { t.All.Add(me); return Join(t, me, rq); });
             }
             else if (t != null && cs != "PJOC0") await Run(t, () => On(t, me, cs, rq));
         }
         joined = true;
+        if (t != null) At.TryRemove(KeyValuePair.Create(user.userId, t.Id));
         if (t != null) await Run(t, async () => { if (me.Chairs.Count > 0) await Stand(t, me, null); t.All.Remove(me); });
     }
 
@@ -117,9 +123,11 @@ static class PontoonGame
                 bool deal = (bool?)rq["isDeal"] ?? false;
                 if (t.Phase != "BET" || p.Chairs.Count == 0) { await Fail(p, rq, "PDES2"); break; }
                 if (deal && p.Chairs.All(c => t.Box[c].Bet == 0)) { await Fail(p, rq, "PDES4"); break; }
+                bool dealing = t.Seated.All(x => x.Deal);    // a round is already waiting to start
                 p.Deal = deal;
                 await All(t, Sock.M("PDES0", new { userId = p.Id, tableId = t.Id, chairNumber = p.Main, isDeal = deal, standChairNumbers = "", userChip = p.Chip }), p, rq);
                 if (t.Seated.All(x => x.Deal)) { t.Seq++; After(t, 2000, () => Round(t)); }    // a moment to cancel
+                else if (dealing) { t.Seq++; BetTimer(t); }    // cancelled: no round, the betting runs to its end again
                 break;
             case "PINC0":
                 int ic = (int?)rq["insuranceChairNumber"] ?? 0;
@@ -215,8 +223,11 @@ static class PontoonGame
         for (int c = 1; c <= 5; c++) { var o = t.Box[c].Owner; t.Box[c] = new Box { Owner = o }; }
         foreach (var p in t.All) { p.Deal = false; p.Start = p.Chip; }
         await All(t, Sock.M("PBSS0", new { tableId = t.Id, betTime = BetTime }));
-        After(t, BetTime * 1000 + 500, () => Enumerable.Range(1, 5).Any(c => t.Box[c].Bet > 0) ? Round(t) : StartBetting(t));
+        t.BetEnd = DateTime.Now.AddMilliseconds(BetTime * 1000 + 500);
+        BetTimer(t);
     }
+    static void BetTimer(Table t) =>
+        After(t, Math.Max(0, (int)(t.BetEnd - DateTime.Now).TotalMilliseconds), () => Enumerable.Range(1, 5).Any(c => t.Box[c].Bet > 0) ? Round(t) : StartBetting(t));
 
     static async Task Round(Table t)
     {

@@ -150,6 +150,43 @@ public class PontoonTests : IDisposable
 	}
 
 	[Fact]
+	public void TheNewTableIsDrawnAfterAChangeOfTable()
+	{
+		Enter(SignInAndPick("p2"));
+		Sit(3);
+		Press(PM.StandUpButton);
+		Harness.Until(() => !PGameInfo.isSit, 10, "the stand");
+		var old = PM;
+		Press(PM.Menus[2]);
+		var tables = PM.TableListPanel.GetComponent<TableListPanel>();
+		Harness.Until(() => tables.gameObject.activeSelf, 10, "the table list");
+		Press(tables.TableList[Array.FindIndex(tables.TableIdList, t => t.text != PGameInfo.tableId)]);
+		// Slow frames: LoadGame's one second outlasts the new socket's first join prompt (GPS0, a second after it opens),
+		// which must wait for the new scene; its join reply closes that scene's loading panel.
+		for (var end = DateTime.Now.AddSeconds(20); !(PM != null && PM != old && !PM.LoadingPanel.activeSelf); Thread.Sleep(100))
+		{
+			Assert.True(DateTime.Now < end, "timed out waiting for the new table drawn");
+			Engine.Step(1f / 30f);
+		}
+		Assert.Equal("MIN <color=#8080ff>1,000</color>", PM.MinBetText.text);
+		Assert.Equal("MAX <color=#8080ff>100,000</color>", PM.MaxBetText.text);
+		Assert.NotEqual("", PM.ShoeCountText.text);
+		Sit(2);
+		Harness.Until(() => PGameInfo.Is_BettingTime, 10, "the betting");
+		Bet(Chair(2).BetArea, Chair(2).BetChip[0], 1000);    // the chip bar starts on the table's minimum
+	}
+
+	[Fact]
+	public void TheTableListOffersTheTablesOfTheTabThePlayerIsAt()
+	{
+		Enter(SignInAndPick("p2"));    // a guest's best tab is p3
+		Press(PM.Menus[2]);
+		var tables = PM.TableListPanel.GetComponent<TableListPanel>();
+		Harness.Until(() => tables.gameObject.activeSelf, 10, "the table list");
+		Assert.All(tables.TableIdList, t => Assert.StartsWith("p2_", t.text));
+	}
+
+	[Fact]
 	public void BetEveryWayOverTwoRoundsAndSurrenderEachFirstDecision()
 	{
 		Enter(SignInAndPick());
@@ -214,6 +251,23 @@ public class PontoonTests : IDisposable
 		Harness.Until(() => Stack(PM.InsuranceChipList[3]) == 5000, 10, "the insurance");
 		// 500,000 - 30,000 bets + 25,000 natural + 110,000 pair - 5,000 insurance
 		Assert.Equal(600000, UserInfo.userChip);
+	}
+
+	[Fact]
+	public void ACancelledDealStartsNoRound()
+	{
+		Enter(SignInAndPick());
+		Sit(3);
+		Harness.Until(() => PGameInfo.Is_BettingTime, 10, "the betting");
+		Bet(Chair(3).BetArea, Chair(3).BetChip[0], 10000);
+		Press(PM.DealEffectButton);
+		Harness.Until(() => PM.DealReadyButton.activeSelf, 10, "the deal");
+		Press(PM.DealReadyButton);
+		Harness.Until(() => PM.DealEffectButton.activeSelf, 10, "the cancel");
+		var end = DateTime.Now.AddSeconds(3);    // past the two seconds the deal waits
+		Harness.Until(() => PGameInfo.Is_Play || DateTime.Now > end, 10, "three seconds");
+		Assert.False(PGameInfo.Is_Play);
+		Assert.True(PGameInfo.Is_BettingTime);
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// The lobby popups of missions, inbox, friends, VIP, events, settings, help and jackpot: each prefab's root
+// The lobby popups of missions, inbox, friends, VIP, events, settings, help, jackpot and leaderboard: each prefab's root
 // components, and (made now, as the editor saved them) its list counts, the rows of its scroll lists and the
 // objects the prefab holds hidden until the code shows them.
 using System;
@@ -85,6 +85,11 @@ public static partial class Tables
 		foreach (var (list, parent) in new[] { (tutorial.GameUIList, tutorial.GameUIListParent), (tutorial.GameRoomList, tutorial.GameRoomListParent), (tutorial.MissionRoomList, tutorial.MissionRoomListParent) })
 			foreach (var g in list) { g.transform.SetParent(parent, false); g.SetActive(false); }
 		Popup<JackpotPopup>("Prefabs/Popup/Jackpot_Panel");
+
+		// Leaderboard: two board tabs (each title on its tab) and ten ranker rows, rank 1 first.
+		var board = Popup<LeaderBoard_Panel>("Prefabs/Popup/LeaderBoard_Panel");
+		PopupFill(board, ("TabList", 2), ("TabTextList", 2), ("RankerList", 10));
+		for (int i = 0; i < board.TabList.Length; i++) board.TabTextList[i].transform.SetParent(board.TabList[i].transform, false);
 	}
 
 	/// <summary>A prefab's root (path -> components), made now so that the editor's values can be set on it.</summary>

@@ -140,6 +140,7 @@ public static class Api
             case "jackpot":
                 State.Jackpot += State.Rng.Next(0, 5000);
                 return new JObject { ["code"] = "OK", ["currentJackpotChip"] = State.Jackpot, ["jackpotChip"] = 12_500_000, ["name"] = "Maria", ["imageUrl"] = "", ["jackpotDate"] = State.Now - Day };
+            case "leaderboard": return LeaderBoard();   // guessed endpoint of the (missing) leaderboard panel: REQ_LeaderBoard -> RES_LeaderBoard
             case "event/list":
                 return new JObject { ["code"] = "OK", ["events"] = new JArray(new JObject { ["dispSeq"] = 1, ["id"] = "ev_01", ["imageUrl"] = "", ["eventUrl"] = $"http://{State.Host}/event/ev_01" }) };
             case "event/status":
@@ -744,6 +745,34 @@ public static class Api
         {
             ["code"] = "OK", ["itemCode"] = sent, ["userChip"] = u.chip, ["userGrade"] = u.Grade, ["isUpdateUserGrade"] = State.GradeIndex(u.vipPoint) != grade,
             ["userVipPoint"] = u.vipPoint, ["randomChip"] = randomChip,
+        };
+    }
+
+    // ---- leaderboard ----
+
+    /// <summary>leaderboard: the board asked for (0 = the active one) with its top players, and the caller's own rank and value.
+    /// Players are the users who are not the Room's bots; ties share a rank (1 + those with more).</summary>
+    static JObject LeaderBoard()
+    {
+        long id = L("leaderboardId");
+        var board = id == 0 ? State.LeaderBoards[0] : State.LeaderBoards.FirstOrDefault(b => b.id == id);
+        if (board.id == 0) return R("NOT_FOUND_LEADERBOARD");
+        Func<User, long> value = board.type == "TONGITS" ? x => x.roomWinCount : x => x.chip;
+        var players = State.Users.Values.Where(x => !x.isBot).OrderByDescending(value).ThenBy(x => x.userId).ToList();
+        int Rank(User x) => players.Count(p => value(p) > value(x)) + 1;
+        return new JObject
+        {
+            ["code"] = "OK", ["activeLeaderBoardId"] = State.LeaderBoards[0].id, ["name"] = u.nickName, ["imageUrl"] = u.imageUrl,
+            ["rank"] = u.isBot ? 0 : Rank(u), ["rankValue"] = value(u),
+            ["tabList"] = new JArray(State.LeaderBoards.Select((b, i) => new JObject
+            {
+                ["leaderboardId"] = b.id, ["tabOrder"] = i + 1, ["title"] = b.title, ["imageUrl"] = "", ["startDate"] = State.Now - 7 * Day, ["endDate"] = State.Now + 7 * Day,
+                ["isOpen"] = true, ["rankingConditionType"] = b.type,
+            })),
+            ["rankList"] = new JArray(players.Take(State.LeaderBoardRows).Select(x => new JObject
+            {
+                ["userId"] = x.userId, ["imageUrl"] = x.imageUrl, ["name"] = x.nickName, ["rank"] = Rank(x), ["rankValue"] = value(x),
+            })),
         };
     }
 

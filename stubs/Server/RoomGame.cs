@@ -549,6 +549,7 @@ static class RoomGame
             results.Add(new { userId = p.Id, chairNumber = p.Chair, isWin = false, resultChip = lose, resultTotalChip = 0L, userChip = p.Chip, cardPoint = Points(p.Hand), handCards = string.Join(" ", p.Hand), lastAction = p.LastAction });
         }
         w.Chip += won; w.Streak++; w.Wins++; w.WinSum += won; t.Pot = 0; State.Record(w.Id, true, won, stage == "TONGIT");
+        lock (State.Lock) w.U.roomWinCount++;
         results.Insert(0, new { userId = w.Id, chairNumber = w.Chair, isWin = true, resultChip = won, resultTotalChip = won, userChip = w.Chip, cardPoint = Points(w.Hand), handCards = string.Join(" ", w.Hand), lastAction = w.LastAction == "" ? stage : w.LastAction });
         var none = new { isBonusResult = false, isFourCardResult = false, cardInfo = "", winChip = 0, looserList = new object[0] };
         await All(t, Sock.M("TGRS0", new

@@ -23,6 +23,7 @@ public class User
     public Dictionary<string, int> items = new();         // "mega", "jackpot" -> count
     public HashSet<string> done = new();                  // order ids, sold-out offers, coupons, claimed missions, events
     public Dictionary<string, long> counts = new();       // mission / event counters
+    public long roomWinCount;                             // rounds won in Room (the TONGITS leaderboard)
     public long winCount, lostCount, tongitsCount, hitterWinCount, biggestWinChip, winSumChip, lostSumChip, maxJackpotChip, winningCount, streak;
     public string Grade => State.GradeOf(vipPoint);
     public long Count(string key) => counts.TryGetValue(key, out var v) ? v : 0;
@@ -98,6 +99,9 @@ public static class State
         ("LOGIN", "Log in today", 1, "CHIP", 1000), ("PLAY", "Play 5 games", 5, "CHIP", 5000), ("WIN", "Win 3 games", 3, "CHIP", 10000),
         ("LOST", "Lose 3 games", 3, "CHIP", 3000), ("TONGIT", "Win by Tongits", 1, "VIP", 100), ("WINCHIP", "Win 50,000 chips", 50000, "CHIP", 20000),
     };
+    // leaderboards (the first is the active one): id, tab title, rankingConditionType (CHIP: chips held, TONGITS: rounds won in Room)
+    public static readonly (long id, string title, string type)[] LeaderBoards = { (1, "Chips", "CHIP"), (2, "Tongits", "TONGITS") };
+    public const int LeaderBoardRows = 10;     // the top players a board lists
     public static readonly string[] SpecialEvents = { "MANGOPICKUP", "CASHBACK60000", "CASHBACK120000", "CASHBACK180000", "MONEYPICKUP" };
 
     static State()

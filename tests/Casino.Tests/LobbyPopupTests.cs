@@ -549,4 +549,55 @@ public class LobbyPopupTests
 		Harness.Until(() => first == null, 10, "the first popup closed");
 		Assert.Single(Canvas.GetComponentsInChildren<JackpotPopup>());
 	}
+
+	// ---- leaderboard ----
+
+	/// <summary>A row's value as shown: "1.5M" (chips) or "1,234 Tongits".</summary>
+	static double Value(TopRanker r)
+	{
+		string t = r.UserChipText.text.Replace(" Tongits", "");
+		double unit = t.EndsWith("B") ? 1e9 : t.EndsWith("M") ? 1e6 : t.EndsWith("K") ? 1e3 : 1;
+		return double.Parse(unit > 1 ? t[..^1] : t, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture) * unit;
+	}
+
+	/// <summary>The filled rows come first, in the board's order (highest value first); the rest are reset.</summary>
+	static void Ordered(LeaderBoard_Panel board)
+	{
+		var filled = board.RankerList.TakeWhile(r => r.UserId.text != "").ToArray();
+		Assert.NotEmpty(filled);
+		Assert.All(board.RankerList.Skip(filled.Length), r => Assert.Equal(("", "", false), (r.UserId.text, r.UserChipText.text, r.ChipImage.activeSelf)));
+		Assert.Equal(filled.Select(Value).OrderByDescending(v => v), filled.Select(Value));
+		Assert.Equal(filled.Length, filled.Select(r => r.UserId.text).Distinct().Count());
+	}
+
+	[Fact]
+	public void LeaderBoardRanksByChipsThenByRoundsWon()
+	{
+		InLobby();    // a first guest takes the welcome gift: 510,000 chips
+		var welcome = Row(Inbox(), "Welcome");
+		welcome.AcceptButtonAct(welcome.ButtonList[0]);
+		Harness.Until(() => UserInfo.userChip == 510000, 10, "the gift");
+		InLobby();    // a second guest, with 500,000, opens the board: the chips board, the first guest above him
+		Events.LeaderBoard_Click();
+		var board = Opened<LeaderBoard_Panel>(p => p.MyRankText.text != "");
+		Assert.Equal(("Chips", "Tongits", false, true), (board.TabTextList[0].text, board.TabTextList[1].text, board.TabList[0].interactable, board.TabList[1].interactable));
+		Assert.Equal((UserInfo.userId.ToString(), "500K"), (board.MyRanker.UserId.text, board.MyRanker.UserChipText.text));
+		int before = int.Parse(board.MyRankText.text);
+		Ordered(board);
+		// the rounds-won board: none won yet, so below everyone listed with a win
+		board.PressTab(1);
+		Harness.Until(() => board.MyRanker.UserChipText.text == "0 Tongits", 10, "the Tongits board");
+		Assert.False(board.TabList[1].interactable);
+		Ordered(board);
+		Assert.All(board.RankerList.Where(r => r.UserId.text != ""), r => Assert.EndsWith(" Tongits", r.UserChipText.text));
+		Assert.True(int.Parse(board.MyRankText.text) > board.RankerList.Count(r => r.UserId.text != "" && Value(r) > 0));
+		// 100,000 gift chips put him above the first guest
+		var gift = Rows(Inbox("GIFTCHIP")).Single();
+		gift.ReceiveButtonAct();
+		Harness.Until(() => UserInfo.userChip == 600000, 10, "the gift chips");
+		board.PressTab(0);
+		Harness.Until(() => board.MyRanker.UserChipText.text == "600K", 10, "the chips board");
+		Assert.True(int.Parse(board.MyRankText.text) < before);
+		Ordered(board);
+	}
 }

@@ -33,14 +33,10 @@ public class LeaderBoard_Panel : PopupManager
     }
 
     /// <summary>
-    /// Editor-wired to each tab with its index: asks for that tab's board, unless it is the one shown.
+    /// Editor-wired to each tab with its index: asks for that tab's board.
     /// </summary>
     public void PressTab(int index)
     {
-        if (index < 0 || index >= TabDataList.Count || TabDataList[index].leaderboardId == ShownLeaderBoardId)
-        {
-            return;
-        }
         Request_LeaderBoard(TabDataList[index].leaderboardId);
     }
 
@@ -79,7 +75,8 @@ public class LeaderBoard_Panel : PopupManager
 
     private void SetRankers(RES_LeaderBoard res)
     {
-        RANK_VALUE_TYPE type = ValueType(TabDataList.FirstOrDefault(t => t.leaderboardId == ShownLeaderBoardId));
+        Tabs tab = TabDataList.First(t => t.leaderboardId == ShownLeaderBoardId);
+        RANK_VALUE_TYPE type = (RANK_VALUE_TYPE)Enum.Parse(typeof(RANK_VALUE_TYPE), tab.rankingConditionType);
 
         for (int i = 0; i < RankerList.Length; i++)
         {
@@ -97,18 +94,5 @@ public class LeaderBoard_Panel : PopupManager
         // rank 0: the player is not on this board.
         MyRankText.text = res.rank > 0 ? res.rank.ToString() : "-";
         MyRanker.InitTopRanker(UserInfo.userId, res.imageUrl, res.name, res.rank, res.rankValue, type);
-    }
-
-    /// <summary>
-    /// The value type the board's rankingConditionType names; chips when it names none.
-    /// </summary>
-    private static RANK_VALUE_TYPE ValueType(Tabs tab)
-    {
-        RANK_VALUE_TYPE type;
-        if (tab != null && Enum.TryParse(tab.rankingConditionType, true, out type) && Enum.IsDefined(typeof(RANK_VALUE_TYPE), type))
-        {
-            return type;
-        }
-        return RANK_VALUE_TYPE.CHIP;
     }
 }

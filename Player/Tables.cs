@@ -44,7 +44,7 @@ public static partial class Tables
 		m.SignUpButton.onClick.AddListener(m.SignupButtonClick);
 		m.SignInButton.onClick.AddListener(m.SigninButtonClick);
 		m.SignInForgetMyPW.AddComponent<Button>().onClick.AddListener(m.ResetPasswordOpen);
-		m.SignInSignUpButton.onClick.AddListener(m.LoginButtonClick);
+		m.SignInSignUpButton.onClick.AddListener(m.SignInSignUpButtonClick);
 		m.SendButton.onClick.AddListener(m.SendButtonClick);
 		m.ChangePassword.onClick.AddListener(m.ChangePasswordButtonClick);
 		m.SignInSignUpButton.interactable = m.SendButton.interactable = m.ChangePassword.interactable = false;

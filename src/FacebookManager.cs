@@ -88,13 +88,14 @@ public class FacebookManager : MonoBehaviour
                         else if (res.code == "USERCHANGE")
                         {
                             FacebookIcon.FindChild("Text").GetComponent<Text>().text = "CONNECT";
-                            // Clearing the stored token and socket URL, then asking the login
-                            // manager for a social sign-in, moves the session to the other
-                            // account.
-                            PlayerPrefs.SetString("accessToken", string.Empty);
+                            // The Facebook account is another player's: as MissionItem does, the
+                            // stored token and socket URL are cleared, the api socket closed and
+                            // the Login scene opened, where Facebook sign-in signs in as that
+                            // player.
+                            PlayerPrefs.SetString("NewAccessToken", string.Empty);
                             UserInfo.apiWebsocketUrl = string.Empty;
                             Master.ApiSocketClose(false);
-                            GameObject.Find("LoginManager").GetComponent<LoginManager>().SetSocialSignRequest(true);
+                            Helper.SceneLoad("Login");
                         }
                         else
                         {

@@ -377,6 +377,27 @@ public class NewLoginManager : MonoBehaviour
         SignIn(req);
     }
 
+    public void SignInSignUpButtonClick()
+    {
+        // E-mail sign-in: the typed e-mail is sent as the e-mail and the social ID, and the
+        // password as the social token, under SELRERIA, as SignUpPopup signs up; isLogin asks the
+        // server to check them rather than make an account.
+        BlockPanel.SetActive(true);
+        REQ_SocialSign req = new REQ_SocialSign();
+        req.email = SignInEmailInputField.text;
+        req.socialId = SignInEmailInputField.text;
+        req.socialToken = SignInPasswordInputField.text;
+        req.isLogin = true;
+        req.deviceId = UserInfo.DeviceId;
+        req.deviceName = SystemInfo.deviceName;
+        req.locale = Master.Setting.Language;
+        req.clientPlatform = Global.GetCurrentClientPlatForm;
+        req.clientVersion = Master.Setting.ClientVersion;
+        UserInfo.clientPlatform = Global.GetCurrentClientPlatForm;
+        req.socialPlatform = SOCIAL_PLATFORM.SELRERIA;
+        SignIn(req);
+    }
+
     public void ResetPasswordOpen()
     {
         // Password reset is unavailable against the stage server.
@@ -566,10 +587,13 @@ public class NewLoginManager : MonoBehaviour
                     {
                         if (res_refresh.code == "OK")
                         {
-							// The refreshed token replaces the stored one, so the next launch
-							// auto-logs in with it.
+							// The refreshed token replaces the stored one, and the same request
+							// is sent again with it: the server answers SIGNED, which makes it
+							// UserInfo.accessToken and opens the api socket before the lobby. The
+							// next launch auto-logs in with it too.
 							PlayerPrefs.SetString("NewAccessToken", res_refresh.accessToken);
-                            LoginStart();
+                            req.accessToken = res_refresh.accessToken;
+                            SignIn(req);
                         }
                         else if (res_refresh.code == "INVALID_TOKEN")
                         {

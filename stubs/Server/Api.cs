@@ -42,8 +42,8 @@ public static class Api
         lock (State.Lock)
         {
             req = request;
+            // the caller is the holder of the accessToken header, as on the server: never the body's userId
             State.Tokens.TryGetValue(ctx.Request.Headers["accessToken"].FirstOrDefault() ?? "", out u);
-            if (u == null) State.Users.TryGetValue(L("userId"), out u);
             if (u != null) u.lastAccess = State.Now;
             res = Dispatch(ep);
             if (res != null && res["userId"] == null) res["userId"] = u?.userId ?? 0;

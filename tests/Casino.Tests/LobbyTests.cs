@@ -203,6 +203,25 @@ public class LobbyTests
 		finally { Facebook.Unity.FB.Mobile.DeferredAppLink = null; Facebook.Unity.FB.LogOut(); }
 	}
 
+	[Fact]
+	public void FacebookConnectWithAnotherPlayersAccountGoesBackToLoginToSignInAsThem()
+	{
+		Harness.Start("Login");
+		Find<NewLoginManager>().Facebook_Click();    // the account's owner signs in with Facebook
+		Harness.Until(() => Harness.Scene == "NewLobby" && Lobby.isLobby, 30, "the owner's lobby");
+		long owner = UserInfo.userId;
+		string device = SystemInfo.deviceUniqueIdentifier;
+		EnterLobby();    // a new guest on another device
+		SystemInfo.deviceUniqueIdentifier = device;    // whose Facebook log-in (the stand-in's id comes from the device) is the owner's
+		Run("call FacebookManager Facebook_Click");
+		Harness.Until(() => Harness.Scene == "Login", 10, "the Login scene");
+		Harness.Wait(0.5f);
+		Assert.Equal(("", false, true), (PlayerPrefs.GetString("NewAccessToken"), MasterAgent.Instance.IS_ApiSocket, Find<NewLoginManager>().ButtonsPanel.activeSelf));
+		Run("click NewLoginManager/ButtonsPanel/FacebookButton");
+		Harness.Until(() => Harness.Scene == "NewLobby" && Lobby.isLobby, 30, "the owner's lobby again");
+		Assert.Equal(owner, UserInfo.userId);
+	}
+
 	// ---- 4. play entry ----
 
 	[Fact]

@@ -110,6 +110,31 @@ public class LoginTests
 		Harness.Until(() => Harness.Scene == "NewLobby", 30, "the lobby");
 	}
 
+	[Fact]
+	public void EmailSignInSendsWhatIsTyped()
+	{
+		const string panel = "NewLoginManager/SignInPanel/";
+		Harness.Start("Login");
+		var mail = Mail();
+		Form();
+		Fill(mail, "secret1", "secret1", "Signer").SignUpButtonClick();
+		Ok("join.OK");
+		long id = UserInfo.userId;
+		Harness.Start("Login");    // another device
+		Harness.Wait(0.1f);
+		PlayerPrefs.SetString("NewAccessToken", "left-over");
+		Program.Run("click NewLoginManager/ButtonsPanel/SignInButton");
+		Type(panel + "SignInEmailInputField", mail);
+		Type(panel + "SignInPasswordInputField", "wrong12");
+		Assert.Equal("clicked", Program.Run("click " + panel + "SignInSignUpButton"));
+		Harness.Until(() => Token == "", 15, "the refusal");
+		Assert.True(Login.ButtonsPanel.activeSelf && !Login.BlockPanel.activeSelf);
+		Type(panel + "SignInPasswordInputField", "secret1");
+		Program.Run("click " + panel + "SignInSignUpButton");
+		Harness.Until(() => Harness.Scene == "NewLobby" && UnityEngine.Object.FindObjectOfType<NewLobbyManager>().isLobby, 30, "the lobby");
+		Assert.Equal((id, "Signer"), (UserInfo.userId, TextAt("NewLobbyManager/usernameText")));
+	}
+
 	[Theory]
 	[InlineData("EmailInputField", "me@mail", "ErrorEmail", "Wrong Email Address.")]
 	[InlineData("PasswordInputField", "12345", "ErrorPassword", "Must be at least 6 characters")]
@@ -242,10 +267,11 @@ public class LoginTests
 		Login.GuestLoginButton();
 		Harness.Until(() => Token != "" && Token != first, 15, "the second token");
 		var second = Token;
+		Harness.Start("Login");    // a new launch that has only the out-of-date token stored
 		PlayerPrefs.SetString("NewAccessToken", first);
-		SceneManager.LoadScene("Login");
-		Harness.Until(() => Harness.Scene == "NewLobby", 30, "the lobby");
+		Harness.Until(() => Harness.Scene == "NewLobby" && UnityEngine.Object.FindObjectOfType<NewLobbyManager>().isLobby, 30, "the lobby");
 		Assert.DoesNotContain(Token, new[] { "", first, second });
+		Assert.Equal((Token, true, "500,000"), (UserInfo.accessToken, MasterAgent.Instance.IS_ApiSocket, TextAt("NewLobbyManager/UserChipText")));
 	}
 
 	[Fact]

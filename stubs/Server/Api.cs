@@ -89,6 +89,7 @@ public static class Api
         switch (ep)
         {
             case "guestsignin": case "socialsignin": return SignIn();
+            case "device": return new JObject { ["code"] = "OK", ["status"] = "OK" };    // sent before the sign-in (LoginStart): no player yet
             case "token/refresh":
             {
                 // the refresh token and the user's old access token
@@ -120,7 +121,6 @@ public static class Api
         switch (ep)
         {
             // ---- account, lobby, events ----
-            case "device": return new JObject { ["code"] = "OK", ["status"] = "OK" };
             case "api/status": return R();
             case "setting/save": return R();    // the switches live on the device (SettingAgent); the save is only acknowledged
             case "popup": return R(u.done.Add("popup:rate") ? "RATE_UP" : "RATE_DOWN");

@@ -77,14 +77,3 @@ public class InBox_Panel : PopupManager
         countText.gameObject.SetActive(count > 0);
     }
 }
-
-namespace Com.Selreria.Casino.MessageSet
-{
-    public class RES_MessageList : BaseMessage
-    {
-        public List<MessageList> messageList;
-        public int noticeCount;
-        public int messageCount;
-        public int giftChipCount;
-    }
-}

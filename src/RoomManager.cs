@@ -146,7 +146,7 @@ public class RoomManager : MonoBehaviour
 
 		// The game tutorial opens only for a new player who has no "Tutorial_Game" key stored, and
 		// never on the tutorial server.
-		if (UserInfo.isNewPlayer && string.IsNullOrEmpty(PlayerPrefs.GetString("Tutorial_Game")))
+		if (UserInfo.isNewPlayer && string.IsNullOrEmpty(PlayerPrefs.GetString("Tutorial_Game")) && Global.TargetServer != Global.TargetServerType.TUTORIAL)
 		{
 			GameObject p = Helper.PrefabLoad("Prefabs/Popup/Tutorial_Panel", GameObject.Find("Canvas"));
 			p.GetComponent<TutorialPopup>().ShowTutorial("Tutorial_Game");

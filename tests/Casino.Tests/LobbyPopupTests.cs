@@ -441,8 +441,7 @@ public class LobbyPopupTests
 			var up = Opened<UpgradePopup>();
 			Assert.Same(up.ImageList[0], up.GradeImage.sprite);
 			Assert.NotNull(Popup<VipPopup>());
-			Harness.Wait(4);
-			Assert.False(up.gameObject.activeSelf);
+			Harness.Until(() => !up.gameObject.activeSelf, 10, "the upgrade popup closed");
 		}
 		finally { AndroidInAppPurchaseManager.Client.Consume("ac_008"); }
 	}
@@ -497,14 +496,10 @@ public class LobbyPopupTests
 		InOldLobby().Message_ButtonCilck();
 		var rows = Opened<GeneralMessage>().transform.parent.GetComponentsInChildren<GeneralMessage>();
 		rows[0].Click();
-		Harness.Wait(1);
+		Harness.Until(() => rows[0].Detail_Image.GetComponent<RectTransform>().sizeDelta.y == 100 && rows[1].transform.Find("Message").localPosition.y == -100, 10, "the row opened");
 		Assert.True(rows[0].IsDetailOpen && rows[0].Detail_Text.gameObject.activeSelf);
-		Assert.Equal(100, rows[0].Detail_Image.GetComponent<RectTransform>().sizeDelta.y);
-		Assert.Equal(-100, rows[1].transform.Find("Message").localPosition.y);
 		rows[0].Click();
-		Harness.Wait(1);
-		Assert.False(rows[0].IsDetailOpen);
-		Assert.Equal(0, rows[1].transform.Find("Message").localPosition.y);
+		Harness.Until(() => !rows[0].IsDetailOpen && rows[1].transform.Find("Message").localPosition.y == 0, 10, "the row closed");
 	}
 
 	[Fact]

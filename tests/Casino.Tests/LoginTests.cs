@@ -221,8 +221,7 @@ public class LoginTests
 		Type(reset + "ResetCodeInputField", code);
 		Login.ChangePasswordButtonClick();
 		Ok("password.OK");
-		Harness.Wait(0.1f);
-		Assert.False(Login.ResetPasswordPanel.activeSelf);
+		Harness.Until(() => !Login.ResetPasswordPanel.activeSelf, 10, "the reset panel closed");
 	}
 
 	[Theory]
@@ -239,8 +238,7 @@ public class LoginTests
 			Harness.Start("Login");
 			Login.GuestLoginButton();
 			Ok(message);
-			Harness.Wait(1);
-			Assert.True(quit);
+			Harness.Until(() => quit, 10, "the quit");
 			Assert.Equal("Login", Harness.Scene);
 		}
 		finally { Application.version = "1.0.0"; Application.quitting -= onQuit; }

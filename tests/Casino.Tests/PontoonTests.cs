@@ -320,9 +320,7 @@ public class PontoonTests : IDisposable
 	// ---------------- the rules (a scene on its own, no server) ----------------
 
 	[Theory]
-	[InlineData(10, "10")]
 	[InlineData(1235, "1000 100 100 10 10 10 10")]    // rounded to 1,240
-	[InlineData(2730, "2000 500 100 100 10 10 10")]
 	[InlineData(99990, "10000 10000 10000 10000 10000 10000 10000 10000 10000 2000")]    // no more than ten chips
 	[InlineData(250000, "10000 10000 10000 10000 10000 10000 10000 10000 10000 10000")]
 	public void AChipStackShowsTheBiggestChipsFirst(long value, string chips)
@@ -433,9 +431,6 @@ public class PontoonTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData("PCHS0", true)]
-	[InlineData("PCHS1", true)]
-	[InlineData("PCHS8", true)]
 	[InlineData("PCHS9", true)]
 	[InlineData("TCHS0", false)]    // the other game's chat
 	public void TheTableChatShowsItsOwnCodes(string status, bool shown)

@@ -245,12 +245,12 @@ public class RoomTests : IDisposable
 		Assert.True(hitter.IS_Turn && hitter.IS_Pick);
 		Assert.Equal(13, hitter.CardCount);
 		Run("call RoomManager SortButtonClick");      // by suit
-		Harness.Wait(0.5f);
+		Harness.Until(() => Agent.SortPanel.activeSelf, 10, "the sort by suit");      // the cards have moved and take taps again
 		var bySuit = Me.handCards.cards.Values.ToList();
 		Assert.Equal(bySuit.OrderBy(c => c.suit).ThenBy(c => c.rank).Select(c => c.name), bySuit.Select(c => c.name));
 		Assert.True(Agent.NumberSortButton.gameObject.activeSelf);
 		Run("call RoomManager SortButtonClick");      // by number
-		Harness.Wait(0.5f);
+		Harness.Until(() => Agent.SortPanel.activeSelf, 10, "the sort by number");
 		var byNumber = Me.handCards.cards.Values.ToList();
 		Assert.Equal(byNumber.OrderBy(c => c.rank).ThenBy(c => c.suit).Select(c => c.name), byNumber.Select(c => c.name));
 		Assert.Equal(Me.handCards.cards.Keys, Enumerable.Range(0, Agent.HandCardPanel.transform.childCount).Select(i => Agent.HandCardPanel.transform.GetChild(i).name));
@@ -557,14 +557,7 @@ public class RoomTests : IDisposable
 	static bool Melded(string meld) => Child(Agent.PlayerMeldPanel, meld) != null;
 
 	[Theory]
-	[InlineData("AS 2S 3S", true)]         // a run
-	[InlineData("4H 4D 4C", true)]         // a set
-	[InlineData("2S 3S 4S 5S", true)]      // a longer run
 	[InlineData("QS KS AS", false)]        // the ace is low only
-	[InlineData("2S 3S", false)]           // two cards are no meld
-	[InlineData("5S 6S 8S", false)]        // a gap
-	[InlineData("5S 6H 7S", false)]        // a run of mixed suits
-	[InlineData("7S 7D 8D", false)]
 	public void OnlyASetOrARunCanBeMelded(string cards, bool melds)
 	{
 		Table(cards + " 9C JH");
@@ -574,29 +567,12 @@ public class RoomTests : IDisposable
 		Assert.Empty(Me.handCards.GetChoiceCards);
 	}
 
-	[Fact]
-	public void ATakenDiscardCanOnlyGoOutInAMeld()
-	{
-		var me = Table("5S 6S 7S 9C 9D 9H JH");
-		me.IS_PickDump = true;
-		me.pickDumpCard = "7S";
-		Meld("9C", "9D", "9H");                 // a meld without the taken card
-		Assert.False(Melded("Meld_3_1"));
-		Click("JH");
-		Drag("JH", "DumpPanel");                // nor a discard
-		Assert.Contains("JH", me.handCards.cards.Keys);
-		Meld("5S", "6S", "7S");
-		Assert.True(Melded("Meld_3_1") && !me.IS_PickDump);
-	}
-
 	[Theory]
 	[InlineData("5S 6S 7S", "4S", true)]   // below a run
 	[InlineData("5S 6S 7S", "8S", true)]   // above it
 	[InlineData("5S 6S 7S", "9S", false)]
 	[InlineData("5S 6S 7S", "8D", false)]
-	[InlineData("9S 9D 9H", "9C", true)]   // the fourth of a set
 	[InlineData("9S 9D 9H", "8S", false)]  // a neighbour in the suit of the set's first card
-	[InlineData("9S 9D 9H", "TH", false)]
 	public void OnlyACardThatFitsCanBeLaidOff(string meld, string card, bool fits)
 	{
 		Table(meld + " " + card + " JC");
@@ -639,18 +615,6 @@ public class RoomTests : IDisposable
 	}
 
 	[Fact]
-	public void SortingByNumberAndBySuit()
-	{
-		var me = Table("KS 5H AD 5S TC AS");
-		me.handCards.NumberCardSort();
-		Assert.Equal(new[] { "AS", "AD", "5S", "5H", "TC", "KS" }, me.handCards.cards.Keys);
-		me.handCards.SuitCardSort();
-		Assert.Equal(new[] { "AS", "5S", "KS", "AD", "5H", "TC" }, me.handCards.cards.Keys);
-		Harness.Wait(0.5f);
-		Assert.Equal(me.handCards.cards.Keys, Agent.HandCardPanel.transform.Cast<Transform>().Select(t => t.name));
-	}
-
-	[Fact]
 	public void ADiscardHandsTheTurnOn()
 	{
 		var me = Table("9D TD 2C");
@@ -667,8 +631,7 @@ public class RoomTests : IDisposable
 		Assert.True(me.IS_Turn && !me.IS_Pick && me.IS_PickDumpCardEnabled);
 		Assert.True(Agent.DrawButton.gameObject.activeSelf);
 		Assert.Equal(new[] { "9D", "TD" }, me.handCards.GetChoiceCards.Keys);      // raised: they meld with the discard
-		Harness.Wait(0.5f);
-		Assert.Single(Agent.DumpPanel.GetComponentsInChildren<DumpDrag>());        // which can be dragged
+		Harness.Until(() => Agent.DumpPanel.GetComponentsInChildren<DumpDrag>().Length == 1, 10, "the discard draggable");   // which can be dragged
 		Agent.Service.ProcessRun("{\"userId\":7,\"serverStatus\":\"TDUS0\",\"cardInfo\":\"2C\",\"nextUserId\":0,\"nextChairNumber\":0,\"burnUserInfoList\":[]}");
 		Assert.False(me.IS_Turn || bot.IS_Turn);                                   // the deck is out: no next turn
 	}

@@ -19,6 +19,7 @@ namespace Com.Selreria.Casino.Common
 			STAGE ,
 			PUBLISH ,
 			KIM ,
+			TUTORIAL ,
 			LOCAL
 		}
 

@@ -412,6 +412,7 @@ public class RoomTests : IDisposable
 		FirstDrawingTurn();
 		Assert.True(Agent.DrawButton.gameObject.activeSelf);
 		var chips = Agent.GetPlayers.Values.ToDictionary(p => p.userId, p => Helper.ToNumber<long>(p.UserChipText.text));
+		long pot = GameInfo.potList.Sum(p => p.chip);    // this round's antes and what earlier rounds left in it
 		Run("call RoomManager DrawButtonClick");
 		Harness.Until(() => Agent.WinPanel.activeSelf || Agent.LosePanel.activeSelf, 20, "the result");
 		var winner = Agent.GetPlayers.Values.Single(p => p.WinnerImage.activeSelf);
@@ -420,7 +421,7 @@ public class RoomTests : IDisposable
 		long bet = GameInfo.betChip;
 		foreach (var p in Agent.GetPlayers.Values.Where(p => p != winner))
 			Harness.Until(() => Helper.ToNumber<long>(p.UserChipText.text) == chips[p.userId] - bet, 10, "a loser's chips");
-		Harness.Until(() => Helper.ToNumber<long>(winner.UserChipText.text) == chips[winner.userId] + 2 * bet + 3 * bet, 20, "the winner's chips with the pot");
+		Harness.Until(() => Helper.ToNumber<long>(winner.UserChipText.text) == chips[winner.userId] + 2 * bet + pot, 20, "the winner's chips with the pot");
 		Assert.Empty(GameInfo.potList);
 	}
 

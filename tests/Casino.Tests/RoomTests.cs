@@ -13,8 +13,14 @@ using Object = UnityEngine.Object;
 
 public class RoomTests : IDisposable
 {
-	/// <summary>The connection closes with the test, as when the app is shut, so the table does not wait on it.</summary>
-	public void Dispose() { if (MasterAgent.Instance != null) MasterAgent.Instance.GameSocketClose(); }
+	/// <summary>The player leaves the table with the test (as the leave button does) and the connection closes: no round
+	/// plays on for him, holding its bots (which then sit at two tables, sharing their chips).</summary>
+	public void Dispose()
+	{
+		if (MasterAgent.Instance == null) return;
+		if (Harness.Scene == "Room") MasterAgent.Instance.GameSocketSend(new REQ_Out(GameInfo.tableId, 0), null);
+		MasterAgent.Instance.GameSocketClose();
+	}
 
 	// ---- the person at the Player ----
 

@@ -21,7 +21,10 @@ public static partial class Tables
 	/// <summary>The agent that every scene uses; kept across scenes, so a scene only makes it when it is missing.</summary>
 	static void Master()
 	{
-		if (MasterAgent.Instance == null) Engine.Placeholder("MasterAgent", typeof(AudioSource), typeof(MasterAgent));
+		if (MasterAgent.Instance != null) return;
+		var a = Engine.Placeholder("MasterAgent", typeof(AudioSource), typeof(MasterAgent)).GetComponent<MasterAgent>();
+		// Its overlays are hidden until the code opens them.
+		foreach (var g in new[] { a.LoadingPanel, a.NetworkPanel, a.SearchingPanel, a.ConfirmPanel }) g.SetActive(false);
 	}
 
 	static void Login()

@@ -118,13 +118,28 @@ public class CardSet : MonoBehaviour
         for (int i = 0; i < Cards.Count; i++) 
         {
             CardList[i].GetComponent<Image>().sprite = PGameAgent.Instance.CardDic[this.Cards[i]];
-            SelreriaChain.anchoredPosition(CardList[i], Helper.CARDSET_ADD_CARD_POS[i]);
+            if (isDealerCardSet)
+            {
+                SelreriaChain.rectTransform(CardList[i]).anchoredPosition = (Vector2)Helper.DEALER_CARDSET_ADD_CARD_POS[i];
+            }
+            else
+            {
+                SelreriaChain.anchoredPosition(CardList[i], Helper.CARDSET_ADD_CARD_POS[i]);
+            }
             CardList[i].SetActive(true);
         }
 
-        SelreriaChain.anchoredPosition(this.gameObject, Helper.CARDSET_POS[this.Cards.Count - 1]);
         LightBG.SetActive(false);
-        SelreriaChain.anchoredPosition(LightBG, Helper.CARDSET_BG_POS[this.Cards.Count - 1]);
+        if (isDealerCardSet)
+        {
+            SelreriaChain.anchoredPosition(this.gameObject, Helper.DEALER_CARDSET_POS[this.Cards.Count - 1]);
+            SelreriaChain.anchoredPosition(LightBG, Helper.DEALER_CARDSET_BG_POS[this.Cards.Count - 1]);
+        }
+        else
+        {
+            SelreriaChain.anchoredPosition(this.gameObject, Helper.CARDSET_POS[this.Cards.Count - 1]);
+            SelreriaChain.anchoredPosition(LightBG, Helper.CARDSET_BG_POS[this.Cards.Count - 1]);
+        }
         SelreriaChain.sizeDelta(LightBG, Helper.CARDSET_BG_SIZE[this.Cards.Count - 1]);
 
         // The dealer's hand skips SetResult, so it gets no point badge or result here.

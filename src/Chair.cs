@@ -536,8 +536,8 @@ public class Chair : MonoBehaviour
     /// </summary>
     public void MoveChipToPlayer(int cardIndex)
     {
-        // Every bet stack, not just the one for cardIndex, is sent back, and after that call the
-        // cardIndex stack is already empty.
+        // Without a split every bet stack is sent back; after a split only the cardIndex stack is.
+        if (!Is_Split)
         for (int i = 0; i < BetChip.Length; i++)
         {
             BetChip[i].MoveChipSetToPlayer();

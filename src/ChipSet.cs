@@ -102,8 +102,8 @@ public class ChipSet : MonoBehaviour
             SelreriaChain.SetParent(ChipPointObject, this.gameObject);
             ChipPointText.text = Helper.FormatChipK(ChipValue);
             // The label sits just above the top chip: with a 4-chip stack it goes to y = 35. Count
-            // is at least one here, because the chip string is never empty.
-            SelreriaChain.rectTransform(ChipPointObject).DOAnchorPos(new Vector2(0, ChipPoint_YPos[Count - 1]), 0).OnComplete(delegate ()
+            // is zero for an empty chip string, and then the lowest position is used.
+            SelreriaChain.rectTransform(ChipPointObject).DOAnchorPos(new Vector2(0, ChipPoint_YPos[Mathf.Max(Count - 1, 0)]), 0).OnComplete(delegate ()
             {
                 ChipPointObject.SetActive(true);
             });
@@ -113,7 +113,7 @@ public class ChipSet : MonoBehaviour
                 SelreriaChain.SetParent(PhotoObject, this.gameObject);
                 Helper.ImageLoad(OwnerImage, UserInfo.imageUrl);
                 // The photo sits 20 units above the label, so with 4 chips it goes to y = 55.
-                SelreriaChain.rectTransform(PhotoObject).DOAnchorPos(new Vector2(0, ChipPoint_YPos[Count - 1] + 20), 0).OnComplete(delegate ()
+                SelreriaChain.rectTransform(PhotoObject).DOAnchorPos(new Vector2(0, ChipPoint_YPos[Mathf.Max(Count - 1, 0)] + 20), 0).OnComplete(delegate ()
                 {
                     PhotoObject.SetActive(true);
                 });

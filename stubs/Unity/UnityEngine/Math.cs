@@ -111,6 +111,7 @@ namespace UnityEngine
         public const float Deg2Rad = MathF.PI / 180f;
         public const float Rad2Deg = 180f / MathF.PI;
         public static float Abs(float f) => Math.Abs(f);
+        public static int Max(int a, int b) => Math.Max(a, b);
         public static float Clamp01(float f) => f < 0 ? 0 : f > 1 ? 1 : f;
     }
 

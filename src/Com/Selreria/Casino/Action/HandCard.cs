@@ -569,9 +569,8 @@ namespace Com.Selreria.Casino.Action
 
                 try
                 {
-                    // A card missing from the panel is logged and skipped. cardCount is not
-                    // lowered then, so completeCount never reaches it and clicks are not turned
-                    // back on.
+                    // A card missing from the panel is logged and skipped, and cardCount is
+                    // lowered so clicks are still turned back on once the rest finish.
                     var card = _GameMaster.HandCardPanel.FindChild(item.Key).gameObject;
 
                     card.tag = "Untagged";
@@ -591,6 +590,7 @@ namespace Com.Selreria.Casino.Action
                 }catch(System.Exception ex)
                 {
                     MasterAgent.Log("Player CardSortPosition : " + ex.Message);
+                    cardCount--;
                 }                
             }
         }

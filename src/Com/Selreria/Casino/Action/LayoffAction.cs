@@ -46,10 +46,10 @@ namespace Com.Selreria.Casino.Action
             Player layoffPlayer = GameMaster.GetPlayer(resMessage.layoffUserId);
             layoffPlayer.BlockOn();
 
-			// Mission cards are activated only for the meld owner when that owner is the local
-			// player; missionCards is split on single spaces.
+			// Mission cards are activated only for the player who laid off when that player is the
+			// local player; missionCards is split on single spaces.
 			if(GameInfo.isMission) {
-				if(resMessage.layoffUserId == UserInfo.userId) {
+				if(resMessage.userId == UserInfo.userId) {
 					string[] missionCards = resMessage.missionCards.Split(' ');
 	                GameMaster.Mission.GetComponent<MissionPopup>().ActivateCard(missionCards);
 				}

@@ -36,8 +36,8 @@ namespace Com.Selreria.Casino.Action
 				GameInfo.potList = resMessage.potList;
 				Player player = GameMaster.GetPlayer(resMessage.userId);
 
-				// The chair number is reset before the null check, so a missing player fails here.
-				player.chairNumber = int.MinValue;
+				// The chair number is reset only when the player is found.
+				if (player != null) player.chairNumber = int.MinValue;
 
 				if(player != null && player.UserPanel != null)
 				{
@@ -77,17 +77,17 @@ namespace Com.Selreria.Casino.Action
 
                 // The entry under long.MinValue holds the local seat; a free seat is offered only
                 // if the local player is not seated.
-                if (!GameMaster.GetPlayer(long.MinValue).IS_Sit)
+                if (player != null && !GameMaster.GetPlayer(long.MinValue).IS_Sit)
                 {
                     player.SitButton.SetActive(true);
                 }
                 // Removing the player from both maps stops later lookups by this userId from
                 // finding the cleared seat.
-                GameMaster.GetPlayers.Remove(player.userId);
+                GameMaster.GetPlayers.Remove(resMessage.userId);
 
-                if (GameMaster.GetPlayer(long.MinValue).TablePlayers.ContainsKey(player.userId))
+                if (GameMaster.GetPlayer(long.MinValue).TablePlayers.ContainsKey(resMessage.userId))
                 {
-                    GameMaster.GetPlayer(long.MinValue).TablePlayers.Remove(player.userId);
+                    GameMaster.GetPlayer(long.MinValue).TablePlayers.Remove(resMessage.userId);
                 }
             }
 			

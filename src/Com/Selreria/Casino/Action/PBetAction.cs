@@ -62,7 +62,7 @@ namespace Com.Selreria.Casino.Action
                     #region 칩 갯수 체크 하여 다시 초기화
                     // Bet and pair flags reset on every own chair so the chairs can be bet on
                     // again.
-                    if (PGameMaster.GetUserSitChair(UserInfo.userId) != null)
+                    if (pRESBet.userId == UserInfo.userId && PGameMaster.GetUserSitChair(UserInfo.userId) != null)
                     {
                         foreach (var item in PGameMaster.GetUserSitChair(UserInfo.userId))
                         {
@@ -82,10 +82,10 @@ namespace Com.Selreria.Casino.Action
 
                     for (int i = 0; i < pRESBet.userBetList.Count; i++)
                     {
-                        // Assumes every listed user has a main chair; a missing one makes
-                        // RefreshChip throw.
+                        // Users without a main chair are skipped.
                         Chair chair = PGameMaster.GetUserMainChair(pRESBet.userBetList[i].userId);
-                        chair.RefreshChip(pRESBet.userBetList[i].userChip);
+                        if (chair != null)
+                            chair.RefreshChip(pRESBet.userBetList[i].userChip);
                     }                    
                 }
                 else if (pRESBet.betType == P_BET_TYPE.REBET)
@@ -133,7 +133,7 @@ namespace Com.Selreria.Casino.Action
                         PGameMaster.GetChair(pRESBet.targetChairNumber).Is_Pair = true;
                     }
                 }
-                // Here, unlike the clear path above, users without a main chair are skipped.
+                // Here, as in the clear path above, users without a main chair are skipped.
                 if (pRESBet.userChipList != null)
                 {
                     for (int i = 0; i < pRESBet.userChipList.Count; i++)

@@ -42,6 +42,7 @@ namespace Com.Selreria.Casino.Action
 					PGameMaster.Log_Text.text = res.serverStatus + ": 일어서기 (서버에서 내림)";
 				}
 				else if(res.serverStatus == "PSTS4") {
+					if(res.tableId != PGameInfo.tableId) return;
 					// PSTS4 means every chair is empty, so betting is closed and the dealer side
 					// is reset through Stand.
 					PGameInfo.betTime = 0;

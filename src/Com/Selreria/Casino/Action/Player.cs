@@ -580,7 +580,7 @@ namespace Com.Selreria.Casino.Action
                 // Hand cards lay out in two rows with 13 units per card. With 7 or fewer cards the
                 // row starts at x 25, y 15, so 3 cards give x 51. With more cards the lower row at
                 // y -10 starts at 31.5, so 9 cards give 31.5 + 13 * 1 = 44.5.
-                if (this.CardCount > 6)
+                if (this.CardCount > 7)
                 {
                     x = 31.5f + 13 * (this.CardCount - 1 - 7);
                     y = -10f;

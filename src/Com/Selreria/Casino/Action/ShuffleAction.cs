@@ -170,6 +170,7 @@ namespace Com.Selreria.Casino.Action
                     idx = 0;
                 }
                 this.SetPlayerCard(list, shuffle, idx);
+                return;
             }
             if (GameMaster.GetPlayer(shuffle.hitterUserId) == null)
             {

@@ -101,11 +101,23 @@ namespace Com.Selreria.Casino.Agent
                 BaseMessage baseMessage = JsonConvert.DeserializeObject<BaseMessage>(decodeDataJson);
                 string requestCode = baseMessage.requestCode;
 
-                if (!string.IsNullOrEmpty(requestCode) && this.SendDictionary.ContainsKey(requestCode))
+                Action<string> callback = null;
+                bool found = false;
+                if (!string.IsNullOrEmpty(requestCode))
                 {
-                    Action<string> callback = this.SendDictionary[requestCode];
+                    lock (this.SendDictionary)
+                    {
+                        found = this.SendDictionary.TryGetValue(requestCode, out callback);
+                        if (found)
+                        {
+                            this.SendDictionary.Remove(requestCode);
+                        }
+                    }
+                }
+
+                if (found)
+                {
                     callbackMessage = new MasterAgent.ServerCallbackMessage(callback, decodeDataJson);
-                    this.SendDictionary.Remove(requestCode);
                 }
                 else
                 {
@@ -166,7 +178,7 @@ namespace Com.Selreria.Casino.Agent
             string requestCode = string.Empty;
             string sTime = System.DateTime.Now.ToString("yyyyMMddHHmmss.ffff");
 
-            requestCode = SystemInfo.deviceUniqueIdentifier + sTime;
+            requestCode = SystemInfo.deviceUniqueIdentifier + sTime + RequsetCount;
 
             msg.requestCode = requestCode;
             string sendMessage = Helper.ConvertToJson(msg);
@@ -179,7 +191,10 @@ namespace Com.Selreria.Casino.Agent
             if (Client != null)
             {
                 RequsetCount++;
-                this.SendDictionary.Add(requestCode, act);
+                lock (this.SendDictionary)
+                {
+                    this.SendDictionary[requestCode] = act;
+                }
                 Client.Send(sendMessage);
                 if(isApi == false && GameAgent.Instance.GetPlayer(long.MinValue) != null && GameAgent.Instance.GetPlayer(long.MinValue).IS_Sit == true)
                 {

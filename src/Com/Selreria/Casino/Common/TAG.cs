@@ -14,7 +14,7 @@ namespace Com.Selreria.Casino.Common
         public const string DUMP_CARD_PANEL = "DumpCardPanel";
         public const string SIT_1 = "SIT_1";
         public const string SIT_2 = "SIT_2";
-        public const string SIT_3 = "SIT_2";
+        public const string SIT_3 = "SIT_3";
         public const string NOTICE_TAP = "NOTICE_TAP";
         public const string MESSAGE_TAP = "MESSAGE_TAP";
         public const string GIFTCHIP_TAP = "GIFTCHIP_TAP";

@@ -291,7 +291,7 @@ namespace Com.Selreria.Casino.Support
                 // Chair 1 sends left melds to the right, player melds to the left and right melds
                 // back to the player row.
                 SetPlayerCardMove(leftTagList, "RIGHT");
-                SetPlayerCardMove(playerTagList, "LEFT");
+                SetPlayerCardMove(playerTagList, "LEFT", 1);
                 SetPlayerCardMove(rightTagList);
             }
 
@@ -333,7 +333,7 @@ namespace Com.Selreria.Casino.Support
                 // Chair 2 sends left melds to the player row, player melds to the right and right
                 // melds to the left.
                 SetPlayerCardMove(leftTagList);
-                SetPlayerCardMove(playerTagList, "RIGHT");
+                SetPlayerCardMove(playerTagList, "RIGHT", 2);
                 SetPlayerCardMove(rightTagList, "LEFT");
 
                 #endregion

@@ -17,6 +17,7 @@ public class DumpDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     GameAgent GameMaster;
     GameObject cardParent;
     Vector3 v3;
+    bool isDragging;
 
     void Awake()
     {
@@ -63,6 +64,7 @@ public class DumpDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         // The card is moved under the hand panel while dragged; its original parent is kept for
         // the return.
         SelreriaChain.SetParent(dragObj, GameMaster.HandCardPanel);
+        isDragging = true;
     }
 
     public void OnDrag(PointerEventData eventData)
@@ -118,6 +120,9 @@ public class DumpDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public void OnEndDrag(PointerEventData eventData)
     {
         GameObject dragObj = eventData.pointerDrag;
+        if (!isDragging)
+            return;
+        isDragging = false;
       
         SelreriaChain.SetParent(dragObj, cardParent);
         // The card is always sent back to (40, 0) of its original parent; the parent image and

@@ -315,8 +315,12 @@ public class GameAgent : MonoBehaviour
 
     public void RemovePlayer(int chairNumber)
     {
-        // A chair number is used here as the player key, while AddPlayer keys by userId.
-        DicPlayer.Remove(chairNumber);
+        // Players are keyed by userId, so the entry is looked up by its chair number first.
+        Player player = DicPlayer.Values.FirstOrDefault(p => p.chairNumber == chairNumber);
+        if (player != null)
+        {
+            DicPlayer.Remove(player.userId);
+        }
         DicPlayerMeldPanels.Remove(chairNumber);
     }
 

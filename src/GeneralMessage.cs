@@ -60,6 +60,7 @@ public class GeneralMessage : MonoBehaviour {
                 // FindChild returns null.
                 if (anc.GetSiblingIndex() > transform.GetSiblingIndex())
                 {
+                    anc.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
                     anc.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(anc.FindChild("Message").GetComponent<RectTransform>().localPosition.y - 100, 0.5F);
                 }
             }
@@ -97,6 +98,7 @@ public class GeneralMessage : MonoBehaviour {
                 if (anc.GetSiblingIndex() > transform.GetSiblingIndex())
                 {
                     // Collapsing reverses the expand step: later siblings move back up by 100.
+                    anc.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
                     anc.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(anc.FindChild("Message").GetComponent<RectTransform>().localPosition.y + 100, 0.5F);
                 }
             }

@@ -41,8 +41,8 @@ public class GiftMessage : MonoBehaviour {
             Detail_Image.GetComponent<RectTransform>().DOSizeDelta(new Vector2(Detail_Image.GetComponent<RectTransform>().sizeDelta.x, 100), 0.5f);
             
 
-            // Tween targets come from the current position, so a tap during a running 0.5s tween
-            // offsets from that mid-way point.
+            // A running 0.5s tween is completed first, so tween targets come from the settled
+            // position rather than a mid-way point.
             foreach (Transform tran in this.transform.parent)
             {
                 // Only siblings after this entry move, since they are the ones below it.
@@ -50,6 +50,7 @@ public class GiftMessage : MonoBehaviour {
                 {
                     // Each later entry's "Message" child drops by 100, the same height the detail
                     // panel grows to, so the gap matches the opened panel.
+                    tran.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
                     tran.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(tran.FindChild("Message").GetComponent<RectTransform>().localPosition.y - 100, 0.5f);
                 }
 
@@ -68,6 +69,7 @@ public class GiftMessage : MonoBehaviour {
             {
                 if (tran.GetSiblingIndex() > this.transform.GetSiblingIndex())
                 {
+                    tran.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
                     tran.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(tran.FindChild("Message").GetComponent<RectTransform>().localPosition.y + 100, 0.5f);
                 }
 

@@ -142,8 +142,8 @@ public class InBoxItem : InfinityBaseItem
 				break;
 
 			case GIFTCHIP:
-				// Only "RECEIVED" calls SetActiveButton. The other statuses leave the buttons as
-				// they were.
+				// Every status but "RECEIVED" shows the OK button the row starts with.
+				SetActiveButton(OK_BUTTON);
 				switch (data.giftStatus)
 				{
 					case "SENDED":

@@ -750,13 +750,15 @@ public class LobbyManager : MonoBehaviour
             return;
         }
 
-        UserChipText.text = Helper.FormatComma<long>(currentChip - 1);
+        UserChipText.text = Helper.FormatComma<long>(currentChip < UserInfo.userChip ? currentChip + 1 : currentChip - 1);
         MasterAgent.Log("invoke");
 
-        // Each call lowers the shown value by one and then recurses in the same frame, so a gap of
-        // N chips means N nested calls. A large gap can exhaust the stack. The value only ever
-        // counts down, so a shown value below UserInfo.userChip never reaches equality.
-        ChipEffect();
+        // Each call moves the shown value one chip toward UserInfo.userChip. Unless a repeat is
+        // already scheduled, the next step is scheduled for a later frame.
+        if (!IsInvoking("ChipEffect"))
+        {
+            Invoke("ChipEffect", 0f);
+        }
     }
 
     /// <summary>

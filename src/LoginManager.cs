@@ -562,13 +562,19 @@ public class LoginManager : MonoBehaviour {
                             PlayerPrefs.SetString("accessToken", res_refresh.accessToken);
                             LoginStart(true);
                         }
-                        else if (res_refresh.code == "INVALID_TOKEN")
+                        else
                         {
                             UserInfo.ClearInfo();
                             PlayerPrefs.SetString("accessToken", string.Empty);
                             LoginStart(true);
                         }
                     });
+                }
+                else
+                {
+                    UserInfo.ClearInfo();
+                    PlayerPrefs.SetString("accessToken", string.Empty);
+                    LoginStart(true);
                 }
                 return;
             }

@@ -193,8 +193,8 @@ public class MiniSlotPopup : PopupManager
         REQ_Slot reqData = new REQ_Slot();
         reqData.betChip = BetChipValue[BetChipIndex];
 
-        // A reply code other than the three handled ones leaves slotStage at ServerWaiting, and no
-        // later spin is accepted.
+        // A reply code other than the three handled ones returns slotStage to Waiting, so a later
+        // spin is accepted.
         Master.HttpSend<RES_Slot>("game/slot", false, reqData, delegate (RES_Slot res) {
 
             if (res.code == "OK")
@@ -224,6 +224,10 @@ public class MiniSlotPopup : PopupManager
             {
                 slotStage = SlotStage.Waiting;
                 Helper.ShowModalPopup(ScriptLocalization.Get("modal.notEnoughChips"), ScriptLocalization.Get("modal.notice"), MODAL_TYPE.OK_ONLY);
+            }
+            else
+            {
+                slotStage = SlotStage.Waiting;
             }
 
         });

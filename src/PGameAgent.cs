@@ -808,22 +808,21 @@ public class PGameAgent : MonoBehaviour
                                 {
                                     ChipSet chipSet2 = new ChipSet();
                                     chipSet2.ChipValue = res.winUserList[i].betChipList[j].doubleChipList[0];
-                                    // Double amounts from every betChipList entry are added under
-                                    // the same mainChairNumber, so a second entry with doubles, or
-                                    // a main-bet double at the same level, makes Add throw.
-                                    doubleDic_01.Add(mainChairNumber, chipSet2);
+                                    // Double amounts from each betChipList entry are keyed by that
+                                    // entry's chair number, like its bet amount.
+                                    doubleDic_01.Add(res.winUserList[i].betChipList[j].chairNumber, chipSet2);
                                 }
                                 else if (k == 1)
                                 {
                                     ChipSet chipSet2 = new ChipSet();
                                     chipSet2.ChipValue = res.winUserList[i].betChipList[j].doubleChipList[1];
-                                    doubleDic_02.Add(mainChairNumber, chipSet2);
+                                    doubleDic_02.Add(res.winUserList[i].betChipList[j].chairNumber, chipSet2);
                                 }
                                 else if (k == 2)
                                 {
                                     ChipSet chipSet2 = new ChipSet();
                                     chipSet2.ChipValue = res.winUserList[i].betChipList[j].doubleChipList[2];
-                                    doubleDic_03.Add(mainChairNumber, chipSet2);
+                                    doubleDic_03.Add(res.winUserList[i].betChipList[j].chairNumber, chipSet2);
                                 }
                             }
                         }

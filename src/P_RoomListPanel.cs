@@ -138,7 +138,7 @@ public class P_RoomListPanel : PopupManager
 
                 // With no tab given, the tab is taken from the first two characters of the first
                 // table id, which assumes that id begins with "p1" to "p4".
-                if (tabId == string.Empty)
+                if (tabId == string.Empty && res.tableList != null && res.tableList.Count > 0)
                 {
                     string _tabId = res.tableList[0].tableId.Substring(0, 2);
                     tabId = _tabId;

@@ -13,13 +13,13 @@ public class Ride : MonoBehaviour {
 
     private void OnDisable() {
         StopCoroutine("Animation");
+        transform.DOKill();
     }
 
     IEnumerator Animation() {
         yield return new WaitForSeconds(0f);
 
-        // The loop tween is not killed in OnDisable, so each enable adds another tween on the same
-        // transform.
+        // The loop tween is killed in OnDisable and started again here on the next enable.
         gameObject.rectTransform().DORotate(new Vector3(0f, 0f, -360), 30f, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
     }
 }

@@ -76,8 +76,8 @@ public class SendChipPopup : PopupManager {
 	}
 	
 	/// <summary>
-	/// Resolves the typed unique ID to a user ID; on NOT_FOUND_USER the previous TargetUserID stays
-	/// as it was.
+	/// Resolves the typed unique ID to a user ID; on NOT_FOUND_USER the previous TargetUserID is
+	/// cleared.
 	/// </summary>
 	public void InputUniqueID() {
 		// ユニークIDの確認をします
@@ -96,6 +96,8 @@ public class SendChipPopup : PopupManager {
 					Helper.ImageLoad (PhotoImage, res.imageUrl, 0);
 				
 				} else if (res.code == "NOT_FOUND_USER") {
+					this.TargetUserID = 0;
+					NameText.gameObject.SetActive (false);
 					Helper.ShowModalPopup("Please check the User ID. \nUser ID located in profile.", "NOTICE", MODAL_TYPE.OK_ONLY);
 				}
 				

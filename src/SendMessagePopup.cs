@@ -105,6 +105,7 @@ public class SendMessagePopup : PopupManager {
 		REQ_UniqueIdConfirm reqData = new REQ_UniqueIdConfirm();
 		reqData.userId = UserInfo.userId;
 		reqData.uniqueId = UniqueIdInput.text;
+		this.TargetUserID = 0;
 
 		Master.HttpSend<RES_UniqueIdConfirm>("user/uniqueid/confirm", true, reqData, (res) => {
 			try {

@@ -108,6 +108,7 @@ public class SignUpPopup : MonoBehaviour
             // Editing the password clears the confirmation, so a confirmation that matched the old
             // password cannot carry over.
             ConfirmPasswordInputField.text = string.Empty;
+            isConfirmPassword = false;
 
             // Length above 5, so at least 6 characters.
             if (PasswordInputField.text.Length > 5) {
@@ -223,6 +224,7 @@ public class SignUpPopup : MonoBehaviour
                 EmailInputField.GetComponent<Image>().sprite = Helper.ResourceLoad<Sprite>("Image/Login/input_red");
                 SignupEnabled();
             } else if (res.code == "SOCIAL_FAILED" || res.code == "INVALID_TOKEN" || res.code == "LOGIN_FAILED") {
+                Helper.ShowModalPopup(ScriptLocalization.Get("join.Failed"), ScriptLocalization.Get("modal.notice"), MODAL_TYPE.OK_ONLY, delegate(bool bol) { });
             } else if (res.code == "EXPIRED_TOKEN") {
                 MasterAgent.Log("=================> 토큰 만료 => 토큰 리플래쉬 ===============>");
 

@@ -45,6 +45,14 @@ public class TableListPanel : MonoBehaviour
                       {
                           MasterAgent.Instance.JoinGameRoom(res.gameServerUrl, res.tableId, GAME_TYPE.PONTOON);
                       }
+                      else
+                      {
+                          BlockPanel.SetActive(false);
+                      }
+                  }
+                  else
+                  {
+                      BlockPanel.SetActive(false);
                   }
               }
            );

@@ -228,18 +228,12 @@ public class UserRoomList_Popup : PopupManager {
                                 SelreriaChain.FindChild(ON_TabList[i], "Icon").GetComponent<Image>().enabled = true;
                             }
 
-							// With no tables, this returns while styling the first non-null tab,
-							// so later tabs and the rows below are not updated.
-							if (res.tableList.Count == 0) {
-								isTapPress = false;
-								Master.CloseLoading ();
-								return;
-							}
+							// With no tables, the tab is matched by the requested id only.
 
                             // For the default request, the tab comes from the first two characters
                             // of the first table id. For example, an id starting "t3" selects tab
                             // "t3".
-                            if (tabId == "t0")
+                            if (tabId == "t0" && res.tableList.Count > 0)
                             {
                                 string tapNo = res.tableList[0].tableId.Substring(0, 2);
                                 tabId = tapNo;

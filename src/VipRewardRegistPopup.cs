@@ -83,8 +83,18 @@ public class VipRewardRegistPopup : PopupManager
 			if (res.code == "OK")
 			{
 				UserInfo.userChip = res.userChip;
-				GameObject.Find("NewLobbyManager").GetComponent<NewLobbyManager>().RefreshUserChip();
-				GameObject.Find("NewLobbyManager").GetComponent<NewLobbyManager>().RefreshUserGrade(res.userGrade);
+				GameObject lobbyObject = GameObject.Find("NewLobbyManager");
+				NewLobbyManager lobbyManager = (lobbyObject != null) ? lobbyObject.GetComponent<NewLobbyManager>() : null;
+				if (lobbyManager != null)
+				{
+					lobbyManager.RefreshUserChip();
+					lobbyManager.RefreshUserGrade(res.userGrade);
+				}
+				else if (GameObject.Find("LobbyManager") != null)
+				{
+					GameObject.Find("LobbyManager").GetComponent<LobbyManager>().RefreshUserChip();
+					GameObject.Find("LobbyManager").GetComponent<LobbyManager>().RefreshUserGrade(res.userGrade);
+				}
 				Helper.ShowModalPopup(ScriptLocalization.Get("event.Completed", false), ScriptLocalization.Get("modal.notice", false), MODAL_TYPE.OK_ONLY, null);
 				this.close();
 				return;

@@ -38,6 +38,7 @@ public class TradeMessage : MonoBehaviour
             // height the detail area grows by.
             foreach (Transform item in transform.parent) {
                 if (item.GetSiblingIndex() > transform.GetSiblingIndex()) {
+                    item.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
                     item.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(item.FindChild("Message").GetComponent<RectTransform>().localPosition.y - 100f, 0.5f, false);
                 }
             }
@@ -49,6 +50,7 @@ public class TradeMessage : MonoBehaviour
 
             foreach (Transform item2 in transform.parent) {
                 if (item2.GetSiblingIndex() > transform.GetSiblingIndex()) {
+                    item2.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
                     item2.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(item2.FindChild("Message").GetComponent<RectTransform>().localPosition.y + 100f, 0.5f, false);
                 }
             }

@@ -49,7 +49,8 @@ namespace Com.Selreria.Casino.Action
                     for (int i = 0; i < res.userChipList.Count; i++)
                     {
                         Chair _chair = PGameMaster.GetUserMainChair(res.userChipList[i].userId);
-                        _chair.RefreshChip(res.userChipList[i].userChip);
+                        if (_chair != null)
+                            _chair.RefreshChip(res.userChipList[i].userChip);
                     }
                 }
             }

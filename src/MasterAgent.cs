@@ -217,7 +217,7 @@ public class MasterAgent : MonoBehaviour
 
     public void GameSocketSendDictionaryClear()
     {
-        if (gameSocket != null) gameSocket.SendDictionary.Clear();
+        if (gameSocket != null) lock (gameSocket.SendDictionary) gameSocket.SendDictionary.Clear();
     }
 
     public void JoinGameRoom(string gameServerUrl, string tableId, GAME_TYPE type)

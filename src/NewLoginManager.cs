@@ -180,11 +180,12 @@ public class NewLoginManager : MonoBehaviour
 				SelreriaChain.FindChild(this.ErrorResetPassword, "Text").GetComponent<Text>().text = "Must be at least 6 characters.";
                 ResetPasswordInputField.GetComponent<Image>().sprite = Helper.ResourceLoad<Sprite>("Image/Login/input_red");
 			}
+			this.isResetConfirmPassword = this.isResetConfirmPassword && password == this.ResetConfirmPasswordInputField.text;
 			ResetChangeButtonEnabled();
 		});
 		ResetConfirmPasswordInputField.onEndEdit.AddListener(delegate (string password) {
 			// Compared with the password field as it is when this field loses focus. Editing the
-			// password afterwards does not run this check again.
+			// password afterwards keeps the match only while the two still agree.
 			if (password == this.ResetPasswordInputField.text)
 			{
 				this.isResetConfirmPassword = true;
@@ -574,8 +575,8 @@ public class NewLoginManager : MonoBehaviour
             } else if (res.code == "EXPIRED_TOKEN")
             {
                 MasterAgent.Log("=================> 토큰 만료 => 토큰 리플래쉬 ===============>");
-                // With no refresh token in the response, nothing further happens and the block
-                // panel stays as it was.
+                // With no refresh token in the response, or a refresh that fails, the stored token
+                // is cleared and the login buttons come back.
                 if (!string.IsNullOrEmpty(res.refreshToken))
                 {
                     REQ_RefreshToken req_ref_token = new REQ_RefreshToken();
@@ -595,7 +596,7 @@ public class NewLoginManager : MonoBehaviour
                             req.accessToken = res_refresh.accessToken;
                             SignIn(req);
                         }
-                        else if (res_refresh.code == "INVALID_TOKEN")
+                        else
                         {
                             // A rejected refresh clears the user info and the stored token, then
                             // returns to the login buttons.
@@ -604,9 +605,16 @@ public class NewLoginManager : MonoBehaviour
                             BlockPanel.SetActive(false);
                             ButtonsPanel.SetActive(true);
 
-                            Helper.ShowModalPopup("INVALID_TOKEN", ScriptLocalization.Get("modal.notice"), MODAL_TYPE.OK_ONLY);
+                            Helper.ShowModalPopup(res_refresh.code, ScriptLocalization.Get("modal.notice"), MODAL_TYPE.OK_ONLY);
                         }
                     });
+                }
+                else
+                {
+                    UserInfo.ClearInfo();
+                    PlayerPrefs.SetString("NewAccessToken", string.Empty);
+                    BlockPanel.SetActive(false);
+                    ButtonsPanel.SetActive(true);
                 }
             }
         });

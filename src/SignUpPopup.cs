@@ -228,8 +228,8 @@ public class SignUpPopup : MonoBehaviour
             } else if (res.code == "EXPIRED_TOKEN") {
                 MasterAgent.Log("=================> 토큰 만료 => 토큰 리플래쉬 ===============>");
 
-                // A refresh is tried only when the response carries a refresh token; otherwise an
-                // expired token gives no feedback.
+                // A refresh is tried only when the response carries a refresh token; otherwise the
+                // sign-up is reported as failed.
                 if (!string.IsNullOrEmpty(res.refreshToken)) {
                     REQ_RefreshToken reqReMessage = new REQ_RefreshToken();
                     reqReMessage.accessToken = PlayerPrefs.GetString("NewAccessToken", string.Empty);
@@ -247,7 +247,7 @@ public class SignUpPopup : MonoBehaviour
                                     Close();
                                 }
                             });
-                        } else if (res_refresh.code == "INVALID_TOKEN") {
+                        } else {
                             Helper.ShowModalPopup(ScriptLocalization.Get("join.Failed"), ScriptLocalization.Get("modal.notice"), MODAL_TYPE.OK_ONLY, delegate(bool bol) {
                                 if (bol) {
                                     // A rejected refresh clears the stored user info and the saved
@@ -258,6 +258,8 @@ public class SignUpPopup : MonoBehaviour
                             });
                         }
                     });
+                } else {
+                    Helper.ShowModalPopup(ScriptLocalization.Get("join.Failed"), ScriptLocalization.Get("modal.notice"), MODAL_TYPE.OK_ONLY, delegate(bool bol) { });
                 }
             }
         });

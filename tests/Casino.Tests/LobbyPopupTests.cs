@@ -221,6 +221,9 @@ public class LobbyPopupTests
 		send.InputUniqueID();
 		Answer("modal.checkUserId");
 		Assert.Equal("Ana", send.NameText.text);
+		send.CommentInput.text = "Hi";
+		send.SendButtonAct();    // not sent to Ana while the field names no one
+		Answer("modal.checkUserId");
 	}
 
 	// ---- friends ----

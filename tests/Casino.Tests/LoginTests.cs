@@ -151,6 +151,16 @@ public class LoginTests
 		Assert.Equal(message, TextAt(FormPath + error + "/Text"));
 	}
 
+	[Fact]
+	public void APasswordChangedAfterItsConfirmationIsConfirmedAgain()
+	{
+		Harness.Start("Login");
+		Form();
+		var form = Fill("me@mail.com", "secret1", "secret1", "Tester");
+		Type(FormPath + "PasswordInputField", "secret2");
+		Assert.False(form.SignUpButton.interactable);
+	}
+
 	[Theory]
 	[InlineData("SignInPanel/SignInEmailInputField", "me@mail", "SignInPanel/SignInErrorEmail", "Wrong Email Address.")]
 	[InlineData("SignInPanel/SignInPasswordInputField", "12345", "SignInPanel/SignInErrorPassword", "Must be at least 6 characters.")]
@@ -191,6 +201,8 @@ public class LoginTests
 		Type("NewLoginManager/ResetPasswordPanel/ResetCodeInputField", "123456");
 		Type("NewLoginManager/ResetPasswordPanel/ResetConfirmPasswordInputField", "123456");
 		Assert.True(m.ChangePassword.interactable);
+		Type("NewLoginManager/ResetPasswordPanel/ResetPasswordInputField", "654321");    // no longer confirmed
+		Assert.False(m.ChangePassword.interactable);
 	}
 
 	[Fact]

@@ -75,7 +75,6 @@ public class PontoonTests : IDisposable
 	static void Rig(string cards)
 	{
 		MasterAgent.Instance.GameSocketSend(new RigCards { cards = cards }, null);
-		Thread.Sleep(2);    // requestCode is the time to 0.1 ms; the next send must not share it
 	}
 
 	class RigCards : BaseMessage { public string cards; public RigCards() { clientStatus = "PRIG"; } }
@@ -222,6 +221,23 @@ public class PontoonTests : IDisposable
 		Rig("TS,6S,9C,8C");
 		Press(PM.DealEffectButton);
 		Harness.Until(() => PGameInfo.PlayingChairNumber == 3 && PM.SurrenderButton.interactable, 20, "the second round's first decision");
+	}
+
+	[Fact]
+	public void AnotherPlayersClearLeavesMyBet()
+	{
+		var room = SignInAndPick();
+		Enter(room);
+		Sit(3);
+		Harness.Until(() => PGameInfo.Is_BettingTime, 10, "the betting");
+		Bet(Chair(3).BetArea, Chair(3).BetChip[0], 10000);
+		bot = new Bot(room, 101, 1);
+		Harness.Until(() => Chair(1).Is_Sit, 10, "the bot seated");
+		bot.Send("PBTC0", new { chairNumber = 1, targetChairNumber = 1, betChip = 10000, betType = "BET" });
+		Harness.Until(() => Stack(Chair(1).BetChip[0]) == 10000, 10, "the bot's bet");
+		bot.Send("PBTC0", new { betType = "CLEAR" });
+		Harness.Until(() => Stack(Chair(1).BetChip[0]) == 0, 10, "the bot's clear");
+		Assert.True(Chair(3).Is_Bet && Stack(Chair(3).BetChip[0]) == 10000);
 	}
 
 	[Fact]
@@ -470,7 +486,7 @@ public class PontoonTests : IDisposable
 			Send("PSIC0", new { chairNumber = chair });
 		}
 
-		void Send(string status, object body)
+		public void Send(string status, object body)
 		{
 			var m = JObject.FromObject(body);
 			m["clientStatus"] = status;

@@ -13,8 +13,6 @@ namespace Com.Selreria.Casino.Action
 {
     public class GameNotificationAction : BaseAction
     {
-        static Dictionary<string, int> ps;
-
         public GameNotificationAction ()
         {
 

@@ -37,8 +37,6 @@ namespace Com.Selreria.Casino.Agent
         private Dictionary<string, string> SendDictionaryWait = new Dictionary<string, string>();
 
         private static int RequsetCount;
-        private static Dictionary<string, int> qx;
-        private static Dictionary<string, int> qy;
 
         public delegate void WebSocketOpenEventHandler(object sender, EventArgs e);
 

@@ -47,8 +47,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			PRES_Bet pres_Bat = JsonConvert.DeserializeObject<PRES_Bet> (json);
-			GameMaster.Bet(pres_Bat);
+			PRES_Bet pres_Bet = JsonConvert.DeserializeObject<PRES_Bet> (json);
+			GameMaster.Bet(pres_Bet);
 		}
 	}
 }

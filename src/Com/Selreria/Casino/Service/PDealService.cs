@@ -41,8 +41,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			PRES_Deal res_PlyaerDEAL = JsonConvert.DeserializeObject<PRES_Deal> (json);
-			GameMaster.Deal(res_PlyaerDEAL);
+			PRES_Deal pres_Deal = JsonConvert.DeserializeObject<PRES_Deal> (json);
+			GameMaster.Deal(pres_Deal);
 		}
 	}
 }

@@ -37,8 +37,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			PRES_Hit res_PlyaerDEAL = JsonConvert.DeserializeObject<PRES_Hit> (json);
-			GameMaster.Hit(res_PlyaerDEAL);
+			PRES_Hit pres_Hit = JsonConvert.DeserializeObject<PRES_Hit> (json);
+			GameMaster.Hit(pres_Hit);
 		}
 	}
 }

@@ -39,8 +39,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			PRES_Insurance res_PlyaerInsurance = JsonConvert.DeserializeObject<PRES_Insurance> (json);
-			GameMaster.Insurance(res_PlyaerInsurance);
+			PRES_Insurance pres_Insurance = JsonConvert.DeserializeObject<PRES_Insurance> (json);
+			GameMaster.Insurance(pres_Insurance);
 		}
 	}
 }

@@ -39,8 +39,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			PRES_Join res_PlyaerJoin = JsonConvert.DeserializeObject<PRES_Join> (json);
-			GameMaster.Join(res_PlyaerJoin);
+			PRES_Join pres_Join = JsonConvert.DeserializeObject<PRES_Join> (json);
+			GameMaster.Join(pres_Join);
 		}
 	}
 }

@@ -34,8 +34,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			PRES_Out res_PlyaerOUT = JsonConvert.DeserializeObject<PRES_Out> (json);
-			GameMaster.Out(res_PlyaerOUT);
+			PRES_Out pres_Out = JsonConvert.DeserializeObject<PRES_Out> (json);
+			GameMaster.Out(pres_Out);
 		}
 	}
 }

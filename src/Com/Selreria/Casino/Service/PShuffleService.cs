@@ -34,8 +34,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			PRES_Shuffle res_PlyaerShuffle = JsonConvert.DeserializeObject<PRES_Shuffle> (json);
-			GameMaster.Shuffle(res_PlyaerShuffle);
+			PRES_Shuffle pres_Shuffle = JsonConvert.DeserializeObject<PRES_Shuffle> (json);
+			GameMaster.Shuffle(pres_Shuffle);
 		}
 	}
 }

@@ -39,8 +39,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			PRES_Sit res_PlyaerSit = JsonConvert.DeserializeObject<PRES_Sit> (json);
-			GameMaster.Sit(res_PlyaerSit);
+			PRES_Sit pres_Sit = JsonConvert.DeserializeObject<PRES_Sit> (json);
+			GameMaster.Sit(pres_Sit);
 		}
 	}
 }

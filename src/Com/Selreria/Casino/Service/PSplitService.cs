@@ -40,8 +40,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			PRES_Split res_PlyaerSplit = JsonConvert.DeserializeObject<PRES_Split> (json);
-			GameMaster.Split(res_PlyaerSplit);
+			PRES_Split pres_Split = JsonConvert.DeserializeObject<PRES_Split> (json);
+			GameMaster.Split(pres_Split);
 		}
 	}
 }

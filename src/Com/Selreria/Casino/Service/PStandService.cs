@@ -39,8 +39,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			PRES_Stand res_PlyaerOUT = JsonConvert.DeserializeObject<PRES_Stand> (json);
-			GameMaster.Stand(res_PlyaerOUT);
+			PRES_Stand pres_Stand = JsonConvert.DeserializeObject<PRES_Stand> (json);
+			GameMaster.Stand(pres_Stand);
 		}
 	}
 }

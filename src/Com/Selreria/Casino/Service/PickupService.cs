@@ -47,8 +47,8 @@ namespace Com.Selreria.Casino.Service
             {
                 return;
             }
-            RES_Pickup res_Fisshin = JsonConvert.DeserializeObject<RES_Pickup>(json);
-            GameMaster.Pickup(res_Fisshin);
+            RES_Pickup res_Pickup = JsonConvert.DeserializeObject<RES_Pickup>(json);
+            GameMaster.Pickup(res_Pickup);
         }
 
     }

@@ -32,8 +32,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			RES_Shuffle res_Fisshin = JsonConvert.DeserializeObject<RES_Shuffle> (json);
-			GameMaster.Shuffle(res_Fisshin);
+			RES_Shuffle res_Shuffle = JsonConvert.DeserializeObject<RES_Shuffle> (json);
+			GameMaster.Shuffle(res_Shuffle);
 		}
 	}
 }

@@ -43,8 +43,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			RES_Sit res_PlyaerSit = JsonConvert.DeserializeObject<RES_Sit> (json);
-			GameMaster.Sit(res_PlyaerSit);
+			RES_Sit res_Sit = JsonConvert.DeserializeObject<RES_Sit> (json);
+			GameMaster.Sit(res_Sit);
 		}
 	}
 }

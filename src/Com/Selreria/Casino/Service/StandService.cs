@@ -36,8 +36,8 @@ namespace Com.Selreria.Casino.Service
 			if (message == null ||string.IsNullOrEmpty(message.serverStatus) || !ht.ContainsKey(message.serverStatus)){
 				return;
 			}
-			RES_Stand res_PlyaerSTAND = JsonConvert.DeserializeObject<RES_Stand> (json);
-			GameMaster.Stand(res_PlyaerSTAND);
+			RES_Stand res_Stand = JsonConvert.DeserializeObject<RES_Stand> (json);
+			GameMaster.Stand(res_Stand);
 		}
 	}
 }

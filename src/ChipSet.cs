@@ -168,9 +168,9 @@ public class ChipSet : MonoBehaviour
         // Rounds to the nearest ten, halves up: 1234 becomes 1230 and 1235 becomes 1240, so the
         // chip string never needs a unit below 10.
         long roundVal = ((_val + 5) / 10) * 10;              //1의 자릿수 반올림
-        char tStr = 'A';
+        char chipLetter = 'A';
         int amount = int.MinValue;
-        int tQR;
+        int chipCount;
         string retStr = string.Empty;
 
         // Amounts of 100000 and above always draw a full stack of ten top-value chips.
@@ -185,48 +185,48 @@ public class ChipSet : MonoBehaviour
             // end up picking the same 'A' chip.
             if (0 <= roundVal && roundVal < 5)
             {
-                tStr = 'A';
+                chipLetter = 'A';
                 amount = 5;
             }
             else if (10 <= roundVal && roundVal < 50)
             {
-                tStr = 'A';
+                chipLetter = 'A';
                 amount = 10;
             }
             else if (50 <= roundVal && roundVal < 100)
             {
-                tStr = 'B';
+                chipLetter = 'B';
                 amount = 50;
             }
             else if (100 <= roundVal && roundVal < 500)
             {
-                tStr = 'C';
+                chipLetter = 'C';
                 amount = 100;
             }
             else if (500 <= roundVal && roundVal < 1000)
             {
-                tStr = 'D';
+                chipLetter = 'D';
                 amount = 500;
             }
             else if (1000 <= roundVal && roundVal < 2000)
             {
-                tStr = 'E';
+                chipLetter = 'E';
                 amount = 1000;
             }
             else if (2000 <= roundVal && roundVal < 10000)
             {
-                tStr = 'F';
+                chipLetter = 'F';
                 amount = 2000;
             }
             else if (10000 <= roundVal && roundVal < 100000)
             {
-                tStr = 'G';
+                chipLetter = 'G';
                 amount = 10000;
             }
             // This is a greedy split: 2730 gives FE (2000+1000... then remainder) and so on,
             // largest chip first, so the letters run from high to low value.
-            tQR = (int)(roundVal / amount);
-            for (int i = 0; i < tQR; i++) retStr += tStr.ToString();
+            chipCount = (int)(roundVal / amount);
+            for (int i = 0; i < chipCount; i++) retStr += chipLetter.ToString();
             // The loop ends only when the remainder reaches zero, and every band leaves a
             // remainder below its own amount, so it always finishes.
             roundVal %= amount;

@@ -186,9 +186,9 @@ public class FriendItem : InfinityBaseItem {
 
         // The current favourite state is read back from the sprite, not from data.favorite, so it
         // follows any toggle made earlier on this row.
-        bool isodd = SelreriaChain.sprite(ItemFavoriteImage) == Helper.ResourceLoad<Sprite>("Popup/favorite_on") ? false : true;
+        bool isNotFavorite = SelreriaChain.sprite(ItemFavoriteImage) == Helper.ResourceLoad<Sprite>("Popup/favorite_on") ? false : true;
 
-        if (isodd) {
+        if (isNotFavorite) {
             // Favorite List에 추가한다. POST
             MasterAgent.Instance.HttpSend<RES_FriendAdd>("friend/favorite/add", true, new REQ_FriendAdd(data.userId), (RES_FriendAdd res) => {
                 SelreriaChain.sprite(ItemFavoriteImage, Helper.ResourceLoad<Sprite>("Popup/favorite_on"));

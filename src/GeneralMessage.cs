@@ -54,14 +54,14 @@ public class GeneralMessage : MonoBehaviour {
             // by the same 100 to stay lined up.
             Detail_Image.GetComponent<RectTransform>().DOSizeDelta(new Vector2(Detail_Image.GetComponent<RectTransform>().sizeDelta.x, 100), 0.5F);
 
-            foreach (Transform anc in transform.parent)
+            foreach (Transform sibling in transform.parent)
             {
                 // Only siblings below this one move; each must have a child named "Message" or
                 // FindChild returns null.
-                if (anc.GetSiblingIndex() > transform.GetSiblingIndex())
+                if (sibling.GetSiblingIndex() > transform.GetSiblingIndex())
                 {
-                    anc.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
-                    anc.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(anc.FindChild("Message").GetComponent<RectTransform>().localPosition.y - 100, 0.5F);
+                    sibling.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
+                    sibling.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(sibling.FindChild("Message").GetComponent<RectTransform>().localPosition.y - 100, 0.5F);
                 }
             }
 
@@ -93,13 +93,13 @@ public class GeneralMessage : MonoBehaviour {
             Detail_Text.gameObject.SetActive(false);
             Detail_Image.GetComponent<RectTransform>().DOSizeDelta(new Vector2(Detail_Image.GetComponent<RectTransform>().sizeDelta.x, 0), 0.5F);
 
-            foreach (Transform anc in transform.parent)
+            foreach (Transform sibling in transform.parent)
             {
-                if (anc.GetSiblingIndex() > transform.GetSiblingIndex())
+                if (sibling.GetSiblingIndex() > transform.GetSiblingIndex())
                 {
                     // Collapsing reverses the expand step: later siblings move back up by 100.
-                    anc.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
-                    anc.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(anc.FindChild("Message").GetComponent<RectTransform>().localPosition.y + 100, 0.5F);
+                    sibling.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
+                    sibling.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(sibling.FindChild("Message").GetComponent<RectTransform>().localPosition.y + 100, 0.5F);
                 }
             }
 

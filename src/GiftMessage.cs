@@ -43,15 +43,15 @@ public class GiftMessage : MonoBehaviour {
 
             // A running 0.5s tween is completed first, so tween targets come from the settled
             // position rather than a mid-way point.
-            foreach (Transform tran in this.transform.parent)
+            foreach (Transform sibling in this.transform.parent)
             {
                 // Only siblings after this entry move, since they are the ones below it.
-                if (tran.GetSiblingIndex() > this.transform.GetSiblingIndex())
+                if (sibling.GetSiblingIndex() > this.transform.GetSiblingIndex())
                 {
                     // Each later entry's "Message" child drops by 100, the same height the detail
                     // panel grows to, so the gap matches the opened panel.
-                    tran.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
-                    tran.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(tran.FindChild("Message").GetComponent<RectTransform>().localPosition.y - 100, 0.5f);
+                    sibling.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
+                    sibling.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(sibling.FindChild("Message").GetComponent<RectTransform>().localPosition.y - 100, 0.5f);
                 }
 
 
@@ -65,12 +65,12 @@ public class GiftMessage : MonoBehaviour {
             Detail_Text.gameObject.SetActive(false);
             Detail_Image.GetComponent<RectTransform>().DOSizeDelta(new Vector2(Detail_Image.GetComponent<RectTransform>().sizeDelta.x, 0), 0.5f);
 
-            foreach (Transform tran in this.transform.parent)
+            foreach (Transform sibling in this.transform.parent)
             {
-                if (tran.GetSiblingIndex() > this.transform.GetSiblingIndex())
+                if (sibling.GetSiblingIndex() > this.transform.GetSiblingIndex())
                 {
-                    tran.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
-                    tran.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(tran.FindChild("Message").GetComponent<RectTransform>().localPosition.y + 100, 0.5f);
+                    sibling.FindChild("Message").GetComponent<RectTransform>().DOKill(true);
+                    sibling.FindChild("Message").GetComponent<RectTransform>().DOLocalMoveY(sibling.FindChild("Message").GetComponent<RectTransform>().localPosition.y + 100, 0.5f);
                 }
 
 

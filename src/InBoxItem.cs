@@ -248,9 +248,9 @@ public class InBoxItem : InfinityBaseItem
 
 			InBoxPanel.verticleScroll_Notice.ItemDeleted(IndexNumber);
         }
-        catch (Exception EXE)
+        catch (Exception ex)
         {
-            Debug.Log(EXE.Message);
+            Debug.Log(ex.Message);
         }
     }   
 

@@ -32,10 +32,10 @@ public class MissionPopup :MonoBehaviour {
        
         CompleteObejct.SetActive(false);
         FailedObject.SetActive(false);
-        foreach(GameObject NC in Cards)
+        foreach(GameObject card in Cards)
         {
-            SelreriaChain.anchoredPosition(NC, Vector2.zero);        // position init
-            NC.SetActive(false);
+            SelreriaChain.anchoredPosition(card, Vector2.zero);        // position init
+            card.SetActive(false);
         }
     }
 

@@ -116,9 +116,9 @@ public class Mission_Panel : PopupManager {
             {
                 // 만약 모두더 받기 하지 않은 미션이 존재하고, 아직 받지 않은 미션이 있다면 그대로 유지한다. 아니면 알람표시를 꺼준다.
                 bool CompleteAll = true;
-                foreach(MissionList al in res.missionList)
+                foreach(MissionList mission in res.missionList)
                 {
-                    if (al.status != 2)
+                    if (mission.status != 2)
                     {
                         CompleteAll = false;
                         break;

@@ -65,26 +65,26 @@ public class PlayerPanelDrop : MonoBehaviour, IDropHandler
 			DestroyImmediate(drop);
 
 			//미리 객체 만들기
-			var ge = new GameObject("DeckCard");
-			ge.AddComponent<CanvasGroup>();
-			ge.AddComponent<RectTransform>();
-			var bt = ge.AddComponent<UnityEngine.UI.Button>();
+			var newCard = new GameObject("DeckCard");
+			newCard.AddComponent<CanvasGroup>();
+			newCard.AddComponent<RectTransform>();
+			var bt = newCard.AddComponent<UnityEngine.UI.Button>();
 			bt.gameObject.AddComponent<UnityEngine.UI.Image>();
 			
-			SelreriaChain.anchorMax(ge, Helper.MiddleLeft);
-			SelreriaChain.anchorMin(ge, Helper.MiddleLeft);
-			SelreriaChain.SetParent(ge, GameMaster.HandCardPanel);
-			SelreriaChain.sizeDelta(ge, new Vector2(120, 180));
-			SelreriaChain.localScale(ge, Helper.DefaultScale);
-			SelreriaChain.anchoredPosition(ge, position.x, position.y);
-			ge.GetComponent<UnityEngine.UI.Image>().sprite = Helper.ResourceLoad<Sprite>("Card/skin_darkblue");
+			SelreriaChain.anchorMax(newCard, Helper.MiddleLeft);
+			SelreriaChain.anchorMin(newCard, Helper.MiddleLeft);
+			SelreriaChain.SetParent(newCard, GameMaster.HandCardPanel);
+			SelreriaChain.sizeDelta(newCard, new Vector2(120, 180));
+			SelreriaChain.localScale(newCard, Helper.DefaultScale);
+			SelreriaChain.anchoredPosition(newCard, position.x, position.y);
+			newCard.GetComponent<UnityEngine.UI.Image>().sprite = Helper.ResourceLoad<Sprite>("Card/skin_darkblue");
 			// Places the new card after the current hand cards in drawing order.
-			SelreriaChain.rectTransform(ge).SetSiblingIndex(player.handCards.cards.Count + 1);
+			SelreriaChain.rectTransform(newCard).SetSiblingIndex(player.handCards.cards.Count + 1);
 
 			// Slot position: 267 plus 80 per held card, e.g. 3 cards give x = 507.
 			float x = 267 + (player.handCards.cards.Count * 80);
 
-			SelreriaChain.rectTransform(ge).DOAnchorPos3D(new Vector3(x, -10, 0), 0.3f, false);
+			SelreriaChain.rectTransform(newCard).DOAnchorPos3D(new Vector3(x, -10, 0), 0.3f, false);
 
 			MasterAgent.Instance.GameSocketSend(new REQ_PickDeck(GameMaster.GetPlayer().chairNumber), (string res) =>
 			{
@@ -111,25 +111,25 @@ public class PlayerPanelDrop : MonoBehaviour, IDropHandler
             GameMaster.SetLastDeckCardActivity(false);
             MasterAgent.Instance.audioAgent.PlayAudio("EC_DumpPick", 1.0f);
             //미리 객체 만들기
-            var ge = new GameObject(name);
-            ge.AddComponent<CanvasGroup>();
-            ge.AddComponent<RectTransform>();
-            var bt = ge.AddComponent<UnityEngine.UI.Button>();
+            var newCard = new GameObject(name);
+            newCard.AddComponent<CanvasGroup>();
+            newCard.AddComponent<RectTransform>();
+            var bt = newCard.AddComponent<UnityEngine.UI.Button>();
             bt.gameObject.AddComponent<UnityEngine.UI.Image>();
 
-            SelreriaChain.anchorMax(ge, Helper.MiddleLeft);
-            SelreriaChain.anchorMin(ge, Helper.MiddleLeft);
-            SelreriaChain.SetParent(ge, GameMaster.HandCardPanel);
-            SelreriaChain.sizeDelta(ge, new Vector2(120, 180));
-            SelreriaChain.localScale(ge, Helper.DefaultScale);
-            SelreriaChain.anchoredPosition(ge, position.x, position.y);
+            SelreriaChain.anchorMax(newCard, Helper.MiddleLeft);
+            SelreriaChain.anchorMin(newCard, Helper.MiddleLeft);
+            SelreriaChain.SetParent(newCard, GameMaster.HandCardPanel);
+            SelreriaChain.sizeDelta(newCard, new Vector2(120, 180));
+            SelreriaChain.localScale(newCard, Helper.DefaultScale);
+            SelreriaChain.anchoredPosition(newCard, position.x, position.y);
             // The card's name is also its sprite path under the Card resources folder.
-            ge.GetComponent<UnityEngine.UI.Image>().sprite = Helper.ResourceLoad<Sprite>("Card/" + name);
-            SelreriaChain.rectTransform(ge).SetSiblingIndex(player.handCards.cards.Count + 1);
+            newCard.GetComponent<UnityEngine.UI.Image>().sprite = Helper.ResourceLoad<Sprite>("Card/" + name);
+            SelreriaChain.rectTransform(newCard).SetSiblingIndex(player.handCards.cards.Count + 1);
 
             float x = 267 + (player.handCards.cards.Count * 80);
 
-            SelreriaChain.rectTransform(ge).DOAnchorPos(new Vector2(x, -10), 0.3f, false);
+            SelreriaChain.rectTransform(newCard).DOAnchorPos(new Vector2(x, -10), 0.3f, false);
 
 			// Local Player에게만 특정 카드를 교체해줍니다.
 			player.handCards.cards.Add(name, new Card(name));

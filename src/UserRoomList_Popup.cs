@@ -332,11 +332,11 @@ public class UserRoomList_Popup : PopupManager {
             // and tabs reuse them.
             if (ItemList[i] == null)
             {
-                GameObject VIItem = Helper.PrefabLoad("Prefabs/Popup/UserRoomListItem", ListParent);
-                VIItem.name = "UserRoomListItem (" + i + ")";
-                ItemList[i] = VIItem;
-                VIItem.GetComponent<UserRoomListItem>().userRoomList_Popup = this;
-                VIItem.GetComponent<UserRoomListItem>().Init_UserRoomItem(DataList[i], MinUserChip, RoomStatus);
+                GameObject rowItem = Helper.PrefabLoad("Prefabs/Popup/UserRoomListItem", ListParent);
+                rowItem.name = "UserRoomListItem (" + i + ")";
+                ItemList[i] = rowItem;
+                rowItem.GetComponent<UserRoomListItem>().userRoomList_Popup = this;
+                rowItem.GetComponent<UserRoomListItem>().Init_UserRoomItem(DataList[i], MinUserChip, RoomStatus);
             }
             else
             {

@@ -25,8 +25,8 @@ namespace Com.Selreria.Casino.Action
             base.Action(message);
             MessageSet.RES_CardMission resMessage = message as MessageSet.RES_CardMission;
 
-            Player sprePlayer = null;
-            Int64 sprePrice = 0;
+            Player successPlayer = null;
+            Int64 successChip = 0;
 
             // 성공
             if (message.isSuccess)
@@ -36,8 +36,8 @@ namespace Com.Selreria.Casino.Action
                 {
                     if (mission.isSuccess)
                     {
-                        sprePlayer = GameMaster.GetPlayer(mission.userId);
-                        sprePrice = mission.missionChip;
+                        successPlayer = GameMaster.GetPlayer(mission.userId);
+                        successChip = mission.missionChip;
                     }
                 }
 
@@ -64,10 +64,10 @@ namespace Com.Selreria.Casino.Action
                         }
                     }
                     // Inside the loop, so the popup is re-shown once per user.
-                    if (sprePlayer != null)
+                    if (successPlayer != null)
                     {
                         GameMaster.MissionResult.SetParent( GameMaster.canvas );
-                        GameMaster.MissionResult.GetComponent<MissionResultPopup>().ShowMissionResult(sprePlayer.imageUrl, sprePrice);
+                        GameMaster.MissionResult.GetComponent<MissionResultPopup>().ShowMissionResult(successPlayer.imageUrl, successChip);
                     }
                 }
             }

@@ -439,11 +439,11 @@ namespace Com.Selreria.Casino.Action
                 float rotationZ = 0f;
                 // Alpha is 0, so the panel stays invisible and only works as the DropObject
                 // target.
-                Color white = new Color(255, 255, 255, 0);
+                Color hiddenColor = new Color(255, 255, 255, 0);
                 GameObject item2 = new GameObject("Meld_" + tablePlayer.chairNumber + "_" + meldOrder);
                 item2.AddComponent<RectTransform>();
                 item2.AddComponent<DropObject>();               
-                item2.AddComponent<Image>().color = white;
+                item2.AddComponent<Image>().color = hiddenColor;
                 item2.tag = "MeldPanel";
                 SelreriaChain.SetParent(item2, tablePlayer.MeldPanel);
                 SelreriaChain.localScale(item2, Helper.DefaultScale);

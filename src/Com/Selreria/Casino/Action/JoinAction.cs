@@ -111,8 +111,8 @@ namespace Com.Selreria.Casino.Action
 							// Codes other than "PLAIN" must contain at least one underscore; only
 							// the first two parts are kept, so "A_B_C" becomes "A_B". A code with
 							// no underscore throws and closes the socket.
-							string[] armor = tableUserInfo.backCardItemCode.Split('_');
-							cardName = armor[0] + "_" + armor[1];
+							string[] codeParts = tableUserInfo.backCardItemCode.Split('_');
+							cardName = codeParts[0] + "_" + codeParts[1];
 						}
 
 						tablePlayer.cardName = (cardName);

@@ -107,7 +107,7 @@ namespace Com.Selreria.Casino.Action
                         }
                     }
                 }
-                float startXValuse = 0f;
+                float deckCardY = 0f;
                 float x = 35f;
                 // Makes 52 deck cards (indices 1 to 52), 9 units apart from x = 35, so the last
                 // one sits at 35 + 51 * 9 = 494.
@@ -120,7 +120,7 @@ namespace Com.Selreria.Casino.Action
                         Helper.ResourceLoad<GameObject>("Prefabs/Game/DeckCard_Panel")
                     );
                     SelreriaChain.SetParent(panel, GameMaster.DeckPanel);
-                    SelreriaChain.anchoredPosition(panel, x, startXValuse);
+                    SelreriaChain.anchoredPosition(panel, x, deckCardY);
                     SelreriaChain.localScale(panel, Helper.DefaultScale);
                     panel.GetComponent<Image>().enabled = false;
                     deckCard.GetComponent<Image>().sprite = Helper.ResourceLoad<Sprite>("Card/" + GameInfo.cardName);

@@ -116,6 +116,6 @@ namespace Com.Selreria.Casino.Service
 		/// The base implementation ignores every message, so the dispatcher receiving its own
 		/// broadcast has no effect.
 		/// </summary>
-		public virtual void Process(string baseMessag){}
+		public virtual void Process(string json){}
 	}
 }

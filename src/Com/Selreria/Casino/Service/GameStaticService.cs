@@ -38,19 +38,15 @@ namespace Com.Selreria.Casino.Service
 		}
 		
 		
-		/// <summary>
-		/// The parameter is named res here, but it carries the same raw JSON as json in the other
-		/// services.
-		/// </summary>
-		public override void Process (string res)
+		public override void Process (string json)
 		{
-			Com.Selreria.Casino.MessageSet.BaseMessage baseMessage = JsonConvert.DeserializeObject<Com.Selreria.Casino.MessageSet.BaseMessage>(res);
+			Com.Selreria.Casino.MessageSet.BaseMessage baseMessage = JsonConvert.DeserializeObject<Com.Selreria.Casino.MessageSet.BaseMessage>(json);
 			if (baseMessage == null || string.IsNullOrEmpty (baseMessage.serverStatus ) || !ht.ContainsKey (baseMessage.serverStatus)) {
 				return ;
 			}
 			// Typed parse into RES_GameStatic after the status filter, then passed to
 			// GameMaster.GameStatic.
-			RES_GameStatic message = JsonConvert.DeserializeObject<RES_GameStatic>(res);
+			RES_GameStatic message = JsonConvert.DeserializeObject<RES_GameStatic>(json);
 			GameMaster.GameStatic(message);
 
 		}

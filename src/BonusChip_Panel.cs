@@ -205,7 +205,7 @@ public class BonusChip_Panel : MonoBehaviour {
         if (!IsGetButtonAction) return;
 
         GetImage.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
-        GetImage.transform.localScale = new Vector3(1f, 1f, 1f);
+        GetImage.transform.localScale = Helper.DefaultScale;
 
         TweenCallback callback = delegate ()
         {

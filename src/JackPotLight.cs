@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using DG.Tweening;
+using Com.Selreria.Casino.Support;
 
 /// <summary>
 /// Randomly twinkles an Image by fading it in and out forever while enabled.
@@ -10,7 +11,7 @@ public class JackPotLight : MonoBehaviour {
 	
 	void OnEnable () {
         // Starts fully transparent so the first fade-in is visible.
-        GetComponent<Image>().color = new Color(1, 1, 1, 0);
+        GetComponent<Image>().color = Helper.AlphaZero;
         StartCoroutine("Animation");
     }
 
@@ -30,7 +31,7 @@ public class JackPotLight : MonoBehaviour {
 
 			GetComponent<Image>().DOColor(new Color(1f, 1f, 1, 1f), animationTime);
 			yield return new WaitForSeconds (animationTime);
-			GetComponent<Image>().DOColor(new Color(1f, 1f, 1, 0f), animationTime);
+			GetComponent<Image>().DOColor(Helper.AlphaZero, animationTime);
 
 			yield return new WaitForSeconds (Random.Range (1.0f, 2.0f));
 		}

@@ -100,7 +100,7 @@ public class MissionItem : MonoBehaviour {
         // other values show neither.
         switch (Data.status) {
             case 0: break;
-            case 1: Accept_ButtonList[1].SetActive(true); break;
+            case 1: Accept_ButtonList[ON].SetActive(true); break;
             case 2: Complete_Button.SetActive(true);  break;
         }
     }
@@ -112,7 +112,7 @@ public class MissionItem : MonoBehaviour {
     public void AcceptButton() {
         // Disabled up front so a second tap cannot send another claim while the request is in
         // flight; it is not re-enabled on an error reply.
-        Accept_ButtonList[1].GetComponent<Button>().interactable = false;
+        Accept_ButtonList[ON].GetComponent<Button>().interactable = false;
         REQ_MissionAccept req = new REQ_MissionAccept();
         req.isAll = false;
         req.isShare = false;
@@ -122,17 +122,17 @@ public class MissionItem : MonoBehaviour {
                 // The server's userChip becomes the client total, and resultChip is only the
                 // amount gained, used for the "+N" effect.
                 UserInfo.userChip = res.userChip;
-                GameObject chipPrefab = Helper.PrefabLoad("Prefabs/Particle/ChipChange", Accept_ButtonList[1], false);
+                GameObject chipPrefab = Helper.PrefabLoad("Prefabs/Particle/ChipChange", Accept_ButtonList[ON], false);
                 chipPrefab.GetComponent<Text>().text = "+" + res.resultChip.FormatComma();
                 Master.audioAgent.PlayAudio("getChip", 1.0f);
                 // The completed count and the button swap wait until the chip float and the flip
                 // finish, so the row changes state only once the animation ends.
                 SelreriaChain.rectTransform(chipPrefab).DOAnchorPos(new Vector2(0, 50f), 0.5f).OnComplete(() => {
                     Destroy(chipPrefab);
-                    SelreriaChain.rectTransform(Accept_ButtonList[1]).DOLocalRotate(new Vector3(360.00f, 0, 0), 1f, RotateMode.FastBeyond360).SetEase(Ease.InOutCubic).OnComplete(() =>
+                    SelreriaChain.rectTransform(Accept_ButtonList[ON]).DOLocalRotate(new Vector3(360.00f, 0, 0), 1f, RotateMode.FastBeyond360).SetEase(Ease.InOutCubic).OnComplete(() =>
                     {
                         MissionPanel.GetComponent<Mission_Panel>().ResetCompleteCount();
-                        Accept_ButtonList[1].SetActive(false);
+                        Accept_ButtonList[ON].SetActive(false);
                         Complete_Button.SetActive(true);
                     });
                 });
@@ -246,15 +246,15 @@ public class MissionItem : MonoBehaviour {
                 UserInfo.userChip = res.userChip;
                 // The chip effect starts from the share button inside the claim button, not from
                 // the claim button itself.
-                GameObject chipPrefab = Helper.PrefabLoad("Prefabs/Particle/ChipChange", SelreriaChain.FindChild(Accept_ButtonList[1], "AcceptShare_Button_ON").gameObject, false);
+                GameObject chipPrefab = Helper.PrefabLoad("Prefabs/Particle/ChipChange", SelreriaChain.FindChild(Accept_ButtonList[ON], "AcceptShare_Button_ON").gameObject, false);
                 chipPrefab.GetComponent<Text>().text = "+" + res.resultChip.FormatComma();
                 Master.audioAgent.PlayAudio("getChip", 1.0f);
                 SelreriaChain.rectTransform(chipPrefab).DOAnchorPos(new Vector2(0, 50f), 0.5f).OnComplete(() => {
                     Destroy(chipPrefab);
-                    SelreriaChain.rectTransform(Accept_ButtonList[1]).DOLocalRotate(new Vector3(360.00f, 0, 0), 1f, RotateMode.FastBeyond360).SetEase(Ease.InOutCubic).OnComplete(() =>
+                    SelreriaChain.rectTransform(Accept_ButtonList[ON]).DOLocalRotate(new Vector3(360.00f, 0, 0), 1f, RotateMode.FastBeyond360).SetEase(Ease.InOutCubic).OnComplete(() =>
                     {
                         MissionPanel.GetComponent<Mission_Panel>().ResetCompleteCount();
-                        Accept_ButtonList[1].SetActive(false);
+                        Accept_ButtonList[ON].SetActive(false);
                         Complete_Button.SetActive(true);
                     });
                 });
@@ -280,9 +280,9 @@ public class MissionItem : MonoBehaviour {
     /// claimed elsewhere.
     /// </summary>
     public void ChangeState() {
-        SelreriaChain.rectTransform(Accept_ButtonList[1]).DOLocalRotate(new Vector3(360.00f, 0, 0), 1f, RotateMode.FastBeyond360).SetEase(Ease.InOutCubic).OnComplete(() =>
+        SelreriaChain.rectTransform(Accept_ButtonList[ON]).DOLocalRotate(new Vector3(360.00f, 0, 0), 1f, RotateMode.FastBeyond360).SetEase(Ease.InOutCubic).OnComplete(() =>
         {
-            Accept_ButtonList[1].SetActive(false);
+            Accept_ButtonList[ON].SetActive(false);
             Complete_Button.SetActive(true);
         });
     }

@@ -172,13 +172,13 @@ public class OpenEvent_Panel : PopupManager
                 // more for tier 1. The claimable button pulses between scale 1 and 1.1 forever.
                 if (result[i].eventCount >= CashBackArray[i])
                 {
-                    Panel_02_GetLoadImageList[i].sprite = Panel_02_GetLoadSpriteList[1];
+                    Panel_02_GetLoadImageList[i].sprite = Panel_02_GetLoadSpriteList[ON];
                     Panel_02_GetLoadImageList[i].GetComponent<Button>().interactable = true;
                     Panel_02_GetLoadImageList[i].transform.DOScale(1.1f, 0.8f).SetLoops(-1, LoopType.Yoyo);
                 }
                 else
                 {
-                    Panel_02_GetLoadImageList[i].sprite = Panel_02_GetLoadSpriteList[0];
+                    Panel_02_GetLoadImageList[i].sprite = Panel_02_GetLoadSpriteList[OFF];
                     Panel_02_GetLoadImageList[i].GetComponent<Button>().interactable = false; // 인터렉션 => 클릭 불가
                 }
             }

@@ -273,13 +273,13 @@ public class UserProfilePopup : PopupManager
         }
 
         if (tabName.Equals("PROFILE")){
-            ProfileTab.GetComponent<Image>().sprite = ProfileTabImage[1];
-            InventoryTab.GetComponent<Image>().sprite = InventoryTabImage[0];
+            ProfileTab.GetComponent<Image>().sprite = ProfileTabImage[ON];
+            InventoryTab.GetComponent<Image>().sprite = InventoryTabImage[OFF];
             
             InventoryPanel.SetActive(false);
         }else if (tabName.Equals("INVENTORY")){
-            ProfileTab.GetComponent<Image>().sprite = ProfileTabImage[0];
-            InventoryTab.GetComponent<Image>().sprite = InventoryTabImage[1];
+            ProfileTab.GetComponent<Image>().sprite = ProfileTabImage[OFF];
+            InventoryTab.GetComponent<Image>().sprite = InventoryTabImage[ON];
             // The inventory is fetched only on the first visit. Later visits just reshow the
             // panel, so item changes made elsewhere do not appear until the popup is recreated.
             if (isShowInventory){

@@ -30,29 +30,29 @@ public class VipRewardRegistPopup : PopupManager
 		// leaves num at 0, so the GLOBE button lights up while SelectedCarrier keeps its previous
 		// value.
 		int num = 0;
-		if (carrierName == "GLOBE")
+		if (carrierName == GLOBE)
 		{
 			num = 0;
-			this.SelectedCarrier = "GLOBE";
+			this.SelectedCarrier = GLOBE;
 		}
-		else if (carrierName == "SMART")
+		else if (carrierName == SMART)
 		{
 			num = 1;
-			this.SelectedCarrier = "SMART";
+			this.SelectedCarrier = SMART;
 		}
-		else if (carrierName == "SUN")
+		else if (carrierName == SUN)
 		{
 			num = 2;
-			this.SelectedCarrier = "SUN";
+			this.SelectedCarrier = SUN;
 		}
 		// Reset every button to the OFF sprite and color first, so exactly one ends up
 		// highlighted.
 		for (int i = 0; i < this.ButtonList.Length; i++)
 		{
-			this.ButtonList[i].GetComponent<Image>().sprite = this.ButtonRadioList[0];
+			this.ButtonList[i].GetComponent<Image>().sprite = this.ButtonRadioList[OFF];
 			this.ButtonTextList[i].color = this.OFF_Color;
 		}
-		this.ButtonList[num].GetComponent<Image>().sprite = this.ButtonRadioList[1];
+		this.ButtonList[num].GetComponent<Image>().sprite = this.ButtonRadioList[ON];
 		this.ButtonTextList[num].color = this.ON_Color;
 	}
 

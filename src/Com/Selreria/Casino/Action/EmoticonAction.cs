@@ -43,7 +43,7 @@ namespace Com.Selreria.Casino.Action
             if (resMessage.emoticon.Equals("emoji_n12") || resMessage.emoticon.Equals("emoji_n13"))
             {
                 emoticon.GetComponent<UnityEngine.UI.Image>().SetNativeSize();
-                emoticon.localScale(new Vector3(1f, 1f, 1f));
+                emoticon.localScale(Helper.DefaultScale);
             }
             else
             {

@@ -44,7 +44,7 @@ namespace Com.Selreria.Casino.Action {
           emoticon.GetComponent<Image>().SetNativeSize();
           emoticon.localScale(new Vector3(0.8f, 0.8f, 0.8f));
         } else {
-          emoticon.localScale(new Vector3(1f, 1f, 1f));
+          emoticon.localScale(Helper.DefaultScale);
         }
 
 

@@ -111,7 +111,7 @@ namespace Com.Selreria.Casino.Action
                 float x = 35f;
                 // Makes 52 deck cards (indices 1 to 52), 9 units apart from x = 35, so the last
                 // one sits at 35 + 51 * 9 = 494.
-                for (int i = 1; i < 0x35; i++)
+                for (int i = 1; i < 53; i++)
                 {
                     GameObject deckCard = UnityEngine.Object.Instantiate<GameObject>(
                         Helper.ResourceLoad<GameObject>("Prefabs/Game/DeckCard")
@@ -341,7 +341,7 @@ namespace Com.Selreria.Casino.Action
             {
                 // A 27-card deck is spread 18.5 apart, any other count 34.5 apart. Card 2 of 27
                 // goes to 2 * 18.5 + 35 = 72.
-                float width = (GameInfo.deckCardCount == 0x1b) ? 18.5f : 34.5f;
+                float width = (GameInfo.deckCardCount == 27) ? 18.5f : 34.5f;
                 float x = (((float)deckIdx) * width) + 35f;
                 // Stops any running tween on this card so the new move is not overridden.
                 deckCardList[deckIdx].transform.DOKill(false);

@@ -120,7 +120,7 @@ public class CardSet : MonoBehaviour
             CardList[i].GetComponent<Image>().sprite = PGameAgent.Instance.CardDic[this.Cards[i]];
             if (isDealerCardSet)
             {
-                SelreriaChain.rectTransform(CardList[i]).anchoredPosition = (Vector2)Helper.DEALER_CARDSET_ADD_CARD_POS[i];
+                SelreriaChain.rectTransform(CardList[i]).anchoredPosition = Helper.DEALER_CARDSET_ADD_CARD_POS[i];
             }
             else
             {
@@ -228,7 +228,7 @@ public class CardSet : MonoBehaviour
             }
 
             CardList[this.CardCount].GetComponent<Image>().sprite = PGameAgent.Instance.CardDic[shoeCard];
-            SelreriaChain.rectTransform(CardList[this.CardCount]).anchoredPosition = (Vector2)Helper.DEALER_CARDSET_ADD_CARD_POS[this.CardCount];
+            SelreriaChain.rectTransform(CardList[this.CardCount]).anchoredPosition = Helper.DEALER_CARDSET_ADD_CARD_POS[this.CardCount];
             CardList[this.CardCount].SetActive(true);
         }
 
@@ -250,11 +250,11 @@ public class CardSet : MonoBehaviour
         // A DEALER hand leaves the animation where it was and only activates it.
         if (this.Type == P_CARDSET_TYPE.GENERAL)
         {
-            SelreriaChain.rectTransform(Win_Animation).anchoredPosition = (Vector2)Helper.WIN_RESULT_POS[result];
+            SelreriaChain.rectTransform(Win_Animation).anchoredPosition = Helper.WIN_RESULT_POS[result];
         }
         else if (this.Type == P_CARDSET_TYPE.SPLIT)
         {
-            SelreriaChain.rectTransform(Win_Animation).anchoredPosition = (Vector2)Helper.SPLIT_WIN_RESULT_POS[result];
+            SelreriaChain.rectTransform(Win_Animation).anchoredPosition = Helper.SPLIT_WIN_RESULT_POS[result];
         }
 
         Win_Animation.SetActive(true);
@@ -271,11 +271,11 @@ public class CardSet : MonoBehaviour
 
         if (this.Type == P_CARDSET_TYPE.GENERAL)
         {
-            SelreriaChain.rectTransform(Lose_Animation).anchoredPosition = (Vector2)Helper.LOSE_RESULT_POS[result];
+            SelreriaChain.rectTransform(Lose_Animation).anchoredPosition = Helper.LOSE_RESULT_POS[result];
         }
         else if (this.Type == P_CARDSET_TYPE.SPLIT)
         {
-            SelreriaChain.rectTransform(Lose_Animation).anchoredPosition = (Vector2)Helper.SPLIT_LOSE_RESULT_POS[result];
+            SelreriaChain.rectTransform(Lose_Animation).anchoredPosition = Helper.SPLIT_LOSE_RESULT_POS[result];
         }
 
         Lose_Animation.SetActive(true);
@@ -292,11 +292,11 @@ public class CardSet : MonoBehaviour
 
         if (this.Type == P_CARDSET_TYPE.GENERAL)
         {
-            SelreriaChain.rectTransform(Tie_Animation).anchoredPosition = (Vector2)Helper.TIE_RESULT_POS[result];
+            SelreriaChain.rectTransform(Tie_Animation).anchoredPosition = Helper.TIE_RESULT_POS[result];
         }
         else if (this.Type == P_CARDSET_TYPE.SPLIT)
         {
-            SelreriaChain.rectTransform(Tie_Animation).anchoredPosition = (Vector2)Helper.SPLIT_TIE_RESULT_POS[result];
+            SelreriaChain.rectTransform(Tie_Animation).anchoredPosition = Helper.SPLIT_TIE_RESULT_POS[result];
         }
 
 

@@ -30,7 +30,7 @@ public class DeckDrag : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
 		if (!Is_Drag)return;
 		Player player = GameMaster.GetPlayer(long.MinValue);
 		GameObject me = eventData.pointerDrag;
-		v3 = (Vector3)me.anchoredPosition ();
+		v3 = me.anchoredPosition ();
 
 		if(!player.IS_Turn){
 			GameMaster.SetWarningText(I2.Loc.ScriptLocalization.Get("game.turn"));

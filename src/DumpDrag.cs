@@ -29,7 +29,7 @@ public class DumpDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         GameObject dragObj = eventData.pointerDrag;
         // The start position is kept but the card is later returned to a fixed spot, not to this
         // one.
-        v3 = (Vector3)SelreriaChain.anchoredPosition(dragObj);
+        v3 = SelreriaChain.anchoredPosition(dragObj);
         Player player = GameMaster.GetPlayer(long.MinValue);
 
         if (!player.IS_Turn)
@@ -101,7 +101,7 @@ public class DumpDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 
         RectTransform dragObjRt = dragObj.GetComponent<RectTransform>();
 
-        gameObject.transform.position = (Vector3)eventData.position;
+        gameObject.transform.position = eventData.position;
         SelreriaChain.position(dragObj, eventData.position);
         Vector3 worldPos;
 
@@ -130,7 +130,7 @@ public class DumpDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         SelreriaChain.rectTransform(dragObj).DOAnchorPos(new Vector2(40, 0), 0.3f)
             .OnComplete(()=>
             {
-                ((Image)cardParent.GetComponent<Image>()).enabled = true;
+                cardParent.GetComponent<Image>().enabled = true;
                 dragObj.GetComponent<CanvasGroup>().blocksRaycasts = true;
             });
     }

@@ -142,7 +142,7 @@ public class ObjectPool
 
         // The clone copies item 0 in its current state, which may be active and changed, not the
         // original prefab.
-        newItem.gameObject = GameObject.Instantiate(MemoryPoolDic[prefabType][0].gameObject) as GameObject;
+        newItem.gameObject = GameObject.Instantiate(MemoryPoolDic[prefabType][0].gameObject);
         newItem.gameObject.transform.SetParent(GameObject.Find(MemoryPoolDic[prefabType][0].parentPath).transform);
         // The name continues the numbering, so with 5 items the clone becomes "<prefix>5".
         newItem.gameObject.name = (MemoryPoolDic[prefabType][0].name) + (MemoryPoolDic[prefabType].Count);

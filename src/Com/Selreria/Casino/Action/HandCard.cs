@@ -101,7 +101,7 @@ namespace Com.Selreria.Casino.Action
             // twice and nothing after this line runs when it is.
             cards.Add(card.name, card);
 
-            GameObject newCard = GameObject.Instantiate(Helper.ResourceLoad<GameObject>("Prefabs/Game/PlayerHandCard")) as GameObject;
+            GameObject newCard = GameObject.Instantiate(Helper.ResourceLoad<GameObject>("Prefabs/Game/PlayerHandCard"));
             newCard.name = card.name;
             newCard.SetParent(GameMaster.HandCardPanel);
             newCard.localScale(Helper.DefaultScale);

@@ -157,9 +157,9 @@ namespace Com.Selreria.Casino.Action
 					// 72 and 90.5.
 					for(int i = 1; i <= res.deckCardCount; i++){
 						
-						GameObject deck_card = UnityEngine.Object.Instantiate(Helper.ResourceLoad<GameObject>("Prefabs/Game/DeckCard")) as GameObject;
+						GameObject deck_card = UnityEngine.Object.Instantiate(Helper.ResourceLoad<GameObject>("Prefabs/Game/DeckCard"));
 						deck_card.GetComponent<Image> ().sprite = Helper.ResourceLoad<Sprite>("Card/" + GameInfo.cardName);
-						GameObject panel = UnityEngine.Object.Instantiate(Helper.ResourceLoad<GameObject>("Prefabs/Game/DeckCard_Panel")) as GameObject;
+						GameObject panel = UnityEngine.Object.Instantiate(Helper.ResourceLoad<GameObject>("Prefabs/Game/DeckCard_Panel"));
 						panel.SetParent(GameMaster.DeckPanel);
 						panel.anchoredPosition(x, y);
 						panel.localScale(Helper.DefaultScale);
@@ -261,7 +261,7 @@ namespace Com.Selreria.Casino.Action
 			float y = 15f;
 			
 			for (int i = 1; i <= item.handCardCount; i++) {
-				GameObject card = UnityEngine.Object.Instantiate(Helper.ResourceLoad<GameObject>("Prefabs/Game/HandCard")) as GameObject;
+				GameObject card = UnityEngine.Object.Instantiate(Helper.ResourceLoad<GameObject>("Prefabs/Game/HandCard"));
 				card.GetComponent<Image> ().sprite = Helper.ResourceLoad<Sprite>("Card/" + tablePlayer.cardName);
 				card.GetComponentInChildren<Text>().text = i.ToString();
 				card.SetParent (tablePlayer.HandCardPanel);
@@ -450,7 +450,7 @@ namespace Com.Selreria.Casino.Action
 				// The loop starts at 1 and stops before total, so a pot of 5 bets shows 4 chips
 				// and a pot of exactly one bet shows none.
 				for (int j = 1; j < total; j++) {
-					GameObject chip = UnityEngine.Object.Instantiate(Helper.ResourceLoad<GameObject>("Prefabs/Game/chip_" + betChip)) as GameObject;
+					GameObject chip = UnityEngine.Object.Instantiate(Helper.ResourceLoad<GameObject>("Prefabs/Game/chip_" + betChip));
 					chip.SetParent(GameMaster.PotPanel);
 					chip.localScale(Helper.DefaultScale);
 					

@@ -199,9 +199,9 @@ namespace Com.Selreria.Casino.Support
             GameObject rightLayout = SelreriaChain.FindChild(GameAgent.Instance.RightUserPanel, "HandCard_Panel").gameObject;
             GameObject centerLayout = SelreriaChain.FindChild(GameAgent.Instance.CenterUserPanel, "HandCard_Panel").gameObject;
 
-            Vector3 leftPosition = (Vector3)leftLayout.anchoredPosition();
-            Vector3 rightPostion = (Vector3)rightLayout.anchoredPosition();
-            Vector3 centerPosition = (Vector3)centerLayout.anchoredPosition();
+            Vector3 leftPosition = leftLayout.anchoredPosition();
+            Vector3 rightPostion = rightLayout.anchoredPosition();
+            Vector3 centerPosition = centerLayout.anchoredPosition();
 
             if (chairNumber == 1)
             {
@@ -245,9 +245,9 @@ namespace Com.Selreria.Casino.Support
 
             // Only the left profile position and the left and center hand positions are read, and
             // every profile panel is placed at the left profile position.
-            Vector3 leftPosition = (Vector3)leftPanel.anchoredPosition();
-            Vector3 leftlayoutPosition = (Vector3)leftLayout.anchoredPosition();
-            Vector3 centerlayoutPosition = (Vector3)centerLayout.anchoredPosition();
+            Vector3 leftPosition = leftPanel.anchoredPosition();
+            Vector3 leftlayoutPosition = leftLayout.anchoredPosition();
+            Vector3 centerlayoutPosition = centerLayout.anchoredPosition();
 
             #region Player가 시계방향 (옆,앞,자기)
 

@@ -1184,8 +1184,7 @@ public class PGameAgent : MonoBehaviour
         // this coroutine breaks that stop.
         yield return new WaitForSeconds(5f);
         
-        List<int> sitChairList = new List<int>();
-        sitChairList = GetUserSitChairNumber();
+        List<int> sitChairList = GetUserSitChairNumber();
 
         for (int i = 0; i < sitChairList.Count; i++)
         {

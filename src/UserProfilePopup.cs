@@ -664,12 +664,9 @@ public class UserProfilePopup : PopupManager
 
             if (result.IsSucceeded)
             {
-                // This sprite and the one from Sprite.Create are never used; only the PNG bytes
-                // are uploaded.
-                Sprite newSprite = new Sprite();
-                
+                // The sprite from Sprite.Create is never used; only the PNG bytes are uploaded.
                 Texture2D profileImage = result.image;
-                newSprite = Sprite.Create(profileImage,new Rect(0,0,(int)profileImage.width,(int)profileImage.height), Vector2.zero);
+                Sprite newSprite = Sprite.Create(profileImage,new Rect(0,0,(int)profileImage.width,(int)profileImage.height), Vector2.zero);
                 byte[] profileImageByte=profileImage.EncodeToPNG();
                 StartCoroutine(LoadImage(profileImageByte));
                 

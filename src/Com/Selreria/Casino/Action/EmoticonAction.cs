@@ -31,8 +31,7 @@ namespace Com.Selreria.Casino.Action
             Player targetPlayer = GameMaster.GetPlayer(resMessage.targetUserId);
             
 
-            GameObject emoticon = null;
-            emoticon = new GameObject(resMessage.emoticon);
+            GameObject emoticon = new GameObject(resMessage.emoticon);
             emoticon.tag = "Emoticon";
             emoticon.AddComponent<RectTransform>();
             emoticon.SetParent(fromPlayer.UserPanel, false);

@@ -33,8 +33,7 @@ namespace Com.Selreria.Casino.Action
                 GameInfo.minUserChip = item.minUserChip;
                 GameInfo.maxUserChip = item.maxUserChip;
                 SelreriaChain.SetActive(GameMaster.DrawButton, item.isDraw);
-                Player player = null;
-                player = new Player();
+                Player player = new Player();
                 player.userId = item.userId;
                 player.userChip = item.userChip;
                 player.chairNumber = item.chairNumber;

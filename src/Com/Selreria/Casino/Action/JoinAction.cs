@@ -66,8 +66,7 @@ namespace Com.Selreria.Casino.Action
 
 
 					//나의 정보 추가
-					Player myPlayer = null;
-					myPlayer = new Player();
+					Player myPlayer = new Player();
 					myPlayer.userId = res.userId;
 					myPlayer.userChip = res.userChip;
 					// The local player is registered under int.MinValue as chair number; seated

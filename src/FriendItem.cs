@@ -191,6 +191,7 @@ public class FriendItem : InfinityBaseItem {
         if (isNotFavorite) {
             // Favorite List에 추가한다. POST
             MasterAgent.Instance.HttpSend<RES_FriendAdd>("friend/favorite/add", true, new REQ_FriendAdd(data.userId), (RES_FriendAdd res) => {
+                data.favorite = "true";
                 SelreriaChain.sprite(ItemFavoriteImage, Helper.ResourceLoad<Sprite>("Popup/favorite_on"));
             });
         } else {
@@ -216,6 +217,7 @@ public class FriendItem : InfinityBaseItem {
                     FriendPopup.ContentList.RemoveAt(IndexNumber);
                     FriendPopup.verticleScroll.ItemDeleted(IndexNumber);
                 } else if (FriendPopup.SelectedTabName == "FRIEND") {
+                    data.favorite = "false";
                     SelreriaChain.sprite(ItemFavoriteImage, Helper.ResourceLoad<Sprite>("Popup/favorite_off"));
                 }
             });

@@ -30,6 +30,8 @@ public class GeneralMessage : MonoBehaviour {
 
     	public bool IsDetailOpen;		/// <summary>상세 오픈 유뮤</summary>
 
+    	public int MessageNum;		/// <summary>이 행이 보여 주는 메시지 번호</summary>
+
 	void Awake () 
 	{
 		// Both lookups by name need objects named "MasterAgent" and "Canvas" in the scene.
@@ -67,8 +69,7 @@ public class GeneralMessage : MonoBehaviour {
 
             MESSAGE_ACTION_TYPE ActionType = MESSAGE_ACTION_TYPE.READ;
             REQ_MessageUpdate req = new REQ_MessageUpdate();
-            // messageNum is the constant 892, whatever message this row shows.
-            req.messageNum = 892;
+            req.messageNum = MessageNum;
             req.actionType = ActionType.ToString();
 
             Master.HttpSend<RES_MessageUpdate>("Message/update", true, req, (RES_MessageUpdate res) =>
@@ -112,9 +113,8 @@ public class GeneralMessage : MonoBehaviour {
 	{
         MESSAGE_ACTION_TYPE ActionType = MESSAGE_ACTION_TYPE.DELETE;
         REQ_MessageUpdate req = new REQ_MessageUpdate();
-        // Deleting sends the same fixed messageNum as the read request and does not remove this
-        // row.
-        req.messageNum = 892;
+        // Deleting sends this row's message number, as the read request does, and removes the row.
+        req.messageNum = MessageNum;
         req.actionType = ActionType.ToString();
 
         Master.HttpSend<RES_MessageUpdate>("Message/update", true, req, (RES_MessageUpdate res) =>
@@ -123,6 +123,7 @@ public class GeneralMessage : MonoBehaviour {
             {
                 if (res.code == "OK")
                 {
+                    Destroy(gameObject);
                 }
             }
             catch (Exception e)

@@ -113,7 +113,7 @@ public class NewLoginManager : MonoBehaviour
         SignInEmailInputField.onEndEdit.AddListener(delegate(string email) {
 
             Debug.Log("========================> " + email);
-            Regex emailRegex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            Regex emailRegex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             Match emailMatch = emailRegex.Match(email);
             if (emailMatch.Success)
             {
@@ -148,7 +148,7 @@ public class NewLoginManager : MonoBehaviour
 		ResetEmailInputField.onEndEdit.AddListener(delegate(string email) {
 
 			Debug.Log("========================> " + email);
-			Regex emailRegex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+			Regex emailRegex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
 			Match emailMatch = emailRegex.Match(email);
 			if (emailMatch.Success)
 			{
@@ -438,6 +438,7 @@ public class NewLoginManager : MonoBehaviour
         // and count one disconnect several times.
         UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
         UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;
+        UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
         UM_GameServiceManager.OnPlayerConnected += OnPlayerConnected;
 
         UM_GameServiceManager.Instance.Connect();
@@ -567,11 +568,13 @@ public class NewLoginManager : MonoBehaviour
             } else if (res.code == "SOCIAL_FAILED" || res.code == "INVALID_TOKEN" || res.code == "LOGIN_FAILED")
             {
                 // Clearing the stored token stops Start from retrying the same auto-login on the
-                // next launch. The buttons are shown again so the player can choose another
-                // method.
+                // next launch. The buttons are shown again, unblocked and with the social attempt
+                // over, so the player can choose another method.
                 BlockPanel.SetActive(false);
 				PlayerPrefs.SetString("NewAccessToken", string.Empty);
                 ButtonsPanel.SetActive(true);
+                ButtonBlock.SetActive(false);
+                UserInfo.isSocialLogin = false;
             } else if (res.code == "EXPIRED_TOKEN")
             {
                 MasterAgent.Log("=================> 토큰 만료 => 토큰 리플래쉬 ===============>");
@@ -604,6 +607,8 @@ public class NewLoginManager : MonoBehaviour
 							PlayerPrefs.SetString("NewAccessToken", string.Empty);
                             BlockPanel.SetActive(false);
                             ButtonsPanel.SetActive(true);
+                            ButtonBlock.SetActive(false);
+                            UserInfo.isSocialLogin = false;
 
                             Helper.ShowModalPopup(res_refresh.code, ScriptLocalization.Get("modal.notice"), MODAL_TYPE.OK_ONLY);
                         }
@@ -615,6 +620,8 @@ public class NewLoginManager : MonoBehaviour
                     PlayerPrefs.SetString("NewAccessToken", string.Empty);
                     BlockPanel.SetActive(false);
                     ButtonsPanel.SetActive(true);
+                    ButtonBlock.SetActive(false);
+                    UserInfo.isSocialLogin = false;
                 }
             }
         });

@@ -59,7 +59,7 @@ public class QandAPopup : MonoBehaviour
         // Sends the question and title typed in the form.
         REQ_OptionQnA req = new REQ_OptionQnA();
 
-        req.userId = 69;
+        req.userId = Com.Selreria.Casino.Common.UserInfo.userId;
         req.title = Target_Inputfield.text;
         req.content = Content_Inputfield.text;
 

@@ -86,7 +86,7 @@ public class SignUpPopup : MonoBehaviour
         } else {
             EmailInputField.onEndEdit.AddListener(delegate(string email) {
                 Debug.Log("========================> " + email);
-                var r = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                var r = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 var m = r.Match(email);
 
                 if (m.Success) {

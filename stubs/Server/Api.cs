@@ -124,7 +124,9 @@ public static class Api
             case "api/status": return R();
             case "setting/save": return R();    // the switches live on the device (SettingAgent); the save is only acknowledged
             case "popup": return R(u.done.Add("popup:rate") ? "RATE_UP" : "RATE_DOWN");
-            case "option/qna": Console.WriteLine($"[QnA] {u.userId} {S("title")}: {S("content")}"); return R();
+            case "option/qna":    // filed under the body's userId, which must name a user
+                if (!State.Users.ContainsKey(L("userId"))) return R("NOT_FOUND_USER");
+                Console.WriteLine($"[QnA] {L("userId")} {S("title")}: {S("content")}"); return R();
             case "lobby":
             {
                 var g = State.Grades[State.GradeIndex(u.vipPoint)];

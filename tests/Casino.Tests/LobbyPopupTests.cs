@@ -2,6 +2,7 @@
 // Player joins them, and the rules and error paths they rest on.
 using System.Linq;
 using Com.Selreria.Casino.Common;
+using Com.Selreria.Casino.MessageSet;
 using Com.Selreria.Casino.Support;
 using UnityEngine;
 using UnityEngine.UI;
@@ -293,6 +294,8 @@ public class LobbyPopupTests
 		var friends = Friends("FRIEND");
 		Items(friends).Single().FriendFavoriteButtonClick();
 		Harness.Until(() => Items(friends).Single().ItemFavoriteImage.GetComponent<Image>().sprite.name == "favorite_on", 10, "the favourite");
+		Items(friends).Single().Reload(friends.verticleScroll, 0);    // scrolled away and back
+		Assert.Equal("favorite_on", Items(friends).Single().ItemFavoriteImage.GetComponent<Image>().sprite.name);
 		Friends("FAVORITE");
 		Items(friends).Single().FriendFavoriteButtonClick();
 		Harness.Until(() => Items(friends).Length == 0, 10, "the row removed");
@@ -503,6 +506,17 @@ public class LobbyPopupTests
 		Assert.True(rows[0].IsDetailOpen && rows[0].Detail_Text.gameObject.activeSelf);
 		rows[0].Click();
 		Harness.Until(() => !rows[0].IsDetailOpen && rows[1].transform.Find("Message").localPosition.y == 0, 10, "the row closed");
+		// a row deletes the message it shows
+		RES_MessageList box = null;
+		MasterAgent.Instance.HttpSend<RES_MessageList>("message/list", false, new REQ_MessageList { messageType = "MESSAGE" }, r => box = r);
+		Harness.Until(() => box != null, 10, "the messages");
+		rows[1].MessageNum = (int)box.messageList.Single().id;
+		rows[1].DeleteMessage();
+		Harness.Until(() => rows[1] == null, 10, "the row removed");
+		box = null;
+		MasterAgent.Instance.HttpSend<RES_MessageList>("message/list", false, new REQ_MessageList { messageType = "MESSAGE" }, r => box = r);
+		Harness.Until(() => box != null, 10, "the messages");
+		Assert.Equal(0, box.messageCount);
 	}
 
 	[Fact]

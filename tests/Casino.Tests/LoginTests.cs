@@ -95,6 +95,23 @@ public class LoginTests
 	}
 
 	[Fact]
+	public void ARefusedGoogleSignInUnblocksTheButtons()
+	{
+		Harness.Start("Login");
+		Harness.Wait(0.1f);
+		Application.platform = RuntimePlatform.WindowsEditor;    // no Google account: the server refuses
+		try
+		{
+			Login.SocialLoginButtonClick();
+			Harness.Until(() => !Login.ButtonBlock.activeSelf, 15, "the buttons unblocked");
+			Assert.True(Login.ButtonsPanel.activeSelf);
+		}
+		finally { Application.platform = RuntimePlatform.Android; }
+		Login.GuestLoginButton();    // a guest, with no registration form
+		Harness.Until(() => Harness.Scene == "NewLobby", 30, "the lobby");
+	}
+
+	[Fact]
 	public void EmailSignUpMakesTheAccountAndRefusesItTwice()
 	{
 		Harness.Start("Login");
@@ -144,7 +161,7 @@ public class LoginTests
 	{
 		Harness.Start("Login");
 		Form();
-		var form = Fill("me@mail.com", "secret1", "secret1", "Tester");
+		var form = Fill("me@mail.info", "secret1", "secret1", "Tester");
 		Assert.True(form.SignUpButton.interactable);
 		Type(FormPath + field, text);
 		Assert.False(form.SignUpButton.interactable);
@@ -185,7 +202,7 @@ public class LoginTests
 		Harness.Wait(0.1f);
 		var m = Login;
 		m.SigninButtonClick();
-		Type("NewLoginManager/SignInPanel/SignInEmailInputField", "me@example.com");
+		Type("NewLoginManager/SignInPanel/SignInEmailInputField", "me@example.info");
 		Assert.False(m.SignInSignUpButton.interactable);
 		Type("NewLoginManager/SignInPanel/SignInPasswordInputField", "123456");
 		Assert.True(m.SignInSignUpButton.interactable);
@@ -193,7 +210,7 @@ public class LoginTests
 		Assert.False(m.SignInSignUpButton.interactable);
 		Assert.Equal("", m.SignInEmailInputField.text);
 		m.ResetPasswordOpen();
-		Type("NewLoginManager/ResetPasswordPanel/ResetEmailInputField", "me@example.com");
+		Type("NewLoginManager/ResetPasswordPanel/ResetEmailInputField", "me@example.info");
 		Assert.True(m.SendButton.interactable);
 		Type("NewLoginManager/ResetPasswordPanel/ResetPasswordInputField", "123456");
 		Type("NewLoginManager/ResetPasswordPanel/ResetConfirmPasswordInputField", "123456");

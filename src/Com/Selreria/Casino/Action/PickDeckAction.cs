@@ -91,8 +91,8 @@ namespace Com.Selreria.Casino.Action
 
                     go.GetComponent<Button>().onClick.AddListener(() => { player.handCards.CardChoice(go); });
 
-                    // This runs for both the dragged and the built card, so the built path
-                    // decrements the deck count twice.
+                    // This runs for both the dragged and the built card; it shows the number of
+                    // deck panels left, so a second call on the built path shows the same count.
                     GameMaster.SetLastDeckCardCount(-1);
                     player.SetCardTotal(res.jumsu);
                     GameMaster.SetDumpCardPanelClear();

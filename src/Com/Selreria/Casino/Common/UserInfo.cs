@@ -106,7 +106,7 @@ namespace Com.Selreria.Casino.Common
 				{
 					if (Global.TargetServer == Global.TargetServerType.PUBLISH)
 					{
-						_gameServerUrl = "ws://203.0.113.30:8080/selreria-casino-tongit/tongit";
+						_gameServerUrl = "wss://203.0.113.30:8080/selreria-casino-tongit/tongit";
 					}
 					else if (Global.TargetServer == Global.TargetServerType.DEV)
 					{
@@ -124,7 +124,7 @@ namespace Com.Selreria.Casino.Common
                     //게임 블랙잭
                     if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Pontoon")
                     {
-                        _gameServerUrl = "wss://dev.casino-server.example:8443/selreria-casino-pontoon/pontoon";//dev
+                        _gameServerUrl = _gameServerUrl?.Replace("selreria-casino-tongit/tongit", "selreria-casino-pontoon/pontoon");
                     }
 				}
 				return _gameServerUrl;

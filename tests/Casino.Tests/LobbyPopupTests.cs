@@ -507,16 +507,17 @@ public class LobbyPopupTests
 		rows[0].Click();
 		Harness.Until(() => !rows[0].IsDetailOpen && rows[1].transform.Find("Message").localPosition.y == 0, 10, "the row closed");
 		// a row deletes the message it shows
-		RES_MessageList box = null;
-		MasterAgent.Instance.HttpSend<RES_MessageList>("message/list", false, new REQ_MessageList { messageType = "MESSAGE" }, r => box = r);
-		Harness.Until(() => box != null, 10, "the messages");
-		rows[1].MessageNum = (int)box.messageList.Single().id;
+		RES_MessageList Messages()
+		{
+			RES_MessageList box = null;
+			MasterAgent.Instance.HttpSend<RES_MessageList>("message/list", false, new REQ_MessageList { messageType = "MESSAGE" }, r => box = r);
+			Harness.Until(() => box != null, 10, "the messages");
+			return box;
+		}
+		rows[1].MessageNum = (int)Messages().messageList.Single().id;
 		rows[1].DeleteMessage();
 		Harness.Until(() => rows[1] == null, 10, "the row removed");
-		box = null;
-		MasterAgent.Instance.HttpSend<RES_MessageList>("message/list", false, new REQ_MessageList { messageType = "MESSAGE" }, r => box = r);
-		Harness.Until(() => box != null, 10, "the messages");
-		Assert.Equal(0, box.messageCount);
+		Assert.Equal(0, Messages().messageCount);
 	}
 
 	[Fact]
